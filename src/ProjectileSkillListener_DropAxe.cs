@@ -1,0 +1,57 @@
+using UnityEngine;
+
+public class ProjectileSkillListener_DropAxe : ProjectileSkillListener
+{
+	public string effectResPath;
+	public override void SetOwner(BaseProjectile o)
+	{
+		base.SetOwner(o);
+		eventDicNoParam.Add("OnHit", OnHit);
+		eventDicNoParam.Add("OnPlayExpolsionEffect", OnPlayExpolsionEffect);
+		eventDicNoParam.Add("OnDeleteProjectile", OnDeleteProjectile);
+	}
+	public void OnHit()
+	{
+		// The attack box is passed as the body part to ignore.
+		Skill_HitFly(1f, 5f, new UnityEngine.Vector2(5f, 0f), EnumDefine.ENUM_HitMovementType.E_SideDepart, proOwner.modelManager.atkSize);
+		// Shakes even on a miss, since the impact is with the ground.
+		Skill_CameraEffect_ShakeNormal(false);
+		Skill_PlayAudio("SFX/SFX_Trap_hitGround_01", false);
+	}
+	/// <summary>
+	/// Sends 5 pairs of debris, one left and one right, each with random vertical drift and a
+	/// random third value from 1 to 2; null pool results are skipped. An empty path spawns no
+	/// debris but still plays the explosion.
+	/// </summary>
+	public void OnPlayExpolsionEffect()
+	{
+		if (!string.IsNullOrEmpty(effectResPath))
+		{
+			for (int i = 0; i < 5; i++)
+			{
+				Transform objectByResPath = ObjectPool.instance.GetObjectByResPath(effectResPath);
+				if (objectByResPath != null)
+				{
+					objectByResPath.transform.position = proOwner.transform.position;
+					float time = 0.5f;
+					float magnitude = 5f;
+					objectByResPath.GetComponent<MovingBrokenObj>().StartMove(new UnityEngine.Vector2(magnitude, Random.Range(-0.5f, 0.5f)), time, Random.Range(1f, 2f));
+				}
+				objectByResPath = ObjectPool.instance.GetObjectByResPath(effectResPath);
+				if (objectByResPath != null)
+				{
+					objectByResPath.transform.position = proOwner.transform.position;
+					float time2 = 0.5f;
+					float num = 5f;
+					objectByResPath.GetComponent<MovingBrokenObj>().StartMove(new UnityEngine.Vector2(0f - num, Random.Range(-0.5f, 0.5f)), time2, Random.Range(1f, 2f));
+				}
+			}
+		}
+		Skill_PlayerSceneEffect("Effects/Explosion/Effect_Explosion_Drill", proOwner.transform.position, 0f);
+		Debug.Log("Drop Effect");
+	}
+	public void OnDeleteProjectile()
+	{
+		proOwner.Dispose();
+	}
+}
