@@ -12,6 +12,7 @@ public class ActiveObject_Base : Photon.MonoBehaviour
 	{
 		E_Collision,//主动碰撞型
 		E_BtnClick,//被动碰撞型
+		E_StepOn,
 	}
 	public Enum_ActiveActionType actionType;
 

@@ -181,6 +181,12 @@ public class Config
 	public const int ITEMID_FROZONSCROLL = 1063003;	
 
     public const int ITEMID_KEY = 1991001;
+    public const int PETID_1003 = 1003;
+    public const int PETID_1004 = 1004;
+    public const string PREFS_DONTSHOWPROMOTION = "DONTSHOWPROMOTION";
+    public const string PREFAB_UIGENERALCLICK = "SFX/SFX_UI_General_Click";
+    public const string PREFAB_UIGENERALERROR = "SFX/SFX_UI_General_Error";
+    public const string PREFAB_UIGENERALWINDOWCLOSE = "SFX/SFX_UI_General_Close";
 
 	//REFER TO PLATFORM SDK SPREADSHEET ID
 	public static string PLATFORM_OFFICAL = "001";

@@ -190,7 +190,7 @@ public class ProjectileSkillListener : MonoBehaviour
 			proOwner.roleOwner.OnHitRoles(proOwner.hitRoles, skillAdjust);
 		}
 	}
-	public void Skill_Hit(float skillAdjust)
+	public void Skill_Hit(float skillAdjust = 1f)
 	{
 		GetHitRoles();
 		for (int num = proOwner.hitRoles.Count - 1; num >= 0; num--)
@@ -327,7 +327,7 @@ public class ProjectileSkillListener : MonoBehaviour
 		objectByResPath.transform.localEulerAngles = new Vector3(0f, proOwner.isMovingRight ? 0 : 180, 0f);
 		objectByResPath.transform.localScale = Vector3.one * size;
 	}
-	public void Skill_PlayerSceneEffect(string resPath, Vector2 pos, Vector2 tarPos, float life, float height, float size = 1f)
+	public void Skill_PlayerSceneEffect(string resPath, Vector2 pos, Vector2 tarPos, float life, float height = 0f, float size = 1f)
 	{
 		Transform objectByResPath = ObjectPool.instance.GetObjectByResPath(resPath);
 		objectByResPath.transform.position = new Vector3(pos.x, pos.y + height, pos.y);

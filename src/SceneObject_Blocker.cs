@@ -114,9 +114,9 @@ public class SceneObject_Blocker : MonoBehaviour
 					transform.GetComponentInChildren<SceneObject_FenceBlocker_Anim>().PlayOpenAnim();
 				}
 			}
-			if(transform.GetComponentInChildren<Animation>())
+			if(transform.GetComponentInChildren<UnityEngine.Animation>())
 			{
-				transform.GetComponentInChildren<Animation>().Play(e.String);
+				transform.GetComponentInChildren<UnityEngine.Animation>().Play(e.String);
 			}
 		}
 	}

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using EnumDefine;
-using DMGResult;
+using static DMGResult;
 using UnityEngine;
 
 public class SkillListener_Gorilla : BaseSkillListener {

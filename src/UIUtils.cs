@@ -151,7 +151,7 @@ public class UIUtils : MonoBehaviour
         return new Vector2(x, y);
     }
 
-    public static void SetImageLootIcon(Image img, StaticData_LootItem lootData, float sizepixel, float scale)
+    public static void SetImageLootIcon(Image img, StaticData_LootItem lootData, float sizepixel, float scale = 1f)
     {
         img.sprite = GetItemIconSprite(lootData.iconName);
         img.SetNativeSize();

@@ -80,7 +80,7 @@ public class UI_ArenaTowerManager : MonoBehaviour
 
         startBTNGO.gameObject.SetActive(RuntimeDataManager.arenaTowerData.curTicket > 0);
 
-        if(RuntimeDataManager.worldData.curDifficuty == EnumDefine.ENUM_WorldData_CombatDifficuty.E_Normal)
+        if(RuntimeDataManager.worldData.curDifficuty == EnumDefine.ENUM_Difficuty.E_Normal)
         {
             // The best layer is stored zero-based and shown one-based: a stored 4 shows as 5.
             topLayerText.text = (RuntimeDataManager.arenaTowerData.maxLayer + 1).ToString();

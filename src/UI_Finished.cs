@@ -43,7 +43,7 @@ public class UI_Finished : MonoBehaviour
     {
         if (isWin)
         {
-            if (RuntimeDataManager.worldData.curDifficuty != EnumDefine.ENUM_DifficutyMode.E_Simple)
+            if (RuntimeDataManager.worldData.curDifficuty != EnumDefine.ENUM_Difficuty.E_Normal)
             {
                 // Hidden so the story board is not covered; OnStoryPageFinished turns it back on.
                 gameObject.SetActive(false);
@@ -134,7 +134,7 @@ public class UI_Finished : MonoBehaviour
             {
                 enemyCount += RuntimeDataManager.combatFieldData.kdData[i].killCount;
             }
-            if (RuntimeDataManager.worldData.curDifficuty == EnumDefine.ENUM_DifficutyMode.E_Simple)
+            if (RuntimeDataManager.worldData.curDifficuty == EnumDefine.ENUM_Difficuty.E_Normal)
             {
                 // Floor shown is curLayer + 1, so curLayer 4 shows floor 5. The record tag is
                 // chosen before the record is updated below, so the comparison sees the old best.

@@ -94,7 +94,7 @@ public class UI_Loading : MonoBehaviour
         if (!DataManager.isInit)
 			return;
         
-        if (RuntimeDataManager.combatFieldData.combatFieldType == ENUM_CombatFiledType.E_Normal)
+        if (RuntimeDataManager.combatFieldData.combatFieldType == ENUM_CombatFieldType.E_Normal)
         {
         	curMapPos.SetActive(true);
 

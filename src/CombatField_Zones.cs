@@ -1,0 +1,172 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+public class CombatField_Zones : MonoBehaviour
+{
+	public ZoneData zoneData = new ZoneData();
+	public BaseSceneScript sceneScript;
+	public CombatField_Zone_TEManager teManager;
+
+	public bool isActive;
+	public bool isVictory;
+	public List<ActiveObject_Base> activeObjectList = new List<ActiveObject_Base>();
+	public List<RoleObject> allRoleList = new List<RoleObject>();
+
+	List<TrapEmitter> trapList = new List<TrapEmitter>();
+	SceneObject_Blocker[] blockerList = new SceneObject_Blocker[0];
+	bool isInited;
+
+	void Start()
+	{
+		GameStarter.instance.OnCombatFieldZoneLoaded(this);
+	}
+
+	void InitZone()
+	{
+		isInited = true;
+		blockerList = GetComponentsInChildren<SceneObject_Blocker>();
+		for(int i = 0; i < blockerList.Length; ++i)
+		{
+			if(blockerList[i].isActive)
+				blockerList[i].SetBlockerActive(true, false);
+		}
+
+		ActiveObject_Base[] objList = GetComponentsInChildren<ActiveObject_Base>();
+		for(int i = 0; i < objList.Length; ++i)
+		{
+			objList[i].InitObject();
+		}
+
+		SceneEdit_Trap[] trapEditList = GetComponentsInChildren<SceneEdit_Trap>();
+		for(int i = 0; i < trapEditList.Length; ++i)
+		{
+			GameObject go = PhotonNetwork.Instantiate(trapEditList[i].resPath, trapEditList[i].transform.position, Quaternion.identity, 0);
+			TrapEmitter trap = go.GetComponent<TrapEmitter>();
+			trapEditList[i].SetSpawnedTrap(trap);
+			trap.InitTrap();
+			trap.ActiveTrap();
+			trapList.Add(trap);
+		}
+
+		if(GetComponentsInChildren<SceneEdit_Spawner>().Length > 0 || GetComponentsInChildren<SceneEdit_Spawner_ArenaTower>().Length > 0)
+		{
+			SpawnZoneRoles();
+		}
+
+		if(teManager != null)
+			teManager.InitTEManager(this);
+	}
+
+	void SpawnZoneRoles()
+	{
+		throw new System.NotImplementedException();
+	}
+
+	// Called by CombatFieldInfo.SetCurZone once curZone is this zone.
+	public void OnPlayerEnterZone(int entranceIdx, System.Action onFinished)
+	{
+		if(!isInited)
+			InitZone();
+
+		Vector3 pos = entranceIdx < zoneData.entranceList.Count ? zoneData.entranceList[entranceIdx].position : transform.position;
+		CombatRole_Player player = CombatFieldInfo.instance.mainPlayer;
+		player.position = new Vector3(pos.x, pos.y, pos.y);
+		player.OnPlayerMoveInFinished();
+		isActive = true;
+
+		if(teManager != null)
+			teManager.LaunchTriggers(CombatField_Zone_Trigger.ENUM_ZoneTriggerType.E_EnterZone);
+		if(onFinished != null)
+			onFinished();
+	}
+
+	void Update()
+	{
+		if(!isActive)
+			return;
+
+		for(int i = trapList.Count - 1; i >= 0; --i)
+		{
+			if(i < trapList.Count)
+				trapList[i].UpdateTrap(TimeManager.deltaTime);
+		}
+
+		if(!isVictory && teManager != null)
+		{
+			for(int i = 0; i < allRoleList.Count; ++i)
+			{
+				if(allRoleList[i] != null && allRoleList[i].teamType == EnumDefine.ENUM_TeamType.E_Enemy)
+					return;
+			}
+			teManager.LaunchTriggers(CombatField_Zone_Trigger.ENUM_ZoneTriggerType.E_AllEnemyDie);
+		}
+	}
+
+	public bool IsActiveAtPos(Vector2 pos, bool isCheckBlocker = true)
+	{
+		if(isCheckBlocker)
+		{
+			for(int i = 0; i < blockerList.Length; ++i)
+			{
+				if(blockerList[i].isActive)
+				{
+					blockerList[i].blockSize.ReCalculateBox();
+					Dest.Math.Box2 box = blockerList[i].blockSize.bodyBox;
+					Vector2 d = pos - box.Center;
+					if(Mathf.Abs(d.x * box.Axis0.x + d.y * box.Axis0.y) <= box.Extents.x && Mathf.Abs(d.x * box.Axis1.x + d.y * box.Axis1.y) <= box.Extents.y)
+						return false;
+				}
+			}
+		}
+
+		if(zoneData.activeRangeList.Count == 0)
+			return true;
+
+		Vector2 p = pos - new Vector2(transform.position.x, transform.position.y);
+		for(int i = 0; i < zoneData.activeRangeList.Count; ++i)
+		{
+			Rect r = zoneData.activeRangeList[i];
+			if(p.x >= r.xMin && p.x <= r.xMax && p.y >= r.yMin && p.y <= r.yMax)
+				return true;
+		}
+		return false;
+	}
+
+	public void RemoveTrap(TrapEmitter trap)
+	{
+		trapList.Remove(trap);
+	}
+
+	public void OnPlayerMoveOut(CombatField_ZoneItem_Leave leaveZone)
+	{
+		isActive = false;
+		if(leaveZone.leaveType == CombatField_ZoneItem_Leave.ENUM_LeaveType.E_NextZone)
+		{
+			CombatFieldInfo.instance.mainPlayer.OnMoveInTreausreZone();
+		}
+		else
+		{
+			MultiPlay_Logic.instance.OnLoadNewLevel();
+		}
+	}
+
+	public void OnZoneVictory()
+	{
+		if(isVictory)
+			return;
+		isVictory = true;
+		CombatFieldInfo.instance.isVictory = true;
+		for(int i = 0; i < blockerList.Length; ++i)
+		{
+			if(blockerList[i].isActive)
+				blockerList[i].SetBlockerActive(false, true);
+		}
+	}
+
+	public void OnZoneFailed()
+	{
+		isActive = false;
+		PlayerInput.DisableInput();
+		UIManager.instance.combatfieldPanel.ShowFailedPanel();
+	}
+}

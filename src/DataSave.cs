@@ -1,0 +1,4 @@
+namespace DataSave
+{
+    internal static class DataSaveNamespace { }
+}

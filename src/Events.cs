@@ -1,0 +1,4 @@
+namespace Events
+{
+    internal static class EventsNamespace { }
+}

@@ -1,0 +1,4 @@
+namespace GameState
+{
+    internal static class GameStateNamespace { }
+}

@@ -1,0 +1,15 @@
+public class RolePassiveItem_Revive : RolePassiveItem
+{
+	public bool isUsedRevive;
+	public int reviveHPPer;
+
+	public RolePassiveItem_Revive(CombatRole o, StaticData_RolePassiveItem data) : base(o, data)
+	{
+		reviveHPPer = Fun.GetInt(data.param1);
+	}
+
+	public void SetIsUsed()
+	{
+		isUsedRevive = true;
+	}
+}

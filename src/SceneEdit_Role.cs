@@ -1,0 +1,6 @@
+using UnityEngine;
+
+// Editor marker on a role prefab that spawners pick from.
+public class SceneEdit_Role : MonoBehaviour
+{
+}

@@ -1,0 +1,8 @@
+public class TweenLiteDesc
+{
+	public enum EaseType
+	{
+		linear,
+		easeOutCirc
+	}
+}

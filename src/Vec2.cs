@@ -1,0 +1,18 @@
+using System;
+
+[Serializable]
+public class Vec2
+{
+    public int x;
+    public int y;
+
+    public Vec2()
+    {
+    }
+
+    public Vec2(int x, int y)
+    {
+        this.x = x;
+        this.y = y;
+    }
+}

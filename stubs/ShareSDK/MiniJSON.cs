@@ -1,0 +1,84 @@
+// Stand-in for ShareSDK's MiniJSON (cn.sharesdk.unity3d): JSON text to and from Hashtable/ArrayList/primitives.
+using System.Collections;
+using System.Globalization;
+using System.Text;
+using System.Text.Json;
+
+namespace cn.sharesdk.unity3d
+{
+    public class MiniJSON
+    {
+        public static string jsonEncode(object json)
+        {
+            StringBuilder sb = new StringBuilder();
+            Encode(json, sb);
+            return sb.ToString();
+        }
+
+        public static object jsonDecode(string json)
+        {
+            try
+            {
+                using (JsonDocument doc = JsonDocument.Parse(json)) return Decode(doc.RootElement);
+            }
+            catch (JsonException)
+            {
+                return null;
+            }
+        }
+
+        static object Decode(JsonElement e)
+        {
+            switch (e.ValueKind)
+            {
+                case JsonValueKind.Object:
+                    Hashtable table = new Hashtable();
+                    foreach (JsonProperty p in e.EnumerateObject()) table[p.Name] = Decode(p.Value);
+                    return table;
+                case JsonValueKind.Array:
+                    ArrayList list = new ArrayList();
+                    foreach (JsonElement item in e.EnumerateArray()) list.Add(Decode(item));
+                    return list;
+                case JsonValueKind.String: return e.GetString();
+                case JsonValueKind.Number: return e.GetDouble();
+                case JsonValueKind.True: return true;
+                case JsonValueKind.False: return false;
+                default: return null;
+            }
+        }
+
+        static void Encode(object value, StringBuilder sb)
+        {
+            if (value == null) sb.Append("null");
+            else if (value is string || value is char || value is System.Enum) sb.Append(JsonSerializer.Serialize(value.ToString()));
+            else if (value is bool) sb.Append((bool)value ? "true" : "false");
+            else if (value is IDictionary)
+            {
+                sb.Append('{');
+                bool first = true;
+                foreach (DictionaryEntry kv in (IDictionary)value)
+                {
+                    if (!first) sb.Append(',');
+                    first = false;
+                    Encode(kv.Key.ToString(), sb);
+                    sb.Append(':');
+                    Encode(kv.Value, sb);
+                }
+                sb.Append('}');
+            }
+            else if (value is IEnumerable)
+            {
+                sb.Append('[');
+                bool first = true;
+                foreach (object item in (IEnumerable)value)
+                {
+                    if (!first) sb.Append(',');
+                    first = false;
+                    Encode(item, sb);
+                }
+                sb.Append(']');
+            }
+            else sb.Append(System.Convert.ToString(value, CultureInfo.InvariantCulture));
+        }
+    }
+}

@@ -1,0 +1,84 @@
+// Stand-in for UnityEngine.Application, Screen, SystemInfo, Handheld: plain settable values for the host and tests.
+using System;
+using System.IO;
+using UnityEngine.SceneManagement;
+
+namespace UnityEngine
+{
+    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
+
+    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+
+    public enum SystemLanguage
+    {
+        Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian,
+        Faroese, Finnish, French, German, Greek, Hebrew, Hugarian, Icelandic, Indonesian, Italian, Japanese, Korean,
+        Latvian, Lithuanian, Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian,
+        Spanish, Swedish, Thai, Turkish, Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown,
+        Hungarian = Hugarian
+    }
+
+    public static class Application
+    {
+        static string persistent = Path.Combine(AppContext.BaseDirectory, "PersistentData");
+
+        public static string persistentDataPath
+        {
+            get { Directory.CreateDirectory(persistent); return persistent; }
+            set { persistent = value; }
+        }
+        public static string streamingAssetsPath { get; set; } = Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
+        public static string dataPath { get; set; } = AppContext.BaseDirectory.TrimEnd('/', '\\');
+        public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
+        public static NetworkReachability internetReachability { get; set; } = NetworkReachability.NotReachable;
+        public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
+        public static string version { get; set; } = "1.0";
+        public static int targetFrameRate { get; set; } = -1;
+        public static bool runInBackground { get; set; }
+        public static bool isMobilePlatform { get { return platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer; } }
+        public static bool isEditor { get { return platform == RuntimePlatform.WindowsEditor || platform == RuntimePlatform.OSXEditor || platform == RuntimePlatform.LinuxEditor; } }
+        public static bool isPlaying { get { return true; } }
+        public static bool isQuitting { get; private set; }
+        public static event Action quitting;
+
+        public static string loadedLevelName { get { return SceneManager.GetActiveScene().name; } }
+
+        public static AsyncOperation LoadLevelAdditiveAsync(string name) { return SceneManager.LoadSceneAsync(name, LoadSceneMode.Additive); }
+
+        public static void Quit()
+        {
+            Debug.Log("Application.Quit");
+            isQuitting = true;
+            quitting?.Invoke();
+        }
+
+        public static void OpenURL(string url) { Debug.Log("Application.OpenURL: " + url); }
+    }
+
+    public static class SleepTimeout
+    {
+        public const int NeverSleep = -1;
+        public const int SystemSetting = -2;
+    }
+
+    public static class Screen
+    {
+        public static int width { get; set; } = 1920;
+        public static int height { get; set; } = 1080;
+        public static float dpi { get; set; } = 320f;
+        public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
+        public static bool fullScreen { get; set; } = true;
+    }
+
+    public static class SystemInfo
+    {
+        public static string deviceUniqueIdentifier { get; set; } = "standin-device-0001";
+        public static string deviceModel { get; set; } = "StandIn Device";
+        public static string operatingSystem { get; set; } = "Android OS 8.0.0 / API-26";
+    }
+
+    public static class Handheld
+    {
+        public static void Vibrate() { }
+    }
+}
