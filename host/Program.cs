@@ -5,6 +5,7 @@ using UnityEngine;
 // The start: builds the first scene's objects as the scene holds them, then runs the player loop
 // and prints what the game logs.
 // Settings: --data DIR (persistent folder), --streaming DIR, --server URL (the update/time server),
+// --serve DIR (start the update/time server stand-in on 127.0.0.1 serving DIR and use it),
 // --platform ID (HotUpdate.platformIdx), --frames N.
 public static class Program
 {
@@ -21,6 +22,7 @@ public static class Program
                 case "--data": data = Path.GetFullPath(args[i + 1]); break;
                 case "--streaming": streaming = Path.GetFullPath(args[i + 1]); break;
                 case "--server": server = args[i + 1]; break;
+                case "--serve": server = new UpdateServer(args[i + 1]).AddressPrefix; break;
                 case "--platform": platform = args[i + 1]; break;
                 case "--frames": frames = int.Parse(args[i + 1]); break;
                 default: Console.Error.WriteLine("unknown setting " + args[i]); return 2;

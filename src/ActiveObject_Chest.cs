@@ -1,7 +1,11 @@
 using UnityEngine;
 
+// A chest opens into the loots of its loot table (a watched video first when it is an ad chest).
 public class ActiveObject_Chest : ActiveObject_Base
 {
+	public int lootId;
+	public bool isNeedAD;
+
 	[PunRPC]
 	public override void InitObject()
 	{
@@ -11,12 +15,35 @@ public class ActiveObject_Chest : ActiveObject_Base
 
 	public override void OnRoleActive(CombatRole role)
 	{
-		base.OnRoleActive(role);
-		throw new System.NotImplementedException();
+		if (!(role is CombatRole_Player) || !isActive)
+			return;
+		if (isNeedAD)
+		{
+			ADUtils.Event_OnVideoPlayResult += OnVideoFinished;
+			ADUtils.ShowAD(EnumDefine.ENUM_ADType.E_Video);
+			return;
+		}
+		Open();
+	}
+
+	void OnVideoFinished(EnumDefine.ENUM_VideoAD_Result result)
+	{
+		OnVundleAdFinished(result == EnumDefine.ENUM_VideoAD_Result.E_Suc);
 	}
 
 	public void OnVundleAdFinished(bool isSuc)
 	{
-		throw new System.NotImplementedException();
+		ADUtils.Event_OnVideoPlayResult -= OnVideoFinished;
+		if (isSuc && isActive)
+			Open();
+	}
+
+	void Open()
+	{
+		base.OnRoleActive(CombatFieldInfo.instance.mainPlayer);
+		SetActive(false);
+		if (modelManager.aniController != null)
+			modelManager.aniController.state.SetAnimation(0, "Open", false);
+		CombatFieldUtils.SpawnLootsAtPos(StaticDataManager.lootWeightLib.GetRandomLoots(lootId > 0 ? lootId : Config.CHEST_LOOTID_NORMAL_01), positionV2);
 	}
 }

@@ -95,6 +95,11 @@ public class ActiveObject_DailyGift : ActiveObject_NPC
 
 
                 UIManager.instance.combatfieldPanel.bubbleConversationManager.AddBubbleForRole(this, showStr, 500, 2f);
+
+                modelGO.SetActive(false);
+                noticeGO.SetActive(true);
+                SetActive(false);
+                StartCoroutine(UpdateEverySec(TimeManager.GetTimeDif()));
             }
             else
             {

@@ -42,6 +42,7 @@ public class ActiveObject_Locker : ActiveObject_Base
 
                 // blocker is only set through SetBlocker; without it this line throws.
                 SetActive(false);
+                blocker.SetIsLock(false);
                 blocker.SetBlockerActive(false, true, true);
                 SoundCue.PlayPrefabAndDestroy("SFX/SFX_ActiveObject_Unlock_01");
 

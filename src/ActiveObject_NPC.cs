@@ -47,6 +47,11 @@ public class ActiveObject_NPC : ActiveObject_Base
    
         // The tag is highlighted while the player is in range; both colours keep alpha 200/255.
         namePad.color = new Color(230 / 255f, 0, 1, 200 / 255f);
+
+        if (talkingTextList.Length > 0)
+        {
+            DoTalk();
+        }
     }
 
     public override void OnPlayerExitRange()

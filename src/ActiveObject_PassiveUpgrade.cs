@@ -16,7 +16,8 @@ public class ActiveObject_PassiveUpgrade : ActiveObject_NPC
 		base.OnRoleActive(role);
 		if (role == CombatFieldInfo.instance.mainPlayer)
 		{
-			throw new System.NotImplementedException();
+			PlayerInput.DisableInput();
+			UIManager.instance.ShowUI_PassiveUpgrade();
 		}
 	}
 

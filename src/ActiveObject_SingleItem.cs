@@ -1,10 +1,11 @@
 using UnityEngine;
 
-// An item placed in the scene for one player; param holds the enchant of equipment.
+// An item placed in the scene for one player; param holds the enchant of equipment. An ad item is given after a watched video.
 public class ActiveObject_SingleItem : ActiveObject_Base
 {
 	public StaticData_LootItem itemData;
 	public string param = string.Empty;
+	public bool isNeedAD;
 
 	[PunRPC]
 	public override void InitObject()
@@ -15,12 +16,35 @@ public class ActiveObject_SingleItem : ActiveObject_Base
 
 	public override void OnRoleActive(CombatRole role)
 	{
-		base.OnRoleActive(role);
-		throw new System.NotImplementedException();
+		CombatRole_Player player = role as CombatRole_Player;
+		if (player == null || !isActive)
+			return;
+		if (isNeedAD)
+		{
+			ADUtils.Event_OnVideoPlayResult += OnVideoFinished;
+			ADUtils.ShowAD(EnumDefine.ENUM_ADType.E_Video);
+			return;
+		}
+		Give(player);
+	}
+
+	void OnVideoFinished(EnumDefine.ENUM_VideoAD_Result result)
+	{
+		OnVundleAdFinished(result == EnumDefine.ENUM_VideoAD_Result.E_Suc);
 	}
 
 	public void OnVundleAdFinished(bool isSuc)
 	{
-		throw new System.NotImplementedException();
+		ADUtils.Event_OnVideoPlayResult -= OnVideoFinished;
+		if (isSuc && isActive)
+			Give(CombatFieldInfo.instance.mainPlayer);
+	}
+
+	void Give(CombatRole_Player player)
+	{
+		base.OnRoleActive(player);
+		SetActive(false);
+		LootItem.GiveItem(player, itemData, 1, param, transform.position);
+		gameObject.SetActive(false);
 	}
 }

@@ -52,7 +52,7 @@ public class Attribution
 			defBase.baseValue = data.def;
 			crit.baseValue = data.crit;
 			if (data.critBonus > 0)
-				critBonus.baseValue = data.critBonus;
+				critBonus.baseValue = 1f + data.critBonus / 100f;
 		}
 		curHP = curMaxHP;
 	}

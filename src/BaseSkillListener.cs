@@ -12,8 +12,10 @@ public class BaseSkillListener : MonoBehaviour
 	public virtual void SetOwner(CombatRole_ModelManager o)
 	{
 		ownerModel = o;
-		roleOwner = o.GetComponentInParent<CombatRole>();
+		roleOwner = o.roleOwner;
 		eventDicNoParam = new Dictionary<string, Action>();
+		// The plain melee hit of a role's attack animation.
+		eventDicNoParam.Add("OnHit", () => Skill_HitFly(1f, 0f, Vector2.zero, EnumDefine.ENUM_HitMovementType.E_BothPositive));
 	}
 	public virtual void DiposeSkillListener()
 	{
@@ -35,15 +37,35 @@ public class BaseSkillListener : MonoBehaviour
 	}
 	public void GetHitRoles()
 	{
-		throw new NotImplementedException();
+		CombatFieldUtils.GetHitRoles(roleOwner);
 	}
 	public void SetAnimation(string value)
 	{
-		throw new NotImplementedException();
+		string[] array = DataUtils.SplitStringToStringList(value);
+		ownerModel.aniController.state.SetAnimation(0, array[0], array.Length > 1 && array[1].Equals("true"));
 	}
+	// The master works out each hit and every copy of the role takes it and flies; moveDir is given for a right-facing owner.
 	public void Skill_HitFly(float skillAdjust, float startSpeed, Vector2 moveDir, EnumDefine.ENUM_HitMovementType moveType)
 	{
-		throw new NotImplementedException();
+		GetHitRoles();
+		if (!roleOwner.roleMovement.facingRight)
+			moveDir.x = -moveDir.x;
+		bool isCrit = UnityEngine.Random.Range(0, 100) < roleOwner.roleAttr.crit.current;
+		for (int i = 0; i < roleOwner.hitRoles.Count; i++)
+		{
+			CombatRole role = roleOwner.hitRoles[i];
+			Vector2 dir = moveDir;
+			if (moveType == EnumDefine.ENUM_HitMovementType.E_BothNegative)
+				dir.x = -dir.x;
+			else if (moveType == EnumDefine.ENUM_HitMovementType.E_SideDepart)
+				dir.x = Mathf.Abs(dir.x) * (roleOwner.x > role.x ? -1 : 1);
+			else if (moveType == EnumDefine.ENUM_HitMovementType.E_SideGather)
+				dir.x = Mathf.Abs(dir.x) * (roleOwner.x < role.x ? -1 : 1);
+			DMGResult result = DamageCalculator.CalculateDMG(roleOwner, role, skillAdjust, isCrit);
+			role.photonView.RPC("ProjectileTakeDamageHitFlyNetwork", PhotonTargets.All, roleOwner.photonView.viewID, result.damageValue, result.hitType, result.damageType, startSpeed, dir);
+			DamageCalculator.RecycleDamageResult(result);
+		}
+		roleOwner.OnHitRoles(roleOwner.hitRoles, skillAdjust);
 	}
 	public void Skill_AddBuff(bool isSelf, int buffId, int buffStack = 1)
 	{
@@ -92,17 +114,57 @@ public class BaseSkillListener : MonoBehaviour
 		effect.localEulerAngles = new Vector3(0f, roleOwner.roleMovement.facingRight ? 0 : 180, 0f);
 		effect.localScale = Vector3.one * size;
 	}
-	public CombatRole Skill_SpawnRole(int roleId, int attrId, int aiId, int level, Vector3 pos, EnumDefine.ENUM_TeamType team)
+	public CombatRole Skill_SpawnRole(int roleId, int attrId, int aiId, int missionId, Vector3 pos, EnumDefine.ENUM_TeamType team)
 	{
-		throw new NotImplementedException();
+		CombatRole role = CombatFieldUtils.SpawnRole(roleId, attrId, aiId, pos, team);
+		role.missionId = missionId;
+		role.aiManager.isAIWorking = true;
+		return role;
 	}
+	// Hashtable "StartOffset"/"TargetOffset" ("x:y") replace the table's offsets; "Speed" (units a second) sets the flight time.
 	public void Skill_CreateProjectile(float skillAdjust, int projId, bool isCritEffect, Hashtable param = null, float size = 1f, float delay = 0f)
 	{
-		throw new NotImplementedException();
+		StaticData_ProjectileItem data = StaticDataManager.projectileLib.GetProjectileById(projId);
+		if (data == null)
+		{
+			Debug.Log("[Skill Listener][Create Projectile][No Data][" + projId + "]");
+			return;
+		}
+		Vector2 startOffset = param != null && param.ContainsKey("StartOffset") ? ParseOffset(param["StartOffset"]) : data.startOffset;
+		Vector2 targetOffset = param != null && param.ContainsKey("TargetOffset") ? ParseOffset(param["TargetOffset"]) : data.targetOffset;
+		Vector2 start = Jitter(roleOwner.positionV2 + Mirror(startOffset), data.startOffsetRand);
+		Vector2 target = Jitter(start + Mirror(targetOffset), data.targetOffsetRand);
+		float duration = param != null && param.ContainsKey("Speed") ? Vector2.Distance(start, target) / Fun.GetFloat(param["Speed"].ToString()) : data.duration;
+		StartCoroutine(SpawnProjectileDelay(data, skillAdjust, isCritEffect, start, target, duration, size, delay));
 	}
 	public void Skill_CreateProjectileTrackingTarget(float skillAdjust, int projId, bool isCritEffect)
 	{
-		throw new NotImplementedException();
+		StaticData_ProjectileItem data = StaticDataManager.projectileLib.GetProjectileById(projId);
+		if (data == null)
+			return;
+		Vector2 start = Jitter(roleOwner.positionV2 + Mirror(data.startOffset), data.startOffsetRand);
+		Vector2 target = roleOwner.aiTargetRole != null ? Jitter(roleOwner.aiTargetRole.positionV2, data.targetOffsetRand) : Jitter(start + Mirror(data.targetOffset), data.targetOffsetRand);
+		StartCoroutine(SpawnProjectileDelay(data, skillAdjust, isCritEffect, start, target, data.duration, 1f, 0f));
+	}
+	IEnumerator SpawnProjectileDelay(StaticData_ProjectileItem data, float skillAdjust, bool isCritEffect, Vector2 start, Vector2 target, float duration, float size, float delay)
+	{
+		if (delay > 0f)
+			yield return new WaitForSeconds(delay);
+		bool isCrit = UnityEngine.Random.Range(0, 100) < roleOwner.roleAttr.crit.current;
+		CombatFieldUtils.SpawnProjectile(data, roleOwner.teamType, roleOwner.photonView.viewID, skillAdjust, roleOwner.atk, isCrit, isCritEffect, start, target, data.height, duration, size);
+	}
+	Vector2 ParseOffset(object value)
+	{
+		string[] xy = value.ToString().Split(':');
+		return new Vector2(Fun.GetFloat(xy[0]), Fun.GetFloat(xy[1]));
+	}
+	Vector2 Mirror(Vector2 offset)
+	{
+		return new Vector2(roleOwner.roleMovement.facingRight ? offset.x : -offset.x, offset.y);
+	}
+	static Vector2 Jitter(Vector2 pos, Vector2 rand)
+	{
+		return pos + new Vector2(UnityEngine.Random.Range(-rand.x, rand.x), UnityEngine.Random.Range(-rand.y, rand.y));
 	}
 	public void Skill_CameraEffect_ShakeSmall(bool enableAtHit = true)
 	{

@@ -43,6 +43,11 @@ public static class BmobUtils {
             }
             return;
         }
+        ApplyServerSave(json);
+    }
+
+    // Puts a downloaded save into the server copy and shows it beside the local one.
+    public static void ApplyServerSave(string json) {
         MiGuSaveData_Download rep = JsonUtility.FromJson<MiGuSaveData_Download>(json);
         ServerRuntimeDataManager.ResetServerRuntimeDataManager();
         if (!string.IsNullOrEmpty(rep.saveData_world)) ServerRuntimeDataManager.worldData.ResetData(rep.saveData_world);

@@ -1,13 +1,12 @@
 using UnityEngine;
 
 /// <summary>
-/// Builds one JSON string from every runtime save section.
+/// Google Play cloud save: every runtime save section as one JSON snapshot in the player's saved games.
 /// </summary>
 public class CloudSaveLoad_Googleplay : MonoBehaviour 
 {
 	public static void UploadSaveData()
 	{
-        // Shows the uploading panel first; nothing here hides it again.
         UIManager.instance.dataPanel.ShowUI_Uploading();
 		MiGuSaveData_Upload saveData = new MiGuSaveData_Upload();
 		// The save is keyed by device ID rather than account ID.
@@ -22,10 +21,17 @@ public class CloudSaveLoad_Googleplay : MonoBehaviour
 		saveData.saveData_attrPassive = RuntimeDataManager.attrPassiveData.GetSaveDataText();
 		string saveValue = JsonUtility.ToJson(saveData);
 	    Debug.Log("Upload savedata : " + saveValue);
+		PlayGamesSavedGames.Save("saveData", saveValue, isSuc => {
+			if (isSuc) UIManager.instance.dataPanel.OnUploadSuc(true);
+			else UIManager.instance.dataPanel.OnUploadFailed(StaticDataManager.languageLib.GetLanaguage("uiText_Login_Fail"));
+		});
     }
 	
 	public static void DownloadSaveData()
 	{
-		
+		PlayGamesSavedGames.Load("saveData", json => {
+			if (json == null) UIManager.instance.dataPanel.OnDownload_Failed_NoData();
+			else BmobUtils.ApplyServerSave(json);
+		});
 	}
 }

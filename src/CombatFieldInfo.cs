@@ -14,6 +14,8 @@ public class CombatFieldInfo : MonoBehaviour
 	public bool isVictory;
 	public List<CombatRole> roleList = new List<CombatRole>();
 	public List<BodyPart> blockerList = new List<BodyPart>();
+	// The kit's camera, a child object of its own.
+	public CameraManager cameraManager;
 
 	void Awake()
 	{
@@ -86,11 +88,28 @@ public class CombatFieldInfo : MonoBehaviour
 
 	public void AddLoot(StaticData_LootItem lootData, int count, Vector3 pos)
 	{
-		throw new System.NotImplementedException();
+		LootItem loot = SpawnLoot("LootItem", pos).GetComponent<LootItem>();
+		loot.itemData = lootData;
+		loot.count = count;
+		loot.InitObject();
 	}
 
 	public void AddLootEquipment(StaticData_LootItem lootData, Vector3 pos, string enchant, int level)
 	{
-		throw new System.NotImplementedException();
+		LootItem_Equipment loot = SpawnLoot("LootItem_Equipment", pos).GetComponent<LootItem_Equipment>();
+		loot.itemData = lootData;
+		loot.enchant = enchant;
+		loot.InitObject();
+	}
+
+	// Loot lands a little apart from where it drops, on walkable ground.
+	GameObject SpawnLoot(string resPath, Vector3 pos)
+	{
+		Vector2 p = new Vector2(pos.x + Random.Range(-0.8f, 0.8f), pos.y + Random.Range(-0.4f, 0.4f));
+		if (!IsMovablePos(p))
+			p = pos;
+		GameObject go = PhotonNetwork.Instantiate(resPath, new Vector3(p.x, p.y, p.y), Quaternion.identity, 0);
+		go.transform.SetParent(transform);
+		return go;
 	}
 }

@@ -16,28 +16,67 @@ public static class CombatFieldUtils
 			target.photonView.RPC("AddBuffNetwork", PhotonTargets.All, buffId, value);
 	}
 
-	// Fills proj.hitRoles with the living roles of other teams whose body box meets its attack box.
-	public static void GetHitRoles(BaseProjectile proj)
+	static List<CombatRole> zoneRoles = new List<CombatRole>();
+
+	// The roles of the current zone with the main player and its pet.
+	public static List<CombatRole> GetZoneRoles()
 	{
-		proj.hitRoles.Clear();
-		if (CombatFieldInfo.instance.curZone == null)
+		zoneRoles.Clear();
+		CombatFieldInfo info = CombatFieldInfo.instance;
+		if (info.curZone != null)
+		{
+			for (int i = 0; i < info.curZone.allRoleList.Count; i++)
+			{
+				CombatRole role = info.curZone.allRoleList[i] as CombatRole;
+				if (role != null)
+					zoneRoles.Add(role);
+			}
+		}
+		if (info.mainPlayer != null && !zoneRoles.Contains(info.mainPlayer))
+			zoneRoles.Add(info.mainPlayer);
+		if (info.mainPlayer != null && info.mainPlayer.followPet != null && !zoneRoles.Contains(info.mainPlayer.followPet))
+			zoneRoles.Add(info.mainPlayer.followPet);
+		return zoneRoles;
+	}
+
+	// Fills hitRoles with the living roles of other teams whose body box meets the attack box.
+	static void GetHitRoles(BodyPart atkSize, EnumDefine.ENUM_TeamType team, List<CombatRole> hitRoles)
+	{
+		hitRoles.Clear();
+		if (atkSize == null)
 			return;
-		proj.modelManager.atkSize.ReCalculateBox();
-		List<RoleObject> list = CombatFieldInfo.instance.curZone.allRoleList;
+		atkSize.ReCalculateBox();
+		List<CombatRole> list = GetZoneRoles();
 		for (int i = 0; i < list.Count; i++)
 		{
-			CombatRole role = list[i] as CombatRole;
-			if (role == null || role.isDie || role.teamType == proj.teamType || !role.roleStatus.canBeHit.curStatus)
+			CombatRole role = list[i];
+			if (role == null || role.isDie || role.teamType == team || !role.roleStatus.canBeHit.curStatus)
 				continue;
 			role.modelManager.bodyBox.ReCalculateBox();
-			if (Intersection.TestBox2Box2(ref proj.modelManager.atkSize.bodyBox, ref role.modelManager.bodyBox.bodyBox))
-				proj.hitRoles.Add(role);
+			if (Intersection.TestBox2Box2(ref atkSize.bodyBox, ref role.modelManager.bodyBox.bodyBox))
+				hitRoles.Add(role);
 		}
+	}
+
+	public static void GetHitRoles(BaseProjectile proj)
+	{
+		GetHitRoles(proj.modelManager.atkSize, proj.teamType, proj.hitRoles);
+	}
+
+	public static void GetHitRoles(CombatRole role)
+	{
+		GetHitRoles(role.modelManager.atkSize, role.teamType, role.hitRoles);
 	}
 
 	public static BaseProjectile SpawnProjectile(StaticData_ProjectileItem projData, EnumDefine.ENUM_TeamType team, int senderViewId, float skillAdjust, float baseATK, bool isCrit, bool isCritEffect, Vector2 startPos, Vector2 targetPos, float height, float duration, float size = 1f, string param = "")
 	{
-		throw new System.NotImplementedException();
+		Transform t = ObjectPool.instance.GetObjectByResPath(projData.resPath);
+		BaseProjectile proj = t == null ? null : t.GetComponent<BaseProjectile>();
+		if (proj == null)
+			return null;
+		PhotonView sender = senderViewId > 0 ? PhotonView.Find(senderViewId) : null;
+		proj.InitProjectile(projData, team, sender == null ? null : sender.GetComponent<CombatRole>(), baseATK * skillAdjust, isCrit, isCritEffect, startPos, targetPos, height, duration, size, param);
+		return proj;
 	}
 
 	public static void SpawnLootsAtPos(List<Vector2> lootList, Vector2 pos)
@@ -49,6 +88,44 @@ public static class CombatFieldUtils
 
 	public static void SpawnFollowPetForRole(int petId, CombatRole_Player owner, bool isNew)
 	{
-		throw new System.NotImplementedException();
+		StaticData_FollowPetItem petData = StaticDataManager.followpetLib.GetFollowPetDataById(petId);
+		if (petData == null)
+			return;
+		if (owner.followPet != null)
+		{
+			((RoleAIManager_FollowPet)owner.followPet.aiManager).DiposePetAI();
+			owner.followPet.DisposeRole();
+		}
+		int level = Mathf.Clamp(RuntimeDataManager.petData.GetPetLevel(petId), 0, petData.attrIdList.Length - 1);
+		CombatRole pet = SpawnRole(petData.roleId, petData.attrIdList[level], petData.aiId, owner.position, owner.teamType);
+		pet.aiManager = new RoleAIManager_FollowPet(pet, pet.aiManager.aiData, owner);
+		pet.aiManager.isAIWorking = true;
+		owner.followPetId = petId;
+		owner.followPet = pet;
+	}
+
+	// Spawns a role from its table row's prefab, tells the other clients, and puts it in the field.
+	public static CombatRole SpawnRole(int roleId, int attrId, int aiId, Vector3 pos, EnumDefine.ENUM_TeamType team)
+	{
+		StaticData_RoleItem data = StaticDataManager.roleLib.GetRoleItemById(roleId);
+		GameObject go = PhotonNetwork.Instantiate(data.modelResPath[0], new Vector3(pos.x, pos.y, pos.y), Quaternion.identity, 0);
+		go.transform.SetParent(CombatFieldInfo.instance.transform);
+		CombatRole role = go.GetComponent<CombatRole>();
+		role.InitRole(roleId, aiId, attrId, team, 0);
+		role.photonView.RPC("InitRoleNetwork", PhotonTargets.Others, role.roleName, PhotonNetwork.player.ID, roleId, aiId, attrId, (int)team, 0, role.roleAttr.curHP, role.roleAttr.curHPCount, role.roleAttr.curMP, role.roleAttr.curRage);
+		CombatFieldInfo.instance.AddRole(role);
+		return role;
+	}
+
+	// A zone's monster drops gold and a soul where it dies.
+	public static void OnZoneRoleDie(CombatRole role, Vector2 hitDir)
+	{
+		role.Event_OnDie -= OnZoneRoleDie;
+		if (!PhotonNetwork.isMasterClient)
+			return;
+		List<Vector2> loots = new List<Vector2>();
+		loots.Add(new Vector2(Config.LOOTID_GOLD, Mathf.Max(1, Mathf.CeilToInt(role.roleAttr.maxHP.current / 10f))));
+		loots.Add(new Vector2(Config.LOOTID_SOUL, 1));
+		SpawnLootsAtPos(loots, role.positionV2);
 	}
 }

@@ -20,6 +20,7 @@ public class CombatField_ZoneItem_Leave : MonoBehaviour
 	public Rect leaveRange;
 	public CombatField_LeaveHintItem treasureExitHint;
 
+	[System.NonSerialized]
 	public CombatField_Zones nextZone;
 	// Entrance of nextZone where the player arrives.
 	public int entranceIdx;

@@ -16,7 +16,7 @@ public class CombatField_Zones : MonoBehaviour
 	SceneObject_Blocker[] blockerList = new SceneObject_Blocker[0];
 	bool isInited;
 
-	void Start()
+	void Awake()
 	{
 		GameStarter.instance.OnCombatFieldZoneLoaded(this);
 	}
@@ -57,9 +57,60 @@ public class CombatField_Zones : MonoBehaviour
 			teManager.InitTEManager(this);
 	}
 
+	// Each spawner puts out as many enemies as the difficulty's count range says, inside its range; arena waves wait hidden.
 	void SpawnZoneRoles()
 	{
-		throw new System.NotImplementedException();
+		EnumDefine.ENUM_Difficuty difficuty = RuntimeDataManager.worldData.curDifficuty;
+		SceneEdit_Spawner[] spawners = GetComponentsInChildren<SceneEdit_Spawner>();
+		for(int i = 0; i < spawners.Length; ++i)
+		{
+			Vec2 c = difficuty == EnumDefine.ENUM_Difficuty.E_Hard ? spawners[i].hardCount : difficuty == EnumDefine.ENUM_Difficuty.E_Onelife ? spawners[i].onelifeCount : spawners[i].normalCount;
+			int count = Random.Range(c.x, c.y + 1);
+			for(int j = 0; j < count; ++j)
+			{
+				CombatRole role = SpawnZoneRole(spawners[i].GetSpawnRole(), spawners[i].transform.position, spawners[i].spawnRange);
+				if(role != null)
+					role.aiManager.isAIWorking = true;
+			}
+		}
+		SceneEdit_Spawner_ArenaTower[] arenaSpawners = GetComponentsInChildren<SceneEdit_Spawner_ArenaTower>();
+		for(int i = 0; i < arenaSpawners.Length; ++i)
+		{
+			SceneEdit_Spawner_ArenaTower spawner = arenaSpawners[i];
+			spawner.waveRoleList.Clear();
+			for(int w = 0; w < spawner.wave; ++w)
+			{
+				List<CombatRole> list = new List<CombatRole>();
+				int count = Random.Range(spawner.normalCount.x, spawner.normalCount.y + 1);
+				for(int j = 0; j < count; ++j)
+				{
+					CombatRole role = SpawnZoneRole(spawner.GetSpawnRole(), spawner.transform.position, spawner.spawnRange);
+					if(role != null)
+					{
+						role.gameObject.SetActive(false);
+						list.Add(role);
+					}
+				}
+				spawner.waveRoleList.Add(list);
+			}
+			spawner.InitSpawner();
+			spawner.StartWave();
+		}
+	}
+
+	CombatRole SpawnZoneRole(SceneEdit_Role refRole, Vector3 center, Rect range)
+	{
+		if(refRole == null)
+			return null;
+		StaticData_RoleItem data = StaticDataManager.roleLib.GetRoleItemById(refRole.roleId);
+		Vector3 pos = center + new Vector3(Random.Range(range.xMin, range.xMax), Random.Range(range.yMin, range.yMax), 0f);
+		CombatRole role = CombatFieldUtils.SpawnRole(data.roleId, data.attrId, data.aiId, pos, EnumDefine.ENUM_TeamType.E_Enemy);
+		role.Event_OnDie += CombatFieldUtils.OnZoneRoleDie;
+		if(string.IsNullOrEmpty(data.bossPortraitPath))
+			UIManager.instance.combatfieldPanel.SubmitFloatingHPBar(role);
+		else
+			UIManager.instance.combatfieldPanel.SubmitBossInfo(role);
+		return role;
 	}
 
 	// Called by CombatFieldInfo.SetCurZone once curZone is this zone.

@@ -230,7 +230,13 @@ public class CombatRole : RoleObject
 	[PunRPC]
 	public void ProjectileTakeDamageHitFlyNetwork(int projViewID, float damageValue, DMGResult.Enum_DMG_HitType hitType, DMGResult.ENUM_DMG_Type dmgType, float startSpeed, Vector2 moveDir)
 	{
-		throw new System.NotImplementedException();
+		// A hit that lands throws the role along moveDir for as long as startSpeed keeps it up.
+		bool isBlock = isBlockHit(moveDir);
+		TakeDamage(-damageValue, hitType, dmgType, moveDir, true);
+		if (isDie || isBlock || hitType == DMGResult.Enum_DMG_HitType.E_Miss || startSpeed <= 0f || !roleStatus.canBeHit.curStatus)
+			return;
+		float time = startSpeed / 15f;
+		roleMovement.TweenTo(moveDir * time * 0.5f, time, TweenLiteDesc.EaseType.easeOutCirc);
 	}
 
 	// A negative value is damage, a positive one heals.
@@ -270,6 +276,7 @@ public class CombatRole : RoleObject
 
 	public virtual void OnHitRoles(List<CombatRole> hRoles, float skillAdjust)
 	{
+		passiveManager.OnHitRoles(hRoles);
 		for (int i = 0; i < hRoles.Count; i++)
 		{
 			if (hRoles[i] != null && hRoles[i].isDie)

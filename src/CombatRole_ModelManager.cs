@@ -35,7 +35,7 @@ public class CombatRole_ModelManager : MonoBehaviour
 			aniController.state.Event -= OnAnimEvent;
 			aniController.state.Event += OnAnimEvent;
 		}
-		skillListenerList = GetComponentsInChildren<BaseSkillListener>(true);
+		skillListenerList = o.GetComponentsInChildren<BaseSkillListener>(true);
 		for (int i = 0; i < skillListenerList.Length; i++)
 			skillListenerList[i].SetOwner(this);
 	}

@@ -124,6 +124,9 @@ public class CombatRole_Player : CombatRole
 
 	private Dictionary<EnumDefine.ENUM_CombatFieldAttrType,float> talentAttrDic = new Dictionary<EnumDefine.ENUM_CombatFieldAttrType, float>();
 	private Dictionary<int,int> talentPassiveDic = new Dictionary<int, int>();
+	// Keys and max potions the talents added since the last SetKey / OnSetMaxHPBottle.
+	private int talentKey = 0;
+	private int talentHPBottle = 0;
 	CombatField_ZoneItem_Leave curLeaveZone = null;
     
 	public event Delegate_CombatRolePlayer_OnAdjustKey Event_CombatRolePlayer_OnAdjustKey;
@@ -308,6 +311,11 @@ public class CombatRole_Player : CombatRole
 		{
 			passiveManager.RemovePassive(kvp.Key, kvp.Value, false);
 		}
+		if(photonView.isMine && talentKey != 0)
+			photonView.RPC("AdjustKeyNetwork",PhotonTargets.All, -talentKey);
+		OnAdjustMaxHPBottle(-talentHPBottle);
+		talentKey = 0;
+		talentHPBottle = 0;
 		
 		//还原世界参数设置，初始属性默认值。
 		startCoin = 0;
@@ -333,6 +341,7 @@ public class CombatRole_Player : CombatRole
 		doubleChest = 0;
 
 		talentAttrDic.Clear();
+		talentPassiveDic.Clear();
 		foreach(KeyValuePair<int,int> kvp in talentDic)
 		{
 			int talentLevel = kvp.Value;
@@ -451,12 +460,15 @@ public class CombatRole_Player : CombatRole
 								break;
 							case EnumDefine.ENUM_WorldParamType.E_HasKey:
 								//当前拥有钥匙，暂时为进入新区域时的数量
-								photonView.RPC("AdjustKeyNetwork",PhotonTargets.All, value * curStack);
+								talentKey += value * curStack;
+								if(photonView.isMine)
+									photonView.RPC("AdjustKeyNetwork",PhotonTargets.All, value * curStack);
 								break;	
 							case EnumDefine.ENUM_WorldParamType.E_StartKey:
 								startKey += value * curStack;
 								break;	
 							case EnumDefine.ENUM_WorldParamType.E_HPBottle:
+								talentHPBottle += value * curStack;
 								OnAdjustMaxHPBottle(value * curStack);
 								break;	
 							case EnumDefine.ENUM_WorldParamType.E_OneMoreChest:
@@ -484,6 +496,7 @@ public class CombatRole_Player : CombatRole
     public void SetKey(int value)
     {
 		key_bytes = MemHelper.GetBytes(0, AttributeItem._byteXor);
+		talentKey = 0;
         AdjustKey(value);
     }
 
@@ -946,6 +959,7 @@ public class CombatRole_Player : CombatRole
 	{
         int lastValue = MemHelper.GetInt(maxhpBottle_bytes, AttributeItem._byteXor);
         int curValue = value;
+		talentHPBottle = 0;
 		
         MemHelper.Add(ref maxhpBottle_bytes, (curValue - lastValue), AttributeItem._byteXor);
 		OnSetHPBottle(curHPBottle);

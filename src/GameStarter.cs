@@ -219,6 +219,7 @@ public class GameStarter : MonoBehaviour
                     Config.DAILYREWARD_COUNT = Fun.GetInt(contentStrArr[1]);
                     break;
                 case "WISHINGPOOL_COST":
+                    Config.WISHINGPOOL_COST = Fun.GetInt(contentStrArr[1]);
                     break;
                 case "WISHINGPOOL_LOOTSTRING":
                     Config.WISHINGPOOL_LOOTSTRING = contentStrArr[1];
@@ -614,6 +615,8 @@ public class GameStarter : MonoBehaviour
         // tower progress.
         if (RuntimeDataManager.combatFieldData.combatFieldType == EnumDefine.ENUM_CombatFieldType.E_ArenaTower)
         {
+            // OnLoadNewLevel loads levelList[curlevelIdx] itself.
+            curlevelIdx = playerData.levelIdx;
             RestartGameForArenaTower(false);
         }
         else
@@ -686,9 +689,9 @@ public class GameStarter : MonoBehaviour
         if (RuntimeDataManager.worldData.isStaticHair)
         {
             hairId = RuntimeDataManager.worldData.currentHair;
-            hairColor.r = RuntimeDataManager.worldData.hairColor_r;
-            hairColor.g = RuntimeDataManager.worldData.hairColor_g;
-            hairColor.b = RuntimeDataManager.worldData.hairColor_b;
+            hairColor.r = RuntimeDataManager.worldData.hairColor_r / 255f;
+            hairColor.g = RuntimeDataManager.worldData.hairColor_g / 255f;
+            hairColor.b = RuntimeDataManager.worldData.hairColor_b / 255f;
         }
         CombatFieldInfo.instance.mainPlayer.SetPlayerHair(hairId, hairColor);
         CombatFieldInfo.instance.mainPlayer.transform.position = new Vector3(-100f, -100f, 0f);
@@ -1067,7 +1070,8 @@ public class GameStarter : MonoBehaviour
                 mainZone.zoneData.leaveZoneList[randomIdx].leaveType = CombatField_ZoneItem_Leave.ENUM_LeaveType.E_NextZone;
                 // StartGame has already incremented curlevelIdx, so the current level's slot is
                 // curlevelIdx - 1.
-                hasTreasureList[curlevelIdx - 1] = true;
+                if (curlevelIdx > 0)
+                    hasTreasureList[curlevelIdx - 1] = true;
 
                 if (!string.IsNullOrEmpty(treasureName))
                 {
@@ -1082,6 +1086,7 @@ public class GameStarter : MonoBehaviour
                     {
                         mainZone.zoneData.leaveZoneList[randomIdx].treasureExitHint.GetComponent<CombatField_LeaveHintItem>().ShowDirectionIcon(mainZone.zoneData.leaveZoneList[randomIdx].leaveDir);
                     }
+                    UIManager.instance.loadingPanel.UpdateProcess(1f, StaticDataManager.languageLib.GetLanaguage("uiText_Loading_loadingMainScene"), true);
                 }
                 
             }
@@ -1274,7 +1279,7 @@ public class GameStarter : MonoBehaviour
             {
                 // Only one pending purchase is delivered per main hall visit. It is removed and
                 // saved right away so it is not delivered again.
-                IAPUtils.instance.TransactionPurchased(RuntimeDataManager.worldData.purchasedIdList[0]);
+                IAPUtils.instance.DeliverPurchasedSoul(RuntimeDataManager.worldData.purchasedIdList[0]);
                 RuntimeDataManager.worldData.purchasedIdList.RemoveAt(0);
                 RuntimeDataManager.worldData.SaveRuntimeData();
                 RuntimeDataManager.UpdateUserData(false, true, false, false, false, false, false, false);

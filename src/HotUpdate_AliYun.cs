@@ -83,12 +83,12 @@ public class HotUpdate_AliYun : MonoBehaviour {
             int serverLevelVer_3 = Fun.GetInt(ver[2]);
 
             isLoadExcelData = false;
-            if (serverExcelVer_1 > localExcelVer_1 || serverExcelVer_2 > localExcelVer_2 || serverExcelVer_3 > localExcelVer_3) {
+            if (Config.Ver1SmallerVer2(localExcelVer, serverExcelVer)) {
                 isLoadExcelData = true;
             }
 
             isLoadLevelData = false;
-            if (serverLevelVer_1 > localLevelVer_1 || serverLevelVer_2 > localLevelVer_2 || serverLevelVer_3 > localLevelVer_3) {
+            if (Config.Ver1SmallerVer2(localLevelVer, serverLevelVer)) {
                 isLoadLevelData = true;
             }
 
@@ -163,7 +163,7 @@ public class HotUpdate_AliYun : MonoBehaviour {
                 int serverAdd_2 = Fun.GetInt(localver[1]);
                 int serverAdd_3 = Fun.GetInt(localver[2]);
                 bool isNewAPK = false;
-                if (serverAdd_1 > localAdd_1 || serverAdd_2 > localAdd_2 || serverAdd_3 > localAdd_3) {
+                if (Config.Ver1SmallerVer2(localAPKVer, serverAPKVer)) {
                     isNewAPK = true;
                 }
 
@@ -199,12 +199,12 @@ public class HotUpdate_AliYun : MonoBehaviour {
                     Debug.Log("Level ver : " + localLevelVer + " :: " + serverLevelVer);
 
                     isLoadExcelData = false;
-                    if (serverExcelVer_1 > localExcelVer_1 || serverExcelVer_2 > localExcelVer_2 || serverExcelVer_3 > localExcelVer_3) {
+                    if (Config.Ver1SmallerVer2(localExcelVer, serverExcelVer)) {
                         isLoadExcelData = true;
                     }
 
                     isLoadLevelData = false;
-                    if (serverLevelVer_1 > localLevelVer_1 || serverLevelVer_2 > localLevelVer_2 || serverLevelVer_3 > localLevelVer_3) {
+                    if (Config.Ver1SmallerVer2(localLevelVer, serverLevelVer)) {
                         isLoadLevelData = true;
                     }
 
@@ -374,7 +374,7 @@ public class HotUpdate_AliYun : MonoBehaviour {
                 if (GameStarter.networkConfig == "set") {
                     GameStarter.instance.ResetConfig(config);
                 }
-                GameStarter.networkConfig = www.text;
+                GameStarter.networkConfig = config;
                 StartCoroutine(GetTitleNotification(0));
             } else {
                 UnityEngine.Debug.LogError("Get network config Error : " + www.error);

@@ -34,7 +34,12 @@ public class IAPUtils : MonoBehaviour {
     }
 
    public void TransactionPurchased(string productIdentifier) {
-        ProcessSuc(productIdentifier);
+        ProcessSuc(productIdentifier, false);
+    }
+
+    // Pays the soul of a purchase that was kept for the main hall; its other rewards were granted at once.
+    public void DeliverPurchasedSoul(string productIdentifier) {
+        ProcessSuc(productIdentifier, true);
     }
 
     public void TransactionFailed(string productIdentifier, string errorMessage) {
@@ -44,7 +49,7 @@ public class IAPUtils : MonoBehaviour {
     }
 
     void TransactionRestored(string productIdentifier) {
-        ProcessSuc(productIdentifier);
+        ProcessSuc(productIdentifier, false);
     }
 
     void TransactionCancelled(string productIdentifier) {
@@ -57,7 +62,7 @@ public class IAPUtils : MonoBehaviour {
 
     void RestoreFailed(string errorMessage) {}
 
-    void ProcessSuc(string productIdentifier) {
+    void ProcessSuc(string productIdentifier, bool isSoulOnly) {
         UnityEngine.Debug.Log("Process puchase suc : " + productIdentifier);
         for(int i = 0; i < StaticDataManager.storeProductLib.productList.Length; i++) {
             if(productIdentifier == StaticDataManager.storeProductLib.productList[i].netProductId) {
@@ -69,6 +74,7 @@ public class IAPUtils : MonoBehaviour {
                 string[] reward = DataUtils.SplitStringToStringList(StaticDataManager.storeProductLib.productList[i].productParam1);
                 for(int j = 0; j < reward.Length; j++) {
                     string[] paramTemp = reward[j].Split(':');
+                    if (isSoulOnly && paramTemp[0] != "AddSoul") continue;
                     switch(paramTemp[0]) {
                         case "AddSoul":
                             int addValue = Fun.GetInt(paramTemp[1]);

@@ -1,4 +1,6 @@
 using UnityEngine;
+using System.IO;
+using System.Collections.Generic;
 
 public class MultiPlay_Logic : Photon.MonoBehaviour
 {
@@ -19,10 +21,19 @@ public class MultiPlay_Logic : Photon.MonoBehaviour
 		loadedPlayerCount = 0;
 		leaveZonePlayerCount = 0;
 		if (gs.curlevelIdx >= gs.levelList.Count)
+		{
+			// A cleared arena layer leads to the next one.
+			if (RuntimeDataManager.combatFieldData.combatFieldType == EnumDefine.ENUM_CombatFieldType.E_ArenaTower)
+			{
+				RuntimeDataManager.arenaTowerData.AddLayer();
+				RuntimeDataManager.arenaTowerData.RecheckArenaAchievement();
+			}
 			gs.ResetLevelList();
+		}
+		RuntimeDataManager.combatFieldData.curLevel++;
+		Runtime_PlayerCombatFieldData.SaveRun(gs.curlevelIdx);
 		StaticData_SceneItem curScene = StaticDataManager.sceneLib.GetSceneDataById(gs.levelList[gs.curlevelIdx]);
 		gs.curlevelIdx++;
-		RuntimeDataManager.combatFieldData.curLevel++;
 
 		string treasureLevelName = string.Empty;
 		if (curScene.exitCount > 1 && gs.levelTreasureList.Count > 0)
@@ -34,9 +45,26 @@ public class MultiPlay_Logic : Photon.MonoBehaviour
 		gs.LoadNewZone(curScene.scenePath, treasureLevelName);
 	}
 
+	// The run is over: its results go into the saves and the saved run is dropped.
 	public void OnSaveAllCombatResult(bool isWin)
 	{
-		throw new System.NotImplementedException();
+		RuntimeData_CombatField cf = RuntimeDataManager.combatFieldData;
+		RuntimeData_WorldData world = RuntimeDataManager.worldData;
+		if (isWin)
+			world.SetIsFinished();
+		world.UpdateKDData(cf.kdData);
+		world.SetCurSoul(CombatFieldInfo.instance.mainPlayer.soul, true);
+		List<Vec2> loot = new List<Vec2>();
+		foreach (var kv in CombatFieldInfo.instance.mainPlayer.inventory.inventoryDic)
+			loot.Add(new Vec2(kv.Key, kv.Value));
+		RuntimeDataManager.resouceItemData.AddResource(loot);
+		foreach (int id in cf.unlockedEquipList)
+			RuntimeDataManager.equipData.UnlockEquip(id);
+		foreach (int id in cf.unlockedPassiveList)
+			RuntimeDataManager.passiveData.UnlockPassive(id);
+		if (File.Exists(Runtime_PlayerCombatFieldData.path))
+			File.Delete(Runtime_PlayerCombatFieldData.path);
+		RuntimeDataManager.UpdateUserData(false, true, false, true);
 	}
 
 	[PunRPC]

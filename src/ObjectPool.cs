@@ -23,6 +23,13 @@ public class ObjectPool : MonoBehaviour {
     void Awake() {
         _instance = this;
         DontDestroyOnLoad(gameObject);
+        // Pre-spawned at the start: the target mark and each projectile of the table.
+        staticRemainDic["Utils/ProjectileTargetPosMark"] = 2;
+        if (StaticDataManager.projectileLib != null && StaticDataManager.projectileLib.projectileList != null) {
+            foreach (StaticData_ProjectileItem p in StaticDataManager.projectileLib.projectileList) {
+                staticRemainDic[p.resPath] = 2;
+            }
+        }
     }
 
     public void CreateResMultiple(string resPath, int count, bool isKeepOnLoad) {

@@ -1,3 +1,5 @@
+using UnityEngine;
+
 public class RoleAIManager_Pet : RoleAIManager
 {
 	public CombatRole ownerRole;
@@ -5,6 +7,18 @@ public class RoleAIManager_Pet : RoleAIManager
 	public RoleAIManager_Pet(CombatRole o, StaticData_RoleAIItem data, CombatRole master) : base(o, data)
 	{
 		ownerRole = master;
+	}
+
+	// Without a target the pet walks back beside its owner.
+	protected override void OnNoTarget()
+	{
+		if (ownerRole == null || ownerRole.isDie)
+		{
+			base.OnNoTarget();
+			return;
+		}
+		Vector2 g = ownerRole.positionV2 + new Vector2(ownerRole.roleMovement.facingRight ? -1f : 1f, 0.3f) - owner.positionV2;
+		owner.curMoveDir = g.magnitude > 0.5f ? g.normalized : Vector2.zero;
 	}
 
 	public void DiposePetAI()

@@ -47,9 +47,18 @@ public class RoleBuffItem
 		}
 	}
 
+	// Damage-over-time buffs hurt by their value (times param1 when set) each tick.
 	void OnTickBuff()
 	{
-		throw new System.NotImplementedException();
+		DMGResult.ENUM_DMG_Type dmgType;
+		switch (buffData.buffType)
+		{
+		case EnumDefine.ENUM_CombatFieldBuffType.E_Fire: dmgType = DMGResult.ENUM_DMG_Type.E_Fire; break;
+		case EnumDefine.ENUM_CombatFieldBuffType.E_Poison: dmgType = DMGResult.ENUM_DMG_Type.E_Poison; break;
+		default: return;
+		}
+		float dmg = value * (string.IsNullOrEmpty(buffData.param1) ? 1f : Fun.GetFloat(buffData.param1));
+		owner.TakeDamage(-dmg, DMGResult.Enum_DMG_HitType.E_Hit, dmgType, Vector2.zero, false);
 	}
 
 	public void OnRemoveBuff()

@@ -20,12 +20,15 @@ public class RoleBuffManager
 		return null;
 	}
 
-	// A buff already on the role is refreshed instead of stacked.
+	// A buff already on the role is refreshed; a stacking one adds its value up to maxStack.
 	public void AddBuff(int buffId, int value)
 	{
 		StaticData_BuffItem data = StaticDataManager.buffLib.GetBuffById(buffId);
 		if (data == null)
 			return;
+		RoleBuffItem old = GetBuffById(buffId);
+		if (old != null && data.buffMaxStack > 1)
+			value = System.Math.Min(old.value + value, data.buffMaxStack);
 		RemoveBuffById(buffId);
 		RoleBuffItem item = new RoleBuffItem(owner, data, value);
 		buffList.Add(item);

@@ -79,7 +79,7 @@ public class RoleEquipmentManager
 			owner.roleAttr.AdjustAttr(list[i].Key, list[i].Value);
 	}
 
-	// "[E_BaseATK:5][E_Crit:2]" -> pairs; unknown names are skipped.
+	// "[E_BaseATK:5][ATTR:E_Crit:2]" -> pairs; unknown names are skipped.
 	public static List<KeyValuePair<EnumDefine.ENUM_CombatFieldAttrType, float>> ParseAttr(string str)
 	{
 		List<KeyValuePair<EnumDefine.ENUM_CombatFieldAttrType, float>> result = new List<KeyValuePair<EnumDefine.ENUM_CombatFieldAttrType, float>>();
@@ -89,9 +89,10 @@ public class RoleEquipmentManager
 		for (int i = 0; i < paramList.Length; i++)
 		{
 			string[] paramA = paramList[i].Split(':');
+			int k = paramA[0] == "ATTR" ? 1 : 0;
 			EnumDefine.ENUM_CombatFieldAttrType type;
-			if (paramA.Length > 1 && System.Enum.TryParse(paramA[0].Trim(), out type))
-				result.Add(new KeyValuePair<EnumDefine.ENUM_CombatFieldAttrType, float>(type, Fun.GetFloat(paramA[1])));
+			if (paramA.Length > k + 1 && System.Enum.TryParse(paramA[k].Trim(), out type))
+				result.Add(new KeyValuePair<EnumDefine.ENUM_CombatFieldAttrType, float>(type, Fun.GetFloat(paramA[k + 1])));
 		}
 		return result;
 	}

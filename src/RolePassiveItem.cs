@@ -29,6 +29,14 @@ public class RolePassiveItem
 		}
 	}
 
+	// param1's entry for the passive's level ("[a][b]…", level 1 first).
+	public int GetLevelParam()
+	{
+		string[] values = DataUtils.SplitStringToStringList(passiveData.param1);
+		int level = RuntimeDataManager.passiveData == null ? 1 : RuntimeDataManager.passiveData.GetPassiveLevel(passiveData.passiveId);
+		return values.Length == 0 ? Fun.GetInt(passiveData.param1) : Fun.GetInt(values[UnityEngine.Mathf.Clamp(level - 1, 0, values.Length - 1)]);
+	}
+
 	public virtual void OnRemovePassive()
 	{
 		for (int i = 0; i < attrList.Count; i++)

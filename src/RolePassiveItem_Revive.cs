@@ -5,7 +5,7 @@ public class RolePassiveItem_Revive : RolePassiveItem
 
 	public RolePassiveItem_Revive(CombatRole o, StaticData_RolePassiveItem data) : base(o, data)
 	{
-		reviveHPPer = Fun.GetInt(data.param1);
+		reviveHPPer = GetLevelParam();
 	}
 
 	public void SetIsUsed()

@@ -48,6 +48,25 @@ public class RolePassiveManager
 		passiveList.Remove(item);
 	}
 
+	// Fire and poison passives put their buff, worth the level's param1, on the living roles hit that did not block, dodge or shield it.
+	public void OnHitRoles(List<CombatRole> hitRoles)
+	{
+		for (int i = 0; i < passiveList.Count; i++)
+		{
+			string type = passiveList[i].passiveData.passiveType;
+			int buffId = type == "E_Fire" ? Config.BUFF_FIRE : type == "E_Poison" ? Config.BUFF_POISON : 0;
+			if (buffId == 0)
+				continue;
+			int value = passiveList[i].GetLevelParam();
+			for (int j = 0; j < hitRoles.Count; j++)
+			{
+				CombatRole role = hitRoles[j];
+				if (role != null && !role.isDie && !role.isBlockState && !role.roleAttr.isMiss && !role.isCleanDamage)
+					CombatFieldUtils.AddBuff(owner, role, buffId, value);
+			}
+		}
+	}
+
 	public void RemoveAllPassive()
 	{
 		for (int i = 0; i < passiveList.Count; i++)

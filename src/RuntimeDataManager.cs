@@ -63,12 +63,46 @@ public static class RuntimeDataManager
         dailyRewardData.InitRuntimeData_DailyReward();
     }
 
+    // Sections flagged since the last upload: world, equip, resource, talent, passive, pet, other.
+    static bool[] pendingSections = new bool[7];
+
     /// <summary>
-    /// Sends the flagged parts of the save to the player's cloud copy: world, equipment,
-    /// resources, talents, passives, pets, then achievements and potions.
+    /// Hands the flagged sections (all with isAll) on to the player's cloud copy on this platform,
+    /// keeping the copy's other sections; other is achievements and potions. Calls made before an
+    /// answer arrives go up together with it.
     /// </summary>
     public static void UpdateUserData(bool isAll, bool world = false, bool equip = false, bool resource = false, bool talent = false, bool passive = false, bool pet = false, bool other = false)
     {
-        throw new System.NotImplementedException();
+        bool[] flags = { world, equip, resource, talent, passive, pet, other };
+        for (int i = 0; i < flags.Length; i++) pendingSections[i] |= isAll || flags[i];
+        string id = Config.GetUniqueID();
+        string platform = HotUpdate.instance.platformIdx;
+        System.Action<string> merge = json =>
+        {
+            bool[] s = pendingSections;
+            if (System.Array.IndexOf(s, true) < 0) return;
+            pendingSections = new bool[7];
+            MiGuSaveData_Upload data = string.IsNullOrEmpty(json) ? null : JsonUtility.FromJson<MiGuSaveData_Upload>(json);
+            if (data == null) data = new MiGuSaveData_Upload();
+            data.deviceUniqueId = id;
+            if (s[0]) data.saveData_world = worldData.GetSaveDataString();
+            if (s[1]) data.saveData_equip = equipData.GetSaveDataText();
+            if (s[2]) data.saveData_resource = resouceItemData.GetSaveDataText();
+            if (s[3]) data.saveData_talent = talentData.GetSaveDataText();
+            if (s[4]) data.saveData_passive = passiveData.GetSaveDataText();
+            if (s[5]) data.saveData_pet = petData.GetSaveDataText();
+            if (s[6])
+            {
+                data.saveData_achievement = achievementData.GetSaveDataText();
+                data.saveData_attrPassive = attrPassiveData.GetSaveDataText();
+            }
+            string upload = JsonUtility.ToJson(data);
+            if (platform == Config.PLATFORM_MIGU) AndroidPlatformPay.requestUrlFromJava("UploadSaveData", upload, null);
+            else if (platform == Config.PLATFORM_GOOGLEPLAY) PlayGamesSavedGames.Save("saveData", upload, null);
+            else BmobCloud.Save("SaveData", id, upload, null);
+        };
+        if (platform == Config.PLATFORM_MIGU) AndroidPlatformPay.requestUrlFromJava("DownloadSaveData", id, merge);
+        else if (platform == Config.PLATFORM_GOOGLEPLAY) PlayGamesSavedGames.Load("saveData", merge);
+        else BmobCloud.Load("SaveData", id, (json, error) => merge(json));
     }
 }

@@ -150,8 +150,8 @@ public class RuntimeData_Equipments{
 	}
 
 	/// <summary>
-	/// Counts items at exactly levels 1, 2 and 3; a level-N achievement counts items at N or higher
-	/// up to 3. For example, param "2,4" needs at least four items at level 2 or 3.
+	/// Items at level 3 and above share the top tier; a level-N achievement counts items at N or
+	/// higher. For example, param "2,4" needs at least four items at level 2 or above.
 	/// </summary>
 	public void ReCheckAchievement(){
 		int levelOne = 0;
@@ -163,7 +163,7 @@ public class RuntimeData_Equipments{
 				levelOne++;
 			}else if(pair.Value == 2){
 				levelTwo++;
-			}else if(pair.Value == 3){
+			}else if(pair.Value >= 3){
 				levelThree++;
 			}
 		}

@@ -106,7 +106,7 @@ public class RuntimeData_Passive{
 	}
 
 	/// <summary>
-	/// Same tiering as equipment: level-N achievements count passives at level N through 3.
+	/// Same tiering as equipment: level-N achievements count passives at level N or above.
 	/// </summary>
 	public void ReCheckAchievement(){
 		int levelOne = 0;
@@ -118,7 +118,7 @@ public class RuntimeData_Passive{
 				levelOne++;
 			}else if(pair.Value == 2){
 				levelTwo++;
-			}else if(pair.Value == 3){
+			}else if(pair.Value >= 3){
 				levelThree++;
 			}
 		}

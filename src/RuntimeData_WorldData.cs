@@ -225,8 +225,8 @@ public class RuntimeData_WorldData {
         this.isDelMachineID = saveData == null ? false : saveData.isDelMachineID;
         this.isShared = saveData == null ? false : saveData.isShared;
 
-        // Fresh or incomplete saves are rewritten so they carry the version and device stamps.
-        if (saveData == null || string.IsNullOrEmpty(saveData.apkVersion) || string.IsNullOrEmpty(saveData.deviceUniCode))
+        // Fresh or incomplete local saves are rewritten so they carry the version and device stamps; a server copy writes nothing.
+        if (this == RuntimeDataManager.worldData && (saveData == null || string.IsNullOrEmpty(saveData.apkVersion) || string.IsNullOrEmpty(saveData.deviceUniCode)))
         {
             this.SaveRuntimeData();
         }
@@ -245,8 +245,8 @@ public class RuntimeData_WorldData {
     }
 
     public void SetIsFinished() {
-        // Only the main field counts. Onelife finishes are counted together with Hard.
-        if (RuntimeDataManager.combatFieldData.combatFieldType == EnumDefine.ENUM_CombatFieldType.E_MainField) {
+        // Only a normal run counts. Onelife finishes are counted together with Hard.
+        if (RuntimeDataManager.combatFieldData.combatFieldType == EnumDefine.ENUM_CombatFieldType.E_Normal) {
             bool firstTime = false;
             if (!isFinishNormalLevels) {
                 firstTime = true;

@@ -61,6 +61,8 @@ public class SceneEdit_Spawner_ArenaTower : MonoBehaviour
 		// Set before any role is activated, so a death during the staggered spawn still counts
 		// down.
 		nextWaveCount = curWaveRoleList.Count;
+		// Advanced before the staggered spawn, so a wave that dies within it starts the next one.
+		curWave++;
 		int i = 0;
 		while(i < curWaveRoleList.Count)
 		{
@@ -73,9 +75,6 @@ public class SceneEdit_Spawner_ArenaTower : MonoBehaviour
 			i++;
 			yield return new WaitForSeconds(0.2f);
 		}
-		// Advanced only after the whole wave is out, so the next StartWave reads the following
-		// list.
-		curWave++;
 	}
 
 	/// <summary>

@@ -14,8 +14,7 @@ public class SpawnLootHelper : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // A negative nextSpawn stops Update. If the list is already empty on the first tick, the
-        // timer stays negative and the object is never destroyed.
+        // A negative nextSpawn stops Update.
         if (this.nextSpawn >= 0)
         {
             this.nextSpawn -= TimeManager.deltaTime;
@@ -27,8 +26,11 @@ public class SpawnLootHelper : MonoBehaviour
                     int value = Fun.GetInt(this.loots[0].y);
                     StaticData_LootItem li = StaticDataManager.lootItemLib.GetLootItemById(id);
 
-                    // Weapons and armor get a random enchant, and their y value is not used.
-                    if (li.itemType == EnumDefine.ENUM_ItemType.E_EquipWPN || li.itemType == EnumDefine.ENUM_ItemType.E_EquipArmor)
+                    // Weapons and armor get a random enchant, and their y value is not used. An unknown id drops nothing.
+                    if (li == null)
+                    {
+                    }
+                    else if (li.itemType == EnumDefine.ENUM_ItemType.E_EquipWPN || li.itemType == EnumDefine.ENUM_ItemType.E_EquipArmor)
                     {
                         string ed = StaticDataManager.equipmentEnchantLib.GetRandomEnchant();
                         CombatFieldInfo.instance.AddLootEquipment(li, this.transform.position, ed, 0);
@@ -50,6 +52,10 @@ public class SpawnLootHelper : MonoBehaviour
                         Destroy(this.gameObject);
                     }
                 }
+                else
+                {
+                    Destroy(this.gameObject);
+                }
             }
         }
     }
@@ -67,7 +73,10 @@ public class SpawnLootHelper : MonoBehaviour
             int value = Fun.GetInt(lts[i].y);
             StaticData_LootItem li = StaticDataManager.lootItemLib.GetLootItemById(id);
 
-            if (li.itemType == EnumDefine.ENUM_ItemType.E_EquipWPN || li.itemType == EnumDefine.ENUM_ItemType.E_EquipArmor)
+            if (li == null)
+            {
+            }
+            else if (li.itemType == EnumDefine.ENUM_ItemType.E_EquipWPN || li.itemType == EnumDefine.ENUM_ItemType.E_EquipArmor)
             {
                 string ed = StaticDataManager.equipmentEnchantLib.GetRandomEnchant();
                 CombatFieldInfo.instance.AddLootEquipment(li, this.transform.position, ed, 0);

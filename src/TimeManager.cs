@@ -49,6 +49,7 @@ public class TimeManager : MonoBehaviour
 	void Awake ()
 	{
 		instance = this;
+		DontDestroyOnLoad(gameObject);
 		RestoreTimeScale ();
 	}
 	
@@ -70,11 +71,7 @@ public class TimeManager : MonoBehaviour
 	{
 		if (!string.IsNullOrEmpty(timeURL))
 		{
-			if (isDisconnet)
-			{
-				// A fetch starts only while isDisconnet is true, which is its initial value.
-				instance.StartCoroutine (instance.GetTime(0));
-			}
+			instance.StartCoroutine (instance.GetTime(0));
 		}
 		else 
 		{
@@ -95,6 +92,7 @@ public class TimeManager : MonoBehaviour
 		instance.StartCoroutine(instance.GetServerTime());
 
 		isNewGift = false;
+		timeDif = -timeDiff;
 	}
 
 	IEnumerator GetServerTime()

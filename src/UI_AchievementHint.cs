@@ -11,7 +11,7 @@ public class UI_AchievementHint : MonoBehaviour
 
     public void UpdateUI_AchievementHint(RuntimeData_AchievementItem achievementData)
     {
-        throw new System.NotImplementedException();
+        UpdateUI_AnyStr(achievementData.GetAchievementData().achievementName);
     }
 
     public void UpdateUI_DailyMissionHint(RuntimeData_DailyMissionItem dailyMissionData)

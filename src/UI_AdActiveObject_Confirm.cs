@@ -25,6 +25,8 @@ public class UI_AdActiveObject_Confirm : MonoBehaviour
 
     void Update()
     {
+        adEnableGO.SetActive(ADUtils.IsADPrepared(EnumDefine.ENUM_ADType.E_Video));
+        adDisableGO.SetActive(!ADUtils.IsADPrepared(EnumDefine.ENUM_ADType.E_Video));
         // Timeout guard: if the ad has not reported back within loadingADDelay seconds of unscaled
         // loading, it is treated as not watched. Time.deltaTime is used while time scale is set to
         // 0, so the countdown depends on how TimeManager.SetTimeScale affects it.
@@ -59,9 +61,18 @@ public class UI_AdActiveObject_Confirm : MonoBehaviour
 		TimeManager.SetTimeScale (0);
 		BGMManager.instance.FadeBGM(0, 0.2f);
 		ShowLoadingAD ();
+		ADUtils.Event_OnVideoPlayResult += OnVideoPlayResult;
+		ADUtils.ShowAD (EnumDefine.ENUM_ADType.E_Video);
 
 		SoundCue.PlayPrefabAndDestroy ("SFX/SFX_UI_General_Click");
     }
+
+	void OnVideoPlayResult(EnumDefine.ENUM_VideoAD_Result result)
+	{
+		ADUtils.Event_OnVideoPlayResult -= OnVideoPlayResult;
+		if (resultCallback != null)
+			OnVundleAdFinished (result == EnumDefine.ENUM_VideoAD_Result.E_Suc);
+	}
 
     public void ONBTNCallback_PaySoul()
     {

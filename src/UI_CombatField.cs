@@ -20,7 +20,7 @@ public class UI_CombatField : MonoBehaviour
 	public UI_DamageTxt soulTxtPrefab;
 	public UI_DamageTxt resistTxtPrefab;
 	public UI_LootTxt lootTxtPrefab;
-	public string resourceGatherPrefabPath;
+	public string resourceGatherPrefabPath = "UI/UI_ResourceGather";
 	public Transform dmgTxtRoot;
 	public UI_PlayerInfo playerInfoPrefab;
 	public UI_BossInfo bossInfoPrefab;

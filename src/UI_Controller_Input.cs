@@ -259,7 +259,7 @@ public class UI_Controller_Input : MonoBehaviour
 		mainBTNIcon2.sprite = attackIcon;
 		mainBTNIcon2.SetNativeSize ();
 		mainBTNKey.keyValue = "ACTION_ACTION1";
-		mainBTNKey.GetComponentInChildren<Animator> ().enabled = false;
+		mainBTNKey.GetComponentInChildren<Animator> (true).enabled = false;
 		// The animator leaves scale and colour wherever it stopped, so they are reset by hand
 		// after it is disabled.
 		mainBTNKey.transform.Find ("Button").localScale = Vector3.one;

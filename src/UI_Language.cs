@@ -10,6 +10,15 @@ public class UI_Language : MonoBehaviour {
         Config.USERLANGUAGE = language;
         // Saved in the same file that UIUtils.Awake reads at startup, so the choice persists.
         DataUtils.SaveStringToPath(language.ToString(), Config.PersistentPath + "/language.bytes");
+        foreach (LanguageInitUtils label in FindObjectsOfType<LanguageInitUtils>())
+        {
+            label.ResetLanguage();
+        }
+        foreach (Language_GameObject group in FindObjectsOfType<Language_GameObject>())
+        {
+            group.enabled = false;
+            group.enabled = true;
+        }
         UIManager.instance.ShowUI_CombatField();
         PlayerInput.EnableInput();
 	}

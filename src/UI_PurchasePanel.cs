@@ -50,13 +50,9 @@ public class UI_PurchasePanel : MonoBehaviour {
             }
             else
             {
-                // Only one payment may be in progress; a second tap is ignored while loadingGO
-                // stays visible.
-                if (!SDKManager.IsPaying())
-                {
-                    string outTradeNo = SDKManager.Pay(StaticDataManager.languageLib.GetLanguage(product._productName, EnumDefine.ENUM_Lanaguage.E_EN), product.prodcutWXPrice.ToString());
-                    WXUtils.instance.RecordPaymentState(outTradeNo, product.productId, CALLBACK.Init);
-                }
+                // The server's price file sets the product first; only one payment may be in
+                // progress, a second tap is ignored while loadingGO stays visible.
+                StartCoroutine(GetPriceData(0, product));
             }
         }
     }
@@ -217,6 +213,13 @@ public class UI_PurchasePanel : MonoBehaviour {
         // The result template takes {0} as the product name and {1} as the error message.
         purchaseText.text = string.Format(str, productName, errorMsg);
 
+        // A purchase made in the store that the donate NPC opened is that NPC's donation.
+        ActiveObject_Donate donate = CombatFieldInfo.instance != null && CombatFieldInfo.instance.mainPlayer != null ? CombatFieldInfo.instance.mainPlayer.curActiveObject as ActiveObject_Donate : null;
+        if (donate != null && UIManager.instance.storePanel.gameObject.activeSelf)
+        {
+            donate.OnCallback_PayFinished(isSuc);
+        }
+
         // A successful purchase prompts for a save upload or backup.
         if (isSuc)
         {
@@ -256,7 +259,7 @@ public class UI_PurchasePanel : MonoBehaviour {
         // confirmed again.
         if (RuntimeDataManager.worldData.purchasedIdList.Count > 0)
         {
-            IAPUtils.instance.TransactionPurchased(RuntimeDataManager.worldData.purchasedIdList[0]);
+            IAPUtils.instance.DeliverPurchasedSoul(RuntimeDataManager.worldData.purchasedIdList[0]);
             RuntimeDataManager.worldData.purchasedIdList.RemoveAt(0);
             RuntimeDataManager.worldData.SaveRuntimeData();
             RuntimeDataManager.UpdateUserData(false, true, false, false, false, false, false, false);

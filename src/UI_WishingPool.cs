@@ -144,9 +144,14 @@ public class UI_WishingPool : MonoBehaviour
 
 	public void OnBTNCallback_Confirm ()
 	{
+		if (CombatFieldInfo.instance.mainPlayer.soul < Config.WISHINGPOOL_COST) {
+			OnBTNCallback_Cancel ();
+			UIManager.instance.combatfieldPanel.bubbleConversationManager.AddBubbleForRole ((CombatRole)CombatFieldInfo.instance.mainPlayer, StaticDataManager.languageLib.GetLanaguage ("uiText_System_NotEnoughSoul"), 500, 2f);
+			return;
+		}
 		int curSoul = CombatFieldInfo.instance.mainPlayer.soul;
-		// Souls are charged before the animation and clamped at zero. The new value is written to
-		// both the player and the world data.
+		// Souls are charged before the animation. The new value is written to both the player and
+		// the world data.
 		curSoul = Mathf.Max (0, curSoul - Config.WISHINGPOOL_COST);
 		CombatFieldInfo.instance.mainPlayer.SetSoul (curSoul);
 		RuntimeDataManager.worldData.SetCurSoul (curSoul, true);

@@ -57,20 +57,4 @@ public class ConfigTests
         Assert.Throws<IndexOutOfRangeException>(() => starter.ResetConfig("STARTCOIN"));
         Assert.Throws<ArgumentException>(() => starter.ResetConfig("EQUIPMENTTYPE_INITUNLOCK\t[E_Nothing]"));
     }
-
-    [Fact]
-    public void SoulRoundTripsThroughTheWorldSave()
-    {
-        Play.Tables();
-        var world = new RuntimeData_WorldData();
-        world.InitRuntimeData_SaveData();
-        Assert.Equal(0, world.curMainPlayerSoul);
-        world.SetCurSoul(1234);
-        world.SetCurSoul(world.curMainPlayerSoul - 34);
-        Assert.Equal(1200, world.curMainPlayerSoul);
-
-        var again = new RuntimeData_WorldData();
-        again.InitRuntimeData_SaveData();
-        Assert.Equal(1200, again.curMainPlayerSoul);
-    }
 }

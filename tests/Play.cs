@@ -17,6 +17,7 @@ public static class Play
         Application.streamingAssetsPath = Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
         Application.internetReachability = NetworkReachability.NotReachable;
         Config.curAPKVer = Config.curExcelVer = Config.curLevelVer = string.Empty;
+        DataManager.isInit = false;
         return dir;
     }
 
@@ -38,5 +39,24 @@ public static class Play
     {
         Program.Start(Application.persistentDataPath, Application.streamingAssetsPath, null, null);
         Assert.True(Engine.RunUntil(cond, maxFrames), "the start did not get there; exceptions: " + string.Join("\n", Engine.exceptions));
+    }
+
+    /// <summary>A fresh folder, the host's first scene, run until the title panel is shown.</summary>
+    public static GameStarter Title()
+    {
+        Fresh();
+        StartUntil(() => UIManager.instance != null && UIManager.instance.titlePanel.gameObject.activeSelf, 900);
+        return GameStarter.instance;
+    }
+
+    /// <summary>A new start on the same folder (a restart of the program), run until the title panel is shown.</summary>
+    public static GameStarter Restart()
+    {
+        string dir = Application.persistentDataPath;
+        Engine.Reset();
+        DataManager.isInit = false;
+        Application.persistentDataPath = dir;
+        StartUntil(() => UIManager.instance.titlePanel.gameObject.activeSelf, 900);
+        return GameStarter.instance;
     }
 }

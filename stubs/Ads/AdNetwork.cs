@@ -8,6 +8,8 @@ public static class AdNetwork
     static readonly HashSet<string> ready = new HashSet<string>();
     static readonly HashSet<string> loading = new HashSet<string>();
 
+    static AdNetwork() { UnityEngine.Engine.ResetHooks += () => { initialized = false; ready.Clear(); loading.Clear(); }; }
+
     public static void Init()
     {
         initialized = true;

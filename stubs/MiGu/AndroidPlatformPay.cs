@@ -1,4 +1,4 @@
-// Stand-in for the MiGu (Metoo) Android Java bridge: billing answers unpaid unless a test sets testPaysNext; cloud saves live in a folder on this machine; gift codes come from a table file.
+// Stand-in for the MiGu (Metoo) Android Java bridge: billing answers unpaid unless a test sets testPaysNext; cloud saves live in a folder on this machine; gift codes come from a table file (code TAB rewards, a line each) beside them.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -34,7 +34,7 @@ public static class AndroidPlatformPay
             case "UploadSaveData": response = Upload(param); break;
             case "DownloadSaveData": response = Download(param); break;
             case "SubmitGiftCode": response = GiftCode(param); break;
-            case "GetOpenFrameChance": response = "{\"firstHallChance\":\"0\",\"hallChance\":\"0\",\"petPageChance\":\"0\",\"weaponPageChance\":\"0\",\"soulPageChange\":\"0\"}"; break;
+            case "GetOpenFrameChance": response = "{\"firstHallChance\":\"100\",\"hallChance\":\"25\",\"petPageChance\":\"50\",\"weaponPageChance\":\"50\",\"soulPageChange\":\"0\"}"; break;
             default: response = "{\"status\":\"404\"}"; break;
         }
         ServiceAnswers.Later(() => { if (callback != null) callback(response); });
@@ -79,7 +79,7 @@ public static class AndroidPlatformPay
 
     static string GiftCode(string code)
     {
-        string path = giftCodeTablePath ?? Path.Combine(Application.streamingAssetsPath, "migu_giftcodes.txt");
+        string path = giftCodeTablePath ?? Path.Combine(CloudFolder, "giftcodes.txt");
         if (File.Exists(path) && !string.IsNullOrEmpty(code))
         {
             foreach (string line in File.ReadAllLines(path))

@@ -42,7 +42,7 @@ namespace UnityEngine.SceneManagement
             int frame = 0;
             Engine.OnFrame(() =>
             {
-                if (++frame < frames || !op.allowSceneActivation) { op.progress = 0.9f * System.Math.Min(frame, frames) / frames; return true; }
+                if (++frame < frames || !op.allowSceneActivation) { op.progress = 0.9f * System.Math.Min(frame, frames - 1) / System.Math.Max(1, frames - 1); return true; }
                 var scene = new Scene { m_Path = sceneName };
                 if (mode == LoadSceneMode.Single)
                 {

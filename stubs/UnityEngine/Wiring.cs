@@ -53,6 +53,7 @@ namespace UnityEngine
 			{
 				if (comp && !typeof(Transform).IsAssignableFrom(ft) && s_Building.Contains(ft)) return null;
 				var a = GameObject.CreateAsset(name);
+				if (host.m_Transform is RectTransform) EnsureRect(a);
 				if (ft == typeof(GameObject)) return a;
 				if (ft == typeof(Transform)) return a.m_Transform;
 				return AddComponent(a, ft);

@@ -11,6 +11,8 @@ public static class SDKManager
     static string payingOrder;
     static int orderCount;
 
+    static SDKManager() { UnityEngine.Engine.ResetHooks += () => payingOrder = null; }
+
     public static bool IsPaying()
     {
         return payingOrder != null;

@@ -1,0 +1,359 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>Issue 10: the progression panels, each driven through its buttons in MainHome.</summary>
+public class ProgressionTests
+{
+    const int Iron = 1970101, Leather = 1970201, Treat = 1980101;
+
+    static T Npc<T>(GameObject root, float x) where T : ActiveObject_Base
+    {
+        Transform t = Run.Child(root, typeof(T).Name, new Vector2(x, 0f));
+        Run.Child(t.gameObject, "name", new Vector2(x, 1f)).gameObject.AddComponent<TextMesh>().text = "npc";
+        T npc = t.gameObject.AddComponent<T>();
+        npc.actionType = ActiveObject_Base.Enum_ActiveActionType.E_BtnClick;
+        npc.activeObjName = typeof(T).Name;
+        return npc;
+    }
+
+    static T Home<T>() where T : ActiveObject_Base
+    {
+        T npc = null;
+        MainHome(root => npc = Npc<T>(root, 2f));
+        return npc;
+    }
+
+    // MainHome plus the art and prefab layout the editor holds: rarity backgrounds, the talent node
+    // frame, star slots, and the boxes that the passive and pet cards hide as a whole.
+    static void MainHome(Action<GameObject> build = null)
+    {
+        Run.MainHome(build);
+        UIUtils.instance.lootBGIconList = new[] { new Sprite(), new Sprite(), new Sprite(), new Sprite() };
+        Nest(UIManager.instance.talentPanel.talentItemPrefab.talentIcon).gameObject.AddComponent<Image>();
+        UI_PassiveUpgradePanel passive = UIManager.instance.passiveUpgradePanel;
+        Nest(passive.upgradePriceText);
+        PassiveRow(passive.passiveItemPrefab);
+        PassiveRow(passive.upgradeConfirmItem);
+        UI_RentPetItem pet = UIManager.instance.rentPetPanel.rentPetItemPrefab;
+        Nest(pet.mainMatIcon);
+        Nest(pet.levelUpMainMatCountText);
+        Stars(pet.starList, pet.transform);
+    }
+
+    static Transform Nest(Component c)
+    {
+        Transform box = new GameObject(c.name + "Box").AddComponent<RectTransform>();
+        box.SetParent(c.transform.parent);
+        c.transform.SetParent(box);
+        return box;
+    }
+
+    static void PassiveRow(UI_PassiveUpgrade_Item row)
+    {
+        Nest(row.passiveLockDesText);
+        Stars(row.passiveStarList, row.transform);
+    }
+
+    static void Stars(List<Image> stars, Transform root)
+    {
+        for (int i = 0; i < 5; i++)
+        {
+            Transform slot = new GameObject("star" + i).transform;
+            slot.SetParent(root);
+            stars.Add(new GameObject("on").AddComponent<Image>());
+            stars[i].transform.SetParent(slot);
+        }
+    }
+
+    static void Soul(int soul)
+    {
+        Run.player.SetSoul(soul);
+        RuntimeDataManager.worldData.SetCurSoul(soul, true);
+    }
+
+    static int Res(int id) { return RuntimeDataManager.resouceItemData.GetResourceCount(id); }
+
+    static string Saved(string file) { return File.ReadAllText(Config.RuntimeData_PersistentPath + file); }
+
+    // Walks up to the NPC and presses the pick key; the pick animation's event uses it.
+    static void Use(ActiveObject_Base npc)
+    {
+        Assert.True(Run.WalkTo(npc.positionV2, 0.3f), string.Join("\n", Engine.exceptions));
+        Run.Tap("ACTION_PICK");
+        Run.player.modelManager.aniController.RaiseEvent("ActionEvent_PickInteractiveItem");
+        Engine.Step();
+    }
+
+    static bool Shown(Component panel) { return panel.gameObject.activeSelf; }
+
+    [Fact]
+    public void EquipmentUpgradeSpendsTheLevelsMaterials()
+    {
+        ActiveObject_EquipUpgrade npc = Home<ActiveObject_EquipUpgrade>();
+        RuntimeDataManager.resouceItemData.AddResource(Iron, 7);
+        Use(npc);
+        UI_EquipUpgradePanel panel = UIManager.instance.equipUpgradepanel;
+        Assert.True(Shown(panel) && !PlayerInput.canGetInput);
+        UI_EquipUpgrade_Item card = panel.equipItemList.Find(c => c.gameObject.activeSelf && c.curData.equipId == 1091001);
+        Assert.True(card.canUpgrade);
+        card.BTNCallback_ShowUpgradeConfirm();
+        Assert.True(panel.upgradeConfirmPanel.activeSelf);
+        panel.BTNCallback_OnUpgrade();
+        Assert.Equal(1, RuntimeDataManager.equipData.GetEquipLevel(1091001));
+        Assert.Equal(2, Res(Iron));
+        RuntimeData_Equipments reloaded = new RuntimeData_Equipments();
+        reloaded.ResetDataByText(Saved("equipmentData.bytes"));
+        Assert.Equal(1, reloaded.GetEquipLevel(1091001));
+        panel.BTNCallback_Close();
+        Assert.True(Shown(UIManager.instance.combatfieldPanel) && PlayerInput.canGetInput);
+        Assert.Empty(Engine.exceptions);
+    }
+
+    [Fact]
+    public void ALockedWeaponTypeIsUnlockedForSoulOrSentToThePurchase()
+    {
+        Use(Home<ActiveObject_EquipUpgrade>());
+        UI_EquipUpgradePanel panel = UIManager.instance.equipUpgradepanel;
+        panel.BTNCallback_OnSelectedSpear(false);
+        Assert.True(panel.typeLockedGO.activeSelf);
+        Soul(3500);
+        panel.BTNCallback_UnlockType();
+        panel.buyWeaponTypePanel.OnBTNCallback_BuyWeaponType();
+        Assert.False(RuntimeDataManager.equipData.GetEquipTypeLocked(EnumDefine.ENUM_EquipType.E_Weapon_Spear));
+        Assert.Equal(500, Run.player.soul);
+        Assert.False(panel.typeLockedGO.activeSelf);
+        Assert.Contains(UnityEngine.Object.FindObjectsOfType<LootItem>(), l => l.itemData.itemId == 1094001);
+
+        Config.EQUIPMENT_UNLOCKPRICE[EnumDefine.ENUM_EquipType.E_Weapon_Dagger] = "1:101100";
+        panel.BTNCallback_OnSelectedDagger(false);
+        panel.BTNCallback_UnlockType();
+        panel.buyWeaponTypePanel.OnBTNCallback_BuyWeaponType();
+        Engine.Run(60);
+        Assert.True(RuntimeDataManager.equipData.GetEquipTypeLocked(EnumDefine.ENUM_EquipType.E_Weapon_Dagger));
+        Assert.Equal(500, Run.player.soul);
+    }
+
+    [Fact]
+    public void PassiveUpgradeRaisesAStarForSoulAndMaterials()
+    {
+        ActiveObject_PassiveUpgrade npc = Home<ActiveObject_PassiveUpgrade>();
+        RuntimeDataManager.resouceItemData.AddResource(Iron, 5);
+        Soul(150);
+        npc.RecheckRedDot();
+        Assert.True(npc.redDotHint.activeSelf);
+        Use(npc);
+        UI_PassiveUpgradePanel panel = UIManager.instance.passiveUpgradePanel;
+        Assert.True(Shown(panel));
+        UI_PassiveUpgrade_Item row = panel.passiveItemList.Find(r => r.gameObject.activeSelf && r.curData.passiveId == 3063001);
+        row.OnBTNCalback_ConfirmUpgrade();
+        Assert.True(panel.passiveUpgradeConfirmPanel.activeSelf);
+        panel.BTNCallback_OnUpgrade();
+        Assert.Equal(1, RuntimeDataManager.passiveData.GetPassiveLevel(3063001));
+        Assert.Equal(50, Run.player.soul);
+        Assert.Equal(0, Res(Iron));
+        Engine.Run(60);
+
+        StaticDataManager.lootItemLib.GetLootItemById(Iron).param2 = "{C,5,1970201:1}";
+        RuntimeDataManager.resouceItemData.AddResource(Leather, 1);
+        row.OnBTNCalback_ConfirmUpgrade();
+        panel.OnBTNCallback_OnCraft();
+        UI_ItemCrafter crafter = UIManager.instance.itemCrafterPanel;
+        Assert.True(Shown(crafter) && crafter.craftPanel.activeSelf && crafter.curItemId == Iron);
+        crafter.BTNCallback_Craft();
+        crafter.BTNCallback_Close();
+        Assert.Equal(1, Res(Iron));
+        Assert.True(Shown(panel) && !Shown(crafter) && panel.passiveUpgradeConfirmPanel.activeSelf);
+        panel.BTNCallback_OnCloseUpgradePanel();
+        panel.BTNCallback_OnClose();
+        Assert.False(npc.redDotHint.activeSelf);
+        Assert.Empty(Engine.exceptions);
+    }
+
+    [Fact]
+    public void ATalentIsLearnedForSoulWhenItsConditionsAreMet()
+    {
+        MainHome();
+        Soul(1000);
+        UI_TalentPanel panel = UIManager.instance.talentPanel;
+        panel.gameObject.SetActive(true);
+        panel.Update_TalentPanel();
+        UI_TalentPanel_TalentItem might = panel.talentItemList.Find(t => t.talentMapId == 101);
+        UI_TalentPanel_TalentItem savings = panel.talentItemList.Find(t => t.talentMapId == 102);
+        savings.OnBTNCallback_Click();
+        panel.BTNCallback_OnConfirmUpgrade();
+        Assert.Equal(0, RuntimeDataManager.talentData.GetTalentLv(102));
+        float atk = Run.player.roleAttr.atkBase.current;
+        for (int i = 0; i < 6; i++)
+        {
+            might.OnBTNCallback_Click();
+            panel.BTNCallback_OnConfirmUpgrade();
+            might = panel.talentItemList.Find(t => t.talentMapId == 101);
+        }
+        Assert.Equal(5, RuntimeDataManager.talentData.GetTalentLv(101));
+        Assert.Equal(500, Run.player.soul);
+        panel.talentItemList.Find(t => t.talentMapId == 102).OnBTNCallback_Click();
+        panel.BTNCallback_OnConfirmUpgrade();
+        Assert.Equal(1, RuntimeDataManager.talentData.GetTalentLv(102));
+        panel.BTNCallback_OnClose();
+        Assert.True(Run.player.roleAttr.atkBase.current > atk);
+        Assert.Equal(10, Run.player.startCoin);
+        Assert.Equal(300, RuntimeDataManager.worldData.curMainPlayerSoul);
+    }
+
+    [Fact]
+    public void APetIsBoughtLevelledAndFollowsThePlayer()
+    {
+        MainHome();
+        Soul(1150);
+        RuntimeDataManager.resouceItemData.AddResource(Treat, 1);
+        RuntimeDataManager.worldData.SetDontShowPromotionId(113102, false);
+        UI_RentPetManager panel = UIManager.instance.rentPetPanel;
+        panel.gameObject.SetActive(true);
+        panel.Init_UIRentPet();
+        UI_RentPetItem wolf = panel.rentPetList.Find(p => p.petData != null && p.petData.petId == 1003);
+        wolf.OnBTNCallback_Buy();
+        Assert.False(RuntimeDataManager.petData.GetPetLocked(1003));
+        Assert.Equal(1003, RuntimeDataManager.petData.curFollowPetId);
+        Assert.Equal(150, Run.player.soul);
+        Engine.Run(5);
+        Assert.NotNull(Run.player.followPet);
+
+        panel.gameObject.SetActive(true);
+        panel.Init_UIRentPet();
+        wolf = panel.rentPetList.Find(p => p.petData != null && p.petData.petId == 1003);
+        wolf.OnBTNCallback_LevelUp();
+        Assert.True(panel.petLevelUpPanel.gameObject.activeSelf);
+        panel.petLevelUpPanel.OnBTNCallback_LevelUp();
+        Assert.Equal(1, RuntimeDataManager.petData.GetPetLevel(1003));
+        Assert.Equal(50, Run.player.soul);
+        Assert.Equal(0, Res(Treat));
+        Assert.Empty(Engine.exceptions);
+    }
+
+    [Fact]
+    public void AWishSpendsSoulAndDropsItsLootAtThePool()
+    {
+        ActiveObject_Base pool = null;
+        MainHome(root => pool = Npc<ActiveObject_NPC>(root, 3f));
+        UI_WishingPool wish = new GameObject("wishingPool").AddComponent<UI_WishingPool>();
+        wish.resultIconList.AddRange(new[] { new Sprite(), new Sprite(), new Sprite() });
+        Config.WISHINGPOOL_LOOTSTRING = "{0,1,0,1012001,5,5}{9,1,1,1970101,2,2}";
+        Config.WISHINGPOOL_TOTALWEIGHT = 9;
+        Soul(45);
+        wish.Show_WishingPool(pool);
+        wish.OnBTNCallback_Confirm();
+        Assert.Equal(5, Run.player.soul);
+        Assert.Equal(1, RuntimeDataManager.worldData.wishPoolCount);
+        Run.Until(() => Array.Exists(UnityEngine.Object.FindObjectsOfType<LootItem>(), l => l.itemData.itemId == Iron && (l.positionV2 - pool.positionV2).magnitude < 2f), 1500);
+        wish.OnBTNCallback_Confirm();
+        Assert.Equal(5, Run.player.soul);
+        Assert.Equal(1, RuntimeDataManager.worldData.wishPoolCount);
+    }
+
+    [Fact]
+    public void TheCrafterMakesAnItemFromItsRecipe()
+    {
+        ActiveObject_Discraft npc = Home<ActiveObject_Discraft>();
+        StaticDataManager.lootItemLib.GetLootItemById(Iron).param2 = "{C,30,1970201:2}";
+        RuntimeDataManager.resouceItemData.AddResource(Leather, 3);
+        Soul(40);
+        Use(npc);
+        UI_ItemCrafter crafter = UIManager.instance.itemCrafterPanel;
+        Assert.True(Shown(crafter));
+        UI_LootItemIcon icon = crafter.GetComponentsInChildren<UI_LootItemIcon>()[0];
+        Assert.Equal(Iron, icon.curItemId);
+        icon.OnBTNCallback_ShowCraft();
+        Assert.True(crafter.craftPanel.activeSelf && crafter.craftBTN.activeSelf);
+        crafter.BTNCallback_Craft();
+        Assert.Equal(1, Res(Iron));
+        Assert.Equal(1, Res(Leather));
+        Assert.Equal(10, Run.player.soul);
+        Assert.False(crafter.craftBTN.activeSelf);
+        crafter.BTNCallback_Craft();
+        Assert.Equal(1, Res(Iron));
+        crafter.BTNCallback_Close();
+        Assert.True(PlayerInput.canGetInput);
+    }
+
+    static UI_EquipUpgrade_Item Card(int equipId)
+    {
+        return UIManager.instance.equipUpgradepanel.equipItemList.Find(c => c.gameObject.activeSelf && c.curData.equipId == equipId);
+    }
+
+    static void UpgradeEquip(int equipId)
+    {
+        Card(equipId).BTNCallback_ShowUpgradeConfirm();
+        UIManager.instance.equipUpgradepanel.BTNCallback_OnUpgrade();
+    }
+
+    [Fact]
+    public void UpgradesNeedMaterialsAndSoulStopAtTheCapAndCountForAchievements()
+    {
+        Use(Home<ActiveObject_EquipUpgrade>());
+        StaticData_AchievementItem ach = new StaticData_AchievementItem { achievementId = 99001, achievementType = EnumDefine.ENUM_AchievementType.E_UpgradeWeapon, param1 = "2,2", _achievementName = "a", _achievementDes = "a" };
+        StaticDataManager.achievementLib.achievementList = new List<StaticData_AchievementItem>(StaticDataManager.achievementLib.achievementList) { ach }.ToArray();
+        RuntimeDataManager.achievementData.achievementItemList.Add(new RuntimeData_AchievementItem(99001));
+        UI_EquipUpgradePanel equip = UIManager.instance.equipUpgradepanel;
+        UpgradeEquip(1091001);
+        Assert.Equal(0, RuntimeDataManager.equipData.GetEquipLevel(1091001));
+        RuntimeDataManager.resouceItemData.AddResource(Iron, 100);
+        for (int i = 0; i < 5; i++)
+        {
+            UpgradeEquip(1091001);
+        }
+        Assert.Equal(Config.EQUIPMENT_UPGRADELEVEL_CAP - 1, RuntimeDataManager.equipData.GetEquipLevel(1091001));
+        Assert.Equal(50, Res(Iron));
+        Card(1091001).BTNCallback_ShowUpgradeConfirm();
+        Assert.True(equip.maxLevelText.gameObject.activeSelf && !equip.upgradeBTN.activeSelf);
+        equip.BTNCallback_OnSelectedTwoHand(false);
+        UpgradeEquip(1092001);
+        Assert.False(RuntimeDataManager.achievementData.GetAchievementFinished(99001));
+        UpgradeEquip(1092001);
+        Assert.True(RuntimeDataManager.achievementData.GetAchievementFinished(99001));
+
+        UI_PassiveUpgradePanel passive = UIManager.instance.passiveUpgradePanel;
+        UIManager.instance.ShowUI_PassiveUpgrade();
+        Soul(50);
+        passive.passiveItemList[0].OnBTNCalback_ConfirmUpgrade();
+        passive.BTNCallback_OnUpgrade();
+        Assert.Equal(0, RuntimeDataManager.passiveData.GetPassiveLevel(3063001));
+        Assert.True(Shown(UIManager.instance.storePanel));
+        UIManager.instance.ShowUI_PassiveUpgrade();
+        Soul(1000);
+        for (int i = 0; i < 4; i++)
+        {
+            passive.passiveItemList[0].OnBTNCalback_ConfirmUpgrade();
+            passive.BTNCallback_OnUpgrade();
+            Engine.Run(60);
+        }
+        Assert.Equal(3, RuntimeDataManager.passiveData.GetPassiveLevel(3063001));
+        Assert.Equal(300, Run.player.soul);
+        Assert.True(passive.maxLevelText.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void WishesFollowTheWeightsAndFiveCostFourAndAHalf()
+    {
+        ActiveObject_Base pool = null;
+        MainHome(root => pool = Npc<ActiveObject_NPC>(root, 3f));
+        UI_WishingPool wish = new GameObject("wishingPool").AddComponent<UI_WishingPool>();
+        wish.resultIconList.AddRange(new[] { new Sprite(), new Sprite(), new Sprite() });
+        Config.WISHINGPOOL_LOOTSTRING = "{10,0,2,E_EquipWPN,1,2}{0,1,0,1012001,5,5}";
+        Config.WISHINGPOOL_TOTALWEIGHT = 10;
+        Soul(200);
+        wish.Show_WishingPool(pool);
+        wish.OnBTNCallback_Do5Times();
+        Assert.Equal(20, Run.player.soul);
+        Assert.Equal(5, RuntimeDataManager.worldData.wishPoolCount);
+        Run.Until(() => Array.FindAll(UnityEngine.Object.FindObjectsOfType<LootItem_Equipment>(), l => l.itemData.itemId == 1092001).Length == 5, 3000);
+        Assert.True(PlayerInput.canGetInput);
+        wish.Show_WishingPool(pool);
+        wish.OnBTNCallback_Do5Times();
+        Assert.Equal(20, Run.player.soul);
+        Assert.Equal(5, RuntimeDataManager.worldData.wishPoolCount);
+    }
+}
