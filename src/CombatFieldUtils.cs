@@ -117,15 +117,12 @@ public static class CombatFieldUtils
 		return role;
 	}
 
-	// A zone's monster drops gold and a soul where it dies.
+	// A zone's monster drops the loot of the loot-weight row named in its role row's param1.
 	public static void OnZoneRoleDie(CombatRole role, Vector2 hitDir)
 	{
 		role.Event_OnDie -= OnZoneRoleDie;
-		if (!PhotonNetwork.isMasterClient)
+		if (!PhotonNetwork.isMasterClient || role.roleData == null)
 			return;
-		List<Vector2> loots = new List<Vector2>();
-		loots.Add(new Vector2(Config.LOOTID_GOLD, Mathf.Max(1, Mathf.CeilToInt(role.roleAttr.maxHP.current / 10f))));
-		loots.Add(new Vector2(Config.LOOTID_SOUL, 1));
-		SpawnLootsAtPos(loots, role.positionV2);
+		SpawnLootsAtPos(StaticDataManager.lootWeightLib.GetRandomLoots(Fun.GetInt(role.roleData.param1)), role.positionV2);
 	}
 }

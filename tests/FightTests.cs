@@ -122,11 +122,11 @@ public class FightTests
         Assert.Equal(0f, bar.hpbar.rectTransform.sizeDelta.x);
         Assert.False(CombatFieldInfo.instance.curZone.isVictory);
         Assert.Equal(1, RuntimeDataManager.combatFieldData.kdData.Find(k => k.roleId == 501001).killCount);
-        Run.Until(() => skel == null && Loot(Config.LOOTID_GOLD) != null && Loot(Config.LOOTID_SOUL) != null);
+        Run.Until(() => skel == null && Loot(Config.LOOTID_GOLD) != null);
         Run.Until(() => CombatFieldInfo.instance.curZone.isVictory);
-        Assert.True(Run.WalkTo(Loot(Config.LOOTID_GOLD).positionV2));
-        Assert.True(Run.WalkTo(Loot(Config.LOOTID_SOUL).positionV2));
-        Run.Until(() => hero.gold == gold + 3 && hero.soul == soul + 1);
+        for (int i = 0; i < 3 && Loot(Config.LOOTID_GOLD) != null; i++)
+            Assert.True(Run.WalkTo(Loot(Config.LOOTID_GOLD).positionV2));
+        Run.Until(() => hero.gold == gold + 3 && hero.soul == soul);
     }
 
     [Fact]

@@ -18,6 +18,7 @@ public static class Play
         Application.internetReachability = NetworkReachability.NotReachable;
         Config.curAPKVer = Config.curExcelVer = Config.curLevelVer = string.Empty;
         DataManager.isInit = false;
+        AndroidPlatformPay.cloudFolder = BmobCloud.folder = PlayGamesSavedGames.folder = dir + "_cloud";
         return dir;
     }
 
