@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
+using UnityEngine.UI;
 
 // The start: builds the first scene's objects as the scene holds them, then runs the player loop
 // and prints what the game logs.
@@ -44,8 +46,8 @@ public static class Program
             HotUpdate_AliYun.addressPrefix = server.EndsWith("/") ? server : server + "/";
             Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         }
-        new GameObject("UIUtils").AddComponent<UIUtils>();
-        new GameObject("UIManager").AddComponent<UIManager>();
+        UIUtils utils = new GameObject("UIUtils").AddComponent<UIUtils>();
+        LayOutUI(new GameObject("UIManager").AddComponent<UIManager>(), utils);
         HotUpdate hotUpdate = new GameObject("HotUpdate").AddComponent<HotUpdate>();
         if (platform != null) hotUpdate.platformIdx = platform;
         new GameObject("TimeManager").AddComponent<TimeManager>();
@@ -55,5 +57,87 @@ public static class Program
         GameStarter gameStarter = starter.AddComponent<GameStarter>();
         new GameObject("HotUpdate_AliYun").AddComponent<HotUpdate_AliYun>();
         return gameStarter;
+    }
+
+    /// <summary>
+    /// What the first scene's UI holds beyond the references the wiring fills: the input panel's item
+    /// slots and key parts, the loading map's items, the rarity backgrounds, the boxes that cards hide
+    /// as a whole, star slots and the tab buttons' images.
+    /// </summary>
+    static void LayOutUI(UIManager ui, UIUtils utils)
+    {
+        UI_Controller_Input input = ui.combatfieldPanel.inputPanel;
+        input.item01IconList = ItemSlots(input.transform);
+        input.item02IconList = ItemSlots(input.transform);
+        input.hpBottleGameobject.AddComponent<UI_Controller_Input_Key>();
+        foreach (UI_Controller_Input_Key key in new[] { input.mainBTNKey, input.action2BTNKey, input.action3BTNKey, input.moveActionBTNKey })
+        {
+            key.gameObject.AddComponent<Image>();
+            key.mgList = new Image[5];
+            for (int i = 0; i < key.mgList.Length; i++)
+                key.mgList[i] = Child(key.transform, "mg" + i).gameObject.AddComponent<Image>();
+        }
+        GameObject button = Child(input.mainBTNKey.transform, "Button").gameObject;
+        button.AddComponent<Image>();
+        button.AddComponent<Animator>();
+        for (int i = 0; i < 4; i++)
+        {
+            Transform item = Child(ui.loadingPanel.mapRoot.transform, "mapItem" + i);
+            Child(item, "lockIcon");
+            Child(item, "icon");
+            ui.loadingPanel.mapItemList.Add(item);
+        }
+        GameObject pos = ui.loadingPanel.posPrefab;
+        pos.AddComponent<RectTransform>();
+        Child(pos.transform, "Icon").gameObject.AddComponent<Image>();
+        Child(Child(pos.transform, "treasureBackground"), "flag").gameObject.AddComponent<Image>();
+
+        utils.lootBGIconList = new[] { new Sprite(), new Sprite(), new Sprite(), new Sprite() };
+        Nest(ui.talentPanel.talentItemPrefab.talentIcon).gameObject.AddComponent<Image>();
+        Nest(ui.passiveUpgradePanel.upgradePriceText);
+        foreach (UI_PassiveUpgrade_Item row in new[] { ui.passiveUpgradePanel.passiveItemPrefab, ui.passiveUpgradePanel.upgradeConfirmItem })
+        {
+            Nest(row.passiveLockDesText);
+            Stars(row.passiveStarList, row.transform);
+        }
+        UI_RentPetItem pet = ui.rentPetPanel.rentPetItemPrefab;
+        Nest(pet.mainMatIcon);
+        Nest(pet.levelUpMainMatCountText);
+        Stars(pet.starList, pet.transform);
+        ui.achievementPanel.achivementBTN.gameObject.AddComponent<Image>();
+        ui.achievementPanel.dailyMissionBTN.gameObject.AddComponent<Image>();
+    }
+
+    static Transform Child(Transform parent, string name)
+    {
+        Transform t = new GameObject(name).transform;
+        t.SetParent(parent);
+        return t;
+    }
+
+    static Image[] ItemSlots(Transform parent)
+    {
+        Image[] icons = new Image[4];
+        for (int i = 0; i < icons.Length; i++)
+            icons[i] = Child(Child(Child(parent, "itemSlot" + i), "frame"), "icon").gameObject.AddComponent<Image>();
+        return icons;
+    }
+
+    static Transform Nest(Component c)
+    {
+        Transform box = new GameObject(c.name + "Box").AddComponent<RectTransform>();
+        box.SetParent(c.transform.parent);
+        c.transform.SetParent(box);
+        return box;
+    }
+
+    static void Stars(List<Image> stars, Transform root)
+    {
+        for (int i = 0; i < 5; i++)
+        {
+            Transform slot = Child(root, "star" + i);
+            stars.Add(new GameObject("on").AddComponent<Image>());
+            stars[i].transform.SetParent(slot);
+        }
     }
 }

@@ -54,52 +54,7 @@ public class UIManager : MonoBehaviour
         }
         canvasRect.sizeDelta = new Vector2(1080f * Screen.width / Screen.height, 1080f);
 
-        // What the scene held beyond the wiring: the input panel's four item slots (slot/frame/icon) of
-        // each group and its HP bottle key; the loading map's theme items and its level node.
-        UI_Controller_Input input = combatfieldPanel.inputPanel;
-        input.item01IconList = ItemSlots(input.transform);
-        input.item02IconList = ItemSlots(input.transform);
-        input.hpBottleGameobject.AddComponent<UI_Controller_Input_Key>();
-        foreach (UI_Controller_Input_Key key in new[] { input.mainBTNKey, input.action2BTNKey, input.action3BTNKey, input.moveActionBTNKey })
-        {
-            key.gameObject.AddComponent<Image>();
-            key.mgList = new Image[5];
-            for (int i = 0; i < key.mgList.Length; i++)
-                key.mgList[i] = Child(key.transform, "mg" + i).gameObject.AddComponent<Image>();
-        }
-        GameObject button = Child(input.mainBTNKey.transform, "Button").gameObject;
-        button.AddComponent<Image>();
-        button.AddComponent<Animator>();
-        for (int i = 0; i < 4; i++)
-        {
-            Transform item = Child(loadingPanel.mapRoot.transform, "mapItem" + i);
-            Child(item, "lockIcon");
-            Child(item, "icon");
-            loadingPanel.mapItemList.Add(item);
-        }
-        GameObject pos = loadingPanel.posPrefab;
-        pos.AddComponent<RectTransform>();
-        Child(pos.transform, "Icon").gameObject.AddComponent<Image>();
-        Child(Child(pos.transform, "treasureBackground"), "flag").gameObject.AddComponent<Image>();
-
         HideAll(false);
-    }
-
-    static Transform Child(Transform parent, string name)
-    {
-        Transform t = new GameObject(name).transform;
-        t.SetParent(parent);
-        return t;
-    }
-
-    static Image[] ItemSlots(Transform parent)
-    {
-        Image[] icons = new Image[4];
-        for (int i = 0; i < icons.Length; i++)
-        {
-            icons[i] = Child(Child(Child(parent, "itemSlot" + i), "frame"), "icon").gameObject.AddComponent<Image>();
-        }
-        return icons;
     }
 
     Component[] allPanels

@@ -39,13 +39,6 @@ public class NpcTests
         Engine.Step();
     }
 
-    // The achievement panel's tab buttons carry an Image, as the first scene holds them.
-    static void Home(Action<GameObject> build = null)
-    {
-        Run.MainHome(build);
-        foreach (Button b in new[] { UI.achievementPanel.achivementBTN, UI.achievementPanel.dailyMissionBTN })
-            if (!b.GetComponent<Image>()) b.gameObject.AddComponent<Image>();
-    }
 
     // A new run (as the failed panel's restart does) until `reloaded` and the HUD is up.
     static void NewRun(Func<bool> reloaded, bool restart = true)
@@ -83,7 +76,7 @@ public class NpcTests
     public void AchievementNpc_InRangeAndClaim()
     {
         ActiveObject_Achievement npc = null;
-        Home(zone =>
+        Run.MainHome(zone =>
         {
             npc = Npc<ActiveObject_Achievement>(zone, "Achievements", 3f, "uiText_Soul");
             RD.achievementData.UnlockAchievement(10001, false);
@@ -123,7 +116,7 @@ public class NpcTests
     public void DailyMissions_DeleteRollClaimAndNextDay()
     {
         ActiveObject_Achievement npc = null;
-        Home(zone => npc = Npc<ActiveObject_Achievement>(zone, "Missions", 3f));
+        Run.MainHome(zone => npc = Npc<ActiveObject_Achievement>(zone, "Missions", 3f));
         long shift = 0;
         using (TimeServer(() => DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() + shift))
         try
@@ -176,7 +169,7 @@ public class NpcTests
     {
         ActiveObject_DailyGift gift = null;
         Offline();
-        Home(zone => gift = Npc<ActiveObject_DailyGift>(zone, "Gift", 3f));
+        Run.MainHome(zone => gift = Npc<ActiveObject_DailyGift>(zone, "Gift", 3f));
         Assert.Equal(L("uiText_dailyReward_disconnect"), gift.board.text);
         Assert.False(gift.isActive);
 
@@ -210,7 +203,7 @@ public class NpcTests
     public void DifficultyNpc_StartsAHardRun()
     {
         ActiveObject_Difficulty npc = null;
-        Home(zone => npc = Npc<ActiveObject_Difficulty>(zone, "Difficulty", 3f));
+        Run.MainHome(zone => npc = Npc<ActiveObject_Difficulty>(zone, "Difficulty", 3f));
         Assert.False(npc.isActive);
         Assert.Equal(Vector3.one * 10000, npc.transform.position);
 
@@ -238,7 +231,7 @@ public class NpcTests
         EnumDefine.ENUM_Lanaguage lang = Config.USERLANGUAGE;
         Text label = null;
         GameObject en = null, zh = null;
-        Home(zone =>
+        Run.MainHome(zone =>
         {
             npc = Npc<ActiveObject_Language>(zone, "Language", 3f);
             label = new GameObject("label").AddComponent<Text>();
@@ -275,7 +268,7 @@ public class NpcTests
     public void MonsterLibNpc_ListsKillRecords()
     {
         ActiveObject_MonsterLib npc = null;
-        Home(zone => npc = Npc<ActiveObject_MonsterLib>(zone, "Monsters", 3f));
+        Run.MainHome(zone => npc = Npc<ActiveObject_MonsterLib>(zone, "Monsters", 3f));
         RuntimeData_WorldData_KDData kd = RD.worldData.GetKDDataByRoleId(501001);
         kd.killCount = 12;
         kd.bekilledCount = 2;
@@ -297,7 +290,7 @@ public class NpcTests
     public void HairSalon_StyleColourSoulPurchaseAndNextRun()
     {
         ActiveObject_HairStyle npc = null;
-        Home(zone =>
+        Run.MainHome(zone =>
         {
             npc = Npc<ActiveObject_HairStyle>(zone, "Hair", 3f);
             ActiveObject_PlayerSkin skin = npc.gameObject.AddComponent<ActiveObject_PlayerSkin>();
@@ -373,7 +366,7 @@ public class NpcTests
     [Fact]
     public void DailyMissionRules_RollProgressRewards()
     {
-        Home();
+        Run.MainHome();
         RuntimeData_DailyMission data = RD.dailyMissionData;
         for (int n = 0; n < 20; n++)
         {
@@ -425,7 +418,7 @@ public class NpcTests
     public void AchievementRules_RewardKindsAndRedDot()
     {
         ActiveObject_Achievement npc = null;
-        Home(zone => npc = Npc<ActiveObject_Achievement>(zone, "A", 3f));
+        Run.MainHome(zone => npc = Npc<ActiveObject_Achievement>(zone, "A", 3f));
         RuntimeData_Achievement data = RD.achievementData;
         Assert.False(npc.redDotHint.activeSelf);
 

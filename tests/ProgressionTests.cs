@@ -23,50 +23,8 @@ public class ProgressionTests
     static T Home<T>() where T : ActiveObject_Base
     {
         T npc = null;
-        MainHome(root => npc = Npc<T>(root, 2f));
+        Run.MainHome(root => npc = Npc<T>(root, 2f));
         return npc;
-    }
-
-    // MainHome plus the art and prefab layout the editor holds: rarity backgrounds, the talent node
-    // frame, star slots, and the boxes that the passive and pet cards hide as a whole.
-    static void MainHome(Action<GameObject> build = null)
-    {
-        Run.MainHome(build);
-        UIUtils.instance.lootBGIconList = new[] { new Sprite(), new Sprite(), new Sprite(), new Sprite() };
-        Nest(UIManager.instance.talentPanel.talentItemPrefab.talentIcon).gameObject.AddComponent<Image>();
-        UI_PassiveUpgradePanel passive = UIManager.instance.passiveUpgradePanel;
-        Nest(passive.upgradePriceText);
-        PassiveRow(passive.passiveItemPrefab);
-        PassiveRow(passive.upgradeConfirmItem);
-        UI_RentPetItem pet = UIManager.instance.rentPetPanel.rentPetItemPrefab;
-        Nest(pet.mainMatIcon);
-        Nest(pet.levelUpMainMatCountText);
-        Stars(pet.starList, pet.transform);
-    }
-
-    static Transform Nest(Component c)
-    {
-        Transform box = new GameObject(c.name + "Box").AddComponent<RectTransform>();
-        box.SetParent(c.transform.parent);
-        c.transform.SetParent(box);
-        return box;
-    }
-
-    static void PassiveRow(UI_PassiveUpgrade_Item row)
-    {
-        Nest(row.passiveLockDesText);
-        Stars(row.passiveStarList, row.transform);
-    }
-
-    static void Stars(List<Image> stars, Transform root)
-    {
-        for (int i = 0; i < 5; i++)
-        {
-            Transform slot = new GameObject("star" + i).transform;
-            slot.SetParent(root);
-            stars.Add(new GameObject("on").AddComponent<Image>());
-            stars[i].transform.SetParent(slot);
-        }
     }
 
     static void Soul(int soul)
@@ -176,7 +134,7 @@ public class ProgressionTests
     [Fact]
     public void ATalentIsLearnedForSoulWhenItsConditionsAreMet()
     {
-        MainHome();
+        Run.MainHome();
         Soul(1000);
         UI_TalentPanel panel = UIManager.instance.talentPanel;
         panel.gameObject.SetActive(true);
@@ -207,7 +165,7 @@ public class ProgressionTests
     [Fact]
     public void APetIsBoughtLevelledAndFollowsThePlayer()
     {
-        MainHome();
+        Run.MainHome();
         Soul(1150);
         RuntimeDataManager.resouceItemData.AddResource(Treat, 1);
         RuntimeDataManager.worldData.SetDontShowPromotionId(113102, false);
@@ -238,7 +196,7 @@ public class ProgressionTests
     public void AWishSpendsSoulAndDropsItsLootAtThePool()
     {
         ActiveObject_Base pool = null;
-        MainHome(root => pool = Npc<ActiveObject_NPC>(root, 3f));
+        Run.MainHome(root => pool = Npc<ActiveObject_NPC>(root, 3f));
         UI_WishingPool wish = new GameObject("wishingPool").AddComponent<UI_WishingPool>();
         wish.resultIconList.AddRange(new[] { new Sprite(), new Sprite(), new Sprite() });
         Config.WISHINGPOOL_LOOTSTRING = "{0,1,0,1012001,5,5}{9,1,1,1970101,2,2}";
@@ -339,7 +297,7 @@ public class ProgressionTests
     public void WishesFollowTheWeightsAndFiveCostFourAndAHalf()
     {
         ActiveObject_Base pool = null;
-        MainHome(root => pool = Npc<ActiveObject_NPC>(root, 3f));
+        Run.MainHome(root => pool = Npc<ActiveObject_NPC>(root, 3f));
         UI_WishingPool wish = new GameObject("wishingPool").AddComponent<UI_WishingPool>();
         wish.resultIconList.AddRange(new[] { new Sprite(), new Sprite(), new Sprite() });
         Config.WISHINGPOOL_LOOTSTRING = "{10,0,2,E_EquipWPN,1,2}{0,1,0,1012001,5,5}";
