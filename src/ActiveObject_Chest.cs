@@ -20,6 +20,7 @@ public class ActiveObject_Chest : ActiveObject_Base
 		if (isNeedAD)
 		{
 			ADUtils.Event_OnVideoPlayResult += OnVideoFinished;
+			UIManager.instance.ShowUI_ADLoading(this);
 			ADUtils.ShowAD(EnumDefine.ENUM_ADType.E_Video);
 			return;
 		}
@@ -34,6 +35,7 @@ public class ActiveObject_Chest : ActiveObject_Base
 	public void OnVundleAdFinished(bool isSuc)
 	{
 		ADUtils.Event_OnVideoPlayResult -= OnVideoFinished;
+		UIManager.instance.adLoadingPanel.gameObject.SetActive(false);
 		if (isSuc && isActive)
 			Open();
 	}

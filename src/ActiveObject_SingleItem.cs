@@ -22,6 +22,7 @@ public class ActiveObject_SingleItem : ActiveObject_Base
 		if (isNeedAD)
 		{
 			ADUtils.Event_OnVideoPlayResult += OnVideoFinished;
+			UIManager.instance.ShowUI_ADLoading(this);
 			ADUtils.ShowAD(EnumDefine.ENUM_ADType.E_Video);
 			return;
 		}
@@ -36,6 +37,7 @@ public class ActiveObject_SingleItem : ActiveObject_Base
 	public void OnVundleAdFinished(bool isSuc)
 	{
 		ADUtils.Event_OnVideoPlayResult -= OnVideoFinished;
+		UIManager.instance.adLoadingPanel.gameObject.SetActive(false);
 		if (isSuc && isActive)
 			Give(CombatFieldInfo.instance.mainPlayer);
 	}

@@ -37,6 +37,7 @@ public class UIManager : MonoBehaviour
     public UI_UploadSaveData dataPanel;
     public UIPanel_SaveDataHint saveDataHintPanel;
     public UI_TestPlayReward testPlayRewardPanel;
+    public UI_AdLoading adLoadingPanel;
     public UI_NotificationManager notificationManager;
 
     void Awake()
@@ -64,7 +65,7 @@ public class UIManager : MonoBehaviour
             return new Component[] { hotUpdatePanel, loadingPanel, titlePanel, combatfieldPanel, finishedPanel, pausePanel,
                 achievementPanel, arenaTowerPanel, difficultyPanel, languagePanel, storePanel, equipUpgradepanel, rentPetPanel,
                 hairSaloonPanel, monsterLibPanel, itemCrafterPanel, talentPanel, passiveUpgradePanel, tutorialPanel,
-                tutorialTextFramePanel, promotionPackPanel, purchasePanel, dataPanel, saveDataHintPanel, testPlayRewardPanel };
+                tutorialTextFramePanel, promotionPackPanel, purchasePanel, dataPanel, saveDataHintPanel, testPlayRewardPanel, adLoadingPanel };
         }
     }
 
@@ -257,5 +258,12 @@ public class UIManager : MonoBehaviour
     {
         testPlayRewardPanel.gameObject.SetActive(true);
         testPlayRewardPanel.ShowTestPlayReward();
+    }
+
+    // The wait shown while an ad chest's or item's video plays; it reports a failure after its time-out.
+    public void ShowUI_ADLoading(ActiveObject_Base owner)
+    {
+        adLoadingPanel.gameObject.SetActive(true);
+        adLoadingPanel.Init_ADLoading(owner);
     }
 }

@@ -175,6 +175,29 @@ public class FightTests
         Run.Until(() => !hero.isDie);
     }
 
+    [Fact]
+    public void AnAdChestWaitsOnTheLoadingPanelAndOpensOnlyForAWatchedVideo()
+    {
+        ActiveObject_Chest chest = null;
+        CombatRole_Player hero = Run.MainHome(root =>
+        {
+            chest = Run.Child(root, "chest", new Vector2(-3f, 0f)).gameObject.AddComponent<ActiveObject_Chest>();
+            chest.actionType = ActiveObject_Base.Enum_ActiveActionType.E_BtnClick;
+            chest.isNeedAD = true;
+            chest.activeObjName = "chest";
+        });
+        UI_AdLoading loading = UIManager.instance.adLoadingPanel;
+        Pick(hero, chest);
+        Assert.True(loading.gameObject.activeSelf);
+        Run.Until(() => !loading.gameObject.activeSelf);
+        Assert.False(chest.isActive);
+
+        chest.SetActive(true);
+        Pick(hero, chest);
+        Run.Until(() => !loading.gameObject.activeSelf);
+        Assert.True(chest.isActive);
+    }
+
     static void Pick(CombatRole_Player hero, ActiveObject_Base obj, string compare = null)
     {
         Assert.True(Run.WalkTo(obj.positionV2, 0.3f));
