@@ -33,6 +33,10 @@ public static class Program
         Directory.CreateDirectory(data);
         Start(data, streaming, server, platform);
         Engine.Run(frames);
+        List<string> shown = new List<string>();
+        foreach (Transform panel in UIManager.instance.transform)
+            if (panel.gameObject.activeSelf) shown.Add(panel.name);
+        Console.WriteLine("After " + frames + " frames the screen shows: " + string.Join(", ", shown));
         return 0;
     }
 
