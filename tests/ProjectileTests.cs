@@ -3,18 +3,6 @@ using EnumDefine;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The trap marker a scene holds, with the values its trap prefab carries.</summary>
-public class DelayTrapEdit : SceneEdit_Trap
-{
-    public override void SetSpawnedTrap(TrapEmitter trap)
-    {
-        trap.projectileId = 90001001;
-        ((TrapEmitter_DelayTrigger)trap).cooldown = 1f;
-        trap.isRepeat = true;
-        trap.photonView.RPC("InitTrapData", PhotonTargets.All, 12f, ENUM_TeamType.E_Enemy);
-    }
-}
-
 public class ProjectileTests
 {
     static BaseProjectile[] Flying()
@@ -54,7 +42,7 @@ public class ProjectileTests
     public void ADelayTrapFiresAtThePlayer()
     {
         CombatRole_Player player = Run.MainHome(root =>
-            Run.Child(root, "trap", new Vector2(3f, 0f)).gameObject.AddComponent<DelayTrapEdit>().resPath = "Traps/Trap_Delay");
+            Run.Child(root, "trap", new Vector2(3f, 0f)).gameObject.AddComponent<SceneEdit_Trap>().resPath = "Traps/Trap_Delay");
         float hp = player.roleAttr.curHP;
         Run.Until(() => Flying().Length > 0, 120);
         BaseProjectile proj = Flying()[0];

@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine.Resources: text assets and plain .prefab files (one component type name a line) from a folder; art is blank placeholders.
+// Stand-in for UnityEngine.Resources: text assets and plain .prefab files (one component type name a line, optionally
+// followed by a JSON object of that component's serialized values) from a folder; art is blank placeholders.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -78,9 +79,15 @@ namespace UnityEngine
             {
                 string line = raw.Trim();
                 if (line.Length == 0 || line.StartsWith("#")) continue;
-                var t = FindComponentType(line);
-                if (t == null) Debug.LogError("Resources: unknown component type '" + line + "' in " + file);
-                else go.AddComponent(t);
+                int brace = line.IndexOf('{');
+                string name = brace < 0 ? line : line.Substring(0, brace).Trim();
+                var t = FindComponentType(name);
+                if (t == null) Debug.LogError("Resources: unknown component type '" + name + "' in " + file);
+                else
+                {
+                    var c = go.AddComponent(t);
+                    if (brace >= 0) JsonUtility.FromJsonOverwrite(line.Substring(brace), c);
+                }
             }
             return go;
         }
