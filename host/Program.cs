@@ -110,6 +110,8 @@ public static class Program
         Stars(pet.starList, pet.transform);
         ui.achievementPanel.achivementBTN.gameObject.AddComponent<Image>();
         ui.achievementPanel.dailyMissionBTN.gameObject.AddComponent<Image>();
+        // Speech bubbles sit on their own layer, so the last scenes' lines show while every page is hidden.
+        ui.combatfieldPanel.bubbleConversationManager.transform.SetParent(ui.transform);
     }
 
     static Transform Child(Transform parent, string name)

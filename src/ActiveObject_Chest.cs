@@ -36,6 +36,8 @@ public class ActiveObject_Chest : ActiveObject_Base
 	{
 		ADUtils.Event_OnVideoPlayResult -= OnVideoFinished;
 		UIManager.instance.adLoadingPanel.gameObject.SetActive(false);
+		// The next ad object's video is requested after every result, as the other ad users do.
+		ADUtils.PrepareAD(EnumDefine.ENUM_ADType.E_Video);
 		if (isSuc && isActive)
 			Open();
 	}

@@ -79,9 +79,10 @@ public class CombatRole : RoleObject
 		get { return aiManager == null ? null : aiManager.targetRole; }
 	}
 
+	// A hit does not count on a role that cannot be hit now (evading, invincible), as with a block, a miss or a shield.
 	public bool isBeHitCount()
 	{
-		return roleStateMachine != null && roleStateMachine.CurrentState == roleStateMachine.beHitState;
+		return !roleStatus.canBeHit.curStatus;
 	}
 
 	public bool isBlockHit(Vector2 hitDir)

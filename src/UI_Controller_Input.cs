@@ -246,8 +246,8 @@ public class UI_Controller_Input : MonoBehaviour
 		mainBTNIcon2.sprite = activeIcon;
 		mainBTNIcon2.SetNativeSize ();
 		mainBTNKey.keyValue = "ACTION_PICK";
-		mainBTNKey.GetComponentInChildren<Animator> ().enabled = true;
-		mainBTNKey.GetComponentInChildren<Animator> ().Play ("Button_Pop");
+		mainBTNKey.GetComponentInChildren<Animator> (true).enabled = true;
+		mainBTNKey.GetComponentInChildren<Animator> (true).Play ("Button_Pop");
 	}
 
 	public void HidePickBTN ()

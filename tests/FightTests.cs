@@ -143,12 +143,16 @@ public class FightTests
     }
 
     [Fact]
-    public void PoisonBuffStacksTicksAndEnds()
+    public void TheSpiderQueensBitePoisonsAndThePoisonStacksTicksAndEnds()
     {
         CombatRole_Player hero = Run.MainHome();
+        CombatRole spider = CombatFieldUtils.SpawnRole(512004, 20212004, 1010, hero.position + new Vector3(0.5f, 0f, 0f), ENUM_TeamType.E_Enemy);
+        spider.aiManager.isAIWorking = false;
+        spider.roleMovement.UpdateFacing(Vector2.left);
+        spider.modelManager.aniController.RaiseEvent("OnHit_Attack1");
+        Assert.Equal(1, hero.buffManager.GetBuffById(2911201).value);
         float hp = hero.roleAttr.curHP;
-        CombatFieldUtils.AddBuff(hero, hero, 2911201, 2);
-        CombatFieldUtils.AddBuff(hero, hero, 2911201, 2);
+        CombatFieldUtils.AddBuff(hero, hero, 2911201, 3);
         Assert.Equal(4, hero.buffManager.GetBuffById(2911201).value);
         Run.Until(() => hero.buffManager.GetBuffById(2911201) == null);
         Assert.Equal(hp - 3 * 8, hero.roleAttr.curHP);
@@ -176,26 +180,27 @@ public class FightTests
     }
 
     [Fact]
-    public void AnAdChestWaitsOnTheLoadingPanelAndOpensOnlyForAWatchedVideo()
+    public void TwoAdChestsEachWaitOnTheLoadingPanelAndOpenAfterTheirVideos()
     {
-        ActiveObject_Chest chest = null;
+        ActiveObject_Chest[] chests = new ActiveObject_Chest[2];
         CombatRole_Player hero = Run.MainHome(root =>
         {
-            chest = Run.Child(root, "chest", new Vector2(-3f, 0f)).gameObject.AddComponent<ActiveObject_Chest>();
-            chest.actionType = ActiveObject_Base.Enum_ActiveActionType.E_BtnClick;
-            chest.isNeedAD = true;
-            chest.activeObjName = "chest";
+            for (int i = 0; i < 2; i++)
+            {
+                chests[i] = Run.Child(root, "chest" + i, new Vector2(-3f, 2f * i)).gameObject.AddComponent<ActiveObject_Chest>();
+                chests[i].actionType = ActiveObject_Base.Enum_ActiveActionType.E_BtnClick;
+                chests[i].isNeedAD = true;
+                chests[i].activeObjName = "chest";
+            }
         });
         UI_AdLoading loading = UIManager.instance.adLoadingPanel;
-        Pick(hero, chest);
-        Assert.True(loading.gameObject.activeSelf);
-        Run.Until(() => !loading.gameObject.activeSelf);
-        Assert.False(chest.isActive);
-
-        chest.SetActive(true);
-        Pick(hero, chest);
-        Run.Until(() => !loading.gameObject.activeSelf);
-        Assert.True(chest.isActive);
+        foreach (ActiveObject_Chest chest in chests)
+        {
+            Pick(hero, chest);
+            Assert.True(loading.gameObject.activeSelf);
+            Run.Until(() => !loading.gameObject.activeSelf);
+            Assert.False(chest.isActive);
+        }
     }
 
     static void Pick(CombatRole_Player hero, ActiveObject_Base obj, string compare = null)

@@ -104,21 +104,32 @@ public class ProjectileTests
         Assert.Empty(Engine.exceptions);
     }
 
-    [Fact]
-    public void TheEasyEndingUnlocksTheShieldAndFinishes()
+    // The walk ends at the king (easy) or the princess (hard); her lines show, the game finishes and its unlock is saved.
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void AnEndingWalksToItsKingShowsTheLinesFinishesAndSavesItsUnlock(bool isHard)
     {
         Run.MainHome();
         Assert.True(RuntimeDataManager.equipData.GetEquipTypeLocked(ENUM_EquipType.E_Weapon_Shield));
+        ActiveObject_EasyFinalRoomKing king = null;
         Run.Level(root =>
         {
-            SceneScript_EasySimpleLastScene script = Run.Child(root, "lastScene", new Vector2(2f, 0f)).gameObject.AddComponent<SceneScript_EasySimpleLastScene>();
-            script.king.transform.position = new Vector3(4f, 2f, 2f);
+            Transform at = Run.Child(root, "lastScene", new Vector2(2f, 1f));
+            BaseSceneScript script = isHard ? at.gameObject.AddComponent<SceneScript_HardSimpleLastScene>() : at.gameObject.AddComponent<SceneScript_EasySimpleLastScene>();
+            king = isHard ? ((SceneScript_HardSimpleLastScene)script).princess : ((SceneScript_EasySimpleLastScene)script).king;
+            king.transform.position = at.position;
+            king.activeObjName = isHard ? "Princess" : "King";
             root.GetComponent<CombatField_Zones>().sceneScript = script;
         });
         Run.WalkOut();
+        string line = StaticDataManager.languageLib.GetLanaguage(isHard ? "uiText_finalRoomText2_Princess" : "uiText_finalRoomText2_King");
+        Run.Until(() => System.Array.Exists(Object.FindObjectsOfType<UnityEngine.UI.Text>(), t => t.text == line && t.gameObject.activeInHierarchy), 3000);
         Run.Until(() => UIManager.instance.finishedPanel.gameObject.activeSelf, 3000);
-        Assert.False(RuntimeDataManager.equipData.GetEquipTypeLocked(ENUM_EquipType.E_Weapon_Shield));
         Assert.Empty(Engine.exceptions);
+        Run.Restart();
+        Assert.Equal(isHard, RuntimeDataManager.equipData.GetEquipTypeLocked(ENUM_EquipType.E_Weapon_Shield));
+        Assert.True(RuntimeDataManager.worldData.isFinishNormalLevels);
     }
 
     [Fact]
