@@ -125,10 +125,11 @@ public class CombatField_Zones : MonoBehaviour
 		player.OnPlayerMoveInFinished();
 		isActive = true;
 
-		if(teManager != null)
-			teManager.LaunchTriggers(CombatField_Zone_Trigger.ENUM_ZoneTriggerType.E_EnterZone);
 		if(onFinished != null)
 			onFinished();
+		// After the field is shown again, so the pages its events open stay up.
+		if(teManager != null)
+			teManager.LaunchTriggers(CombatField_Zone_Trigger.ENUM_ZoneTriggerType.E_EnterZone);
 	}
 
 	void Update()

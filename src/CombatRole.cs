@@ -284,8 +284,11 @@ public class CombatRole : RoleObject
 		}
 	}
 
+	// A role that kills the main player counts once more in the monster library's "killed by".
 	public virtual void OnKillRole(CombatRole role)
 	{
+		if (role == CombatFieldInfo.instance.mainPlayer)
+			RuntimeDataManager.combatFieldData.OnPlayerBeKilledByRole(roleId);
 	}
 
 	public void DisposeRole()

@@ -38,6 +38,7 @@ public class UIManager : MonoBehaviour
     public UIPanel_SaveDataHint saveDataHintPanel;
     public UI_TestPlayReward testPlayRewardPanel;
     public UI_AdLoading adLoadingPanel;
+    public UI_ShowBoss showBossPanel;
     public UI_NotificationManager notificationManager;
 
     void Awake()
@@ -65,7 +66,8 @@ public class UIManager : MonoBehaviour
             return new Component[] { hotUpdatePanel, loadingPanel, titlePanel, combatfieldPanel, finishedPanel, pausePanel,
                 achievementPanel, arenaTowerPanel, difficultyPanel, languagePanel, storePanel, equipUpgradepanel, rentPetPanel,
                 hairSaloonPanel, monsterLibPanel, itemCrafterPanel, talentPanel, passiveUpgradePanel, tutorialPanel,
-                tutorialTextFramePanel, promotionPackPanel, purchasePanel, dataPanel, saveDataHintPanel, testPlayRewardPanel, adLoadingPanel };
+                tutorialTextFramePanel, promotionPackPanel, purchasePanel, dataPanel, saveDataHintPanel, testPlayRewardPanel, adLoadingPanel,
+                showBossPanel };
         }
     }
 
@@ -229,6 +231,13 @@ public class UIManager : MonoBehaviour
             case 4: tutorialTextFramePanel.UpdateUI_TextFrame_Tutorial05(); break;
             default: tutorialTextFramePanel.UpdateUI_TextFrame_Tutorial06(); break;
         }
+    }
+
+    // The boss intro of a zone event; its animation's end returns to the field.
+    public void ShowUI_ShowBoss(StaticData_RoleItem roleData)
+    {
+        ShowPage(showBossPanel, true);
+        showBossPanel.UpdateShowBoss(roleData);
     }
 
     public void ShowUI_PromotionPack(int showIdx)

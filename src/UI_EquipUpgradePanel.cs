@@ -78,7 +78,8 @@ public class UI_EquipUpgradePanel : MonoBehaviour
                 equipItemList.Add(card);
             }
             count++;
-            card.Update_EquipUpgradeItem(data);
+            int level = RuntimeDataManager.equipData.GetEquipLevel(data.equipId);
+            card.Update_EquipUpgradeItem(data, level, level, WornEnchant(data));
             card.CheckCanUpgrade();
         }
         SoundCue.PlayPrefabAndDestroy("SFX/SFX_UI_General_Click");
@@ -104,7 +105,7 @@ public class UI_EquipUpgradePanel : MonoBehaviour
 
         int level = RuntimeDataManager.equipData.GetEquipLevel(equipData.equipId);
         bool isMax = level >= Config.EQUIPMENT_UPGRADELEVEL_CAP - 1;
-        upgradeConfirmItem.Update_EquipUpgradeItem(equipData, level, isMax ? level : level + 1);
+        upgradeConfirmItem.Update_EquipUpgradeItem(equipData, level, isMax ? level : level + 1, WornEnchant(equipData));
         upgradeBTN.SetActive(!isMax);
         maxLevelText.gameObject.SetActive(isMax);
         if (isMax)
@@ -160,6 +161,13 @@ public class UI_EquipUpgradePanel : MonoBehaviour
         upgradeConfirmItem.Dispose_EquipUpgradeItem();
         upgradeConfirmPanel.SetActive(false);
         curEquipData = null;
+    }
+
+    // The enchant of the weapon or armor the main player wears, on that item's card only.
+    static string WornEnchant(StaticData_EquipItem data)
+    {
+        RoleEquipmentManager worn = CombatFieldInfo.instance.mainPlayer.equipManager;
+        return data == worn.weaponData ? worn.weaponEnchant : data == worn.armorData ? worn.armorEnchant : string.Empty;
     }
 
     static List<Vec2> GetMaterials(StaticData_EquipItem equipData, int level)

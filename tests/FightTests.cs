@@ -203,7 +203,7 @@ public class FightTests
         Assert.True(Run.WalkTo(obj.positionV2, 0.3f));
         Assert.Same(obj, hero.curActiveObject);
         if (compare != null)
-            Assert.StartsWith(compare, UIManager.instance.combatfieldPanel.inputPanel.equipDetailPanel.newEquipText.text);
+            Assert.Equal(compare, UIManager.instance.combatfieldPanel.inputPanel.equipDetailPanel.newEquipItem.equipNameText.text);
         Run.Tap(Config.ACTION_PICK);
         hero.modelManager.aniController.RaiseEvent("ActionEvent_PickInteractiveItem");
     }
@@ -227,7 +227,7 @@ public class FightTests
         float atkBase = hero.roleAttr.atkBase.current + 2f;
         foreach (var kv in RoleEquipmentManager.ParseAttr(hero.equipManager.weaponEnchant))
             if (kv.Key == ENUM_CombatFieldAttrType.E_BaseATK) atkBase -= kv.Value;
-        Pick(hero, sword, "Great Sword\nATK ");
+        Pick(hero, sword, "Great Sword");
         Assert.Equal(1092001, hero.equipManager.weaponData.equipId);
         Assert.Equal(atkBase, hero.roleAttr.atkBase.current);
         Assert.Equal(RuntimeDataManager.equipData.GetEquipLocked(1092001), RuntimeDataManager.combatFieldData.GetEquipUnlocked(1092001));
