@@ -122,6 +122,7 @@ public class CombatField_Zones : MonoBehaviour
 		Vector3 pos = entranceIdx < zoneData.entranceList.Count ? zoneData.entranceList[entranceIdx].position : transform.position;
 		CombatRole_Player player = CombatFieldInfo.instance.mainPlayer;
 		player.position = new Vector3(pos.x, pos.y, pos.y);
+		CombatFieldInfo.instance.AddRole(player);
 		player.OnPlayerMoveInFinished();
 		isActive = true;
 

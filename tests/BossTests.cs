@@ -1,0 +1,203 @@
+using System.Collections.Generic;
+using System.Linq;
+using EnumDefine;
+using UnityEngine;
+using Xunit;
+
+// Issue 16: the bosses placed by a scene's spawner, their shots and summons, every projectile prefab, the move-in trap and the shipped recipes.
+public class BossTests
+{
+    // MainHome with a spawner placing roleId beside the player; the boss holds still, aimed at the player.
+    static CombatRole Boss(int roleId)
+    {
+        Run.MainHome(root =>
+        {
+            SceneEdit_Spawner sp = Run.Child(root, "spawner", new Vector2(0.5f, 0f)).gameObject.AddComponent<SceneEdit_Spawner>();
+            sp.normalCount = new Vec2(1, 1);
+            SceneEdit_Role role = Run.Child(root, "role", Vector2.zero).gameObject.AddComponent<SceneEdit_Role>();
+            role.roleId = roleId;
+            sp.roleList.Add(new SceneEdit_Spawner_RoleInfo { refRole = role, weight = 1 });
+        });
+        CombatRole boss = Alive(roleId).Single();
+        boss.aiManager.isAIWorking = false;
+        boss.aiManager.targetRole = Run.player;
+        boss.position = new Vector3(0.5f, 0f, 0f);
+        return boss;
+    }
+
+    static IEnumerable<CombatRole> Alive(params int[] ids)
+    {
+        return CombatFieldUtils.GetZoneRoles().Where(r => !r.isDie && ids.Contains(r.roleId)).ToList();
+    }
+
+    static BaseProjectile[] Flying()
+    {
+        return Object.FindObjectsOfType<BaseProjectile>().Where(p => p.gameObject.activeInHierarchy).ToArray();
+    }
+
+    // Raises the role's Spine events as its animations would, then runs until a shot of each id has flown.
+    static void Fires(CombatRole role, IEnumerable<string> events, params int[] projIds)
+    {
+        foreach (string e in events)
+            role.modelManager.aniController.RaiseEvent(e);
+        HashSet<int> seen = new HashSet<int>();
+        Run.Until(() => { seen.UnionWith(Flying().Select(p => p.projData.projectileId)); return seen.IsSupersetOf(projIds); }, 150);
+        Assert.Empty(Engine.exceptions);
+    }
+
+    static void Kill(CombatRole role)
+    {
+        role.photonView.RPC("TakeDamageNetwork", PhotonTargets.All, -(role.roleAttr.curMaxHP + 1f), DMGResult.Enum_DMG_HitType.E_Hit, DMGResult.ENUM_DMG_Type.E_Melee, Vector2.zero, true);
+    }
+
+    [Fact]
+    public void TheGorillaHitsSummonsTwoMinionsDropsRocksAndItsMinionsDieWithIt()
+    {
+        CombatRole gorilla = Boss(512002);
+        float hp = Run.player.roleAttr.curHP;
+        Fires(gorilla, new[] { "OnHit_Skill1_1", "OnHit_Skill8_1" }, 10001);
+        Assert.True(Run.player.roleAttr.curHP < hp);
+        Assert.Equal(2, Flying().Count(p => p.projData.projectileId == 10001));
+        Assert.Equal(2, Alive(502002, 502003, 502005).Count());
+        Kill(gorilla);
+        Assert.Empty(Alive(502002, 502003, 502005));
+    }
+
+    [Fact]
+    public void TheSkeletonKingRingsBonesCallsAMeteorAndASkeletonSquad()
+    {
+        CombatRole king = Boss(511001);
+        Fires(king, new[] { "OnHit_Attack02_1", "OnHit_Attack07_1", "OnSummonSkeleton", "OnHit_Attack08_1" }, 90198101, 90101007, 90199104);
+        Assert.Equal(8, Flying().Count(p => p.projData.projectileId == 90198101));
+        Assert.Equal(4, Alive(501001, 501002, 501011).Count());
+        Kill(king);
+        Assert.Empty(Alive(501001, 501002, 501011));
+    }
+
+    [Fact]
+    public void TheSlimeKingShootsBombsRotatesAndSpawnsASlimeThatShoots()
+    {
+        CombatRole king = Boss(512003);
+        string[] events = { "OnHit_SlimeKing_attack1_1", "OnHit_SlimeKing_attack1_2", "OnHit_SlimeKing_SpawnBomb", "OnHit_SlimeKing_skill1_7", "OnHit_SlimeKing_SpawnSlime", "OnHit_SlimeKing_RotateStart" };
+        Fires(king, events.Concat(Enumerable.Repeat("OnHit_SlimeKing_RotateHit", 8)),
+            90502001, 90502007, 90502006, 90501003, 90502002, 90502003, 90502004, 90502005, 90502008, 90502009, 90502010, 90502011);
+        CombatRole slime = Alive(503001).Single();
+        slime.modelManager.aniController.RaiseEvent("StartJump");
+        slime.modelManager.aniController.RaiseEvent("OnHit_attack01");
+        Assert.Contains(Flying(), p => p.roleOwner == slime);
+        Assert.Empty(Engine.exceptions);
+    }
+
+    [Fact]
+    public void TheSpiderQueenSpitsPoisonAndSplitsInTwoWhenSheDies()
+    {
+        CombatRole queen = Boss(512004);
+        Fires(queen, new[] { "OnHit_Attack4" }, 90101015);
+        Kill(queen);
+        queen.modelManager.aniController.RaiseEvent("Elite_DeathAction");
+        Assert.Equal(2, Alive(502004).Count());
+        Assert.Empty(Engine.exceptions);
+    }
+
+    [Fact]
+    public void TheSkeletonMageSummonsAServant()
+    {
+        CombatRole mage = Boss(511002);
+        mage.modelManager.aniController.RaiseEvent("OnHit_Mage_Attack2");
+        Assert.Single(Alive(502006));
+        Assert.Empty(Engine.exceptions);
+    }
+
+    [Fact]
+    public void TheMushroomKingVolleysBombsAndSummonsEnragedBelowHalfHealth()
+    {
+        CombatRole boss = Boss(512005);
+        boss.roleAttr.SetCurHP(boss.roleAttr.curMaxHP * 0.4f);
+        int[] minions = { 502003, 502004, 502005, 502006 };
+        Fires(boss, new[] { "OnHitGround" }, 90502002, 90502003, 90502004, 90502005, 90502008, 90502009, 90502010, 90502011, 90502021);
+        Assert.Equal(3, Alive(minions).Count());
+        Assert.All(Alive(minions), r => Assert.NotNull(r.buffManager.GetBuffById(Config.BUFF_FURY)));
+        Fires(boss, new[] { "OnSpawnSpiders", "OnSpawnSpiderFinished" }, 90502006);
+        Assert.Equal(8, Alive(minions).Count());
+    }
+
+    // Every projectile row's prefab launched at the player; each listener kind's damage event raised once, as its animation would.
+    [Fact]
+    public void EveryProjectilePrefabHurtsThePlayer()
+    {
+        CombatRole_Player hero = Run.MainHome();
+        Dictionary<string, string> events = new Dictionary<string, string> { { "Blast", "OnExplosion" }, { "Bomb", "OnExplosion" }, { "ExplosionAtPoint", "OnExplosion" },
+            { "Meteor", "OnExplosion" }, { "Mushroom", "OnExplosion_ForMushroom" }, { "Goblin_Voodo", "OnExplosion_Fire" } };
+        Dictionary<string, int> hinders = new Dictionary<string, int> { { "FollowDot_Net", Config.BUFF_FROZEN }, { "Swamp", 2011005 } };
+        HashSet<string> kinds = new HashSet<string>();
+        foreach (StaticData_ProjectileItem row in StaticDataManager.projectileLib.projectileList)
+        {
+            Run.Until(() => hero.roleStateMachine.CurrentState == hero.roleStateMachine.idleState);
+            hero.roleAttr.SetCurHP(hero.roleAttr.curMaxHP);
+            hero.position = Vector3.zero;
+            BaseProjectile proj = CombatFieldUtils.SpawnProjectile(row, ENUM_TeamType.E_Enemy, 0, 1f, 10f, false, false, hero.positionV2, hero.positionV2, 0f, 1f);
+            string kind = proj.modelManager.GetComponent<ProjectileSkillListener>().GetType().Name.Substring("ProjectileSkillListener_".Length);
+            string e;
+            int buff;
+            if (!kinds.Add(kind))
+            {
+                proj.Dispose();
+                continue;
+            }
+            proj.modelManager.aniController.RaiseEvent("GetHitRoles");
+            proj.modelManager.aniController.RaiseEvent(events.TryGetValue(kind, out e) ? e : "OnHit");
+            if (hinders.TryGetValue(kind, out buff))
+                Assert.True(hero.buffManager.GetBuffById(buff) != null, kind + " did not hinder");
+            else
+                Assert.True(hero.roleAttr.curHP < hero.roleAttr.curMaxHP, kind + " did no damage");
+            proj.Dispose();
+        }
+        Assert.Empty(Engine.exceptions);
+    }
+
+    [Fact]
+    public void AMoveInTrapFiresWhenThePlayerWalksIn()
+    {
+        Run.MainHome(root =>
+        {
+            SceneEdit_Trap_MoveInTrigger trap = Run.Child(root, "trap", new Vector2(3f, 0f)).gameObject.AddComponent<SceneEdit_Trap_MoveInTrigger>();
+            trap.resPath = "Traps/Trap_MoveIn";
+            trap.cooldown = 5f;
+        });
+        Engine.Run(30);
+        Assert.Empty(Flying());
+        Assert.True(Run.WalkTo(new Vector2(3f, 0f)));
+        BaseProjectile dagger = Flying().Single();
+        Assert.Equal(ENUM_TeamType.E_Enemy, dagger.teamType);
+        Assert.Equal(12f, dagger.baseATK);
+        Assert.Empty(Engine.exceptions);
+    }
+
+    [Fact]
+    public void TheCrafterMakesAPetTreatFromItsShippedRecipe()
+    {
+        ActiveObject_Discraft npc = null;
+        CombatRole_Player hero = Run.MainHome(root =>
+        {
+            Transform t = Run.Child(root, "crafter", new Vector2(2f, 0f));
+            Run.Child(t.gameObject, "name", new Vector2(2f, 1f)).gameObject.AddComponent<TextMesh>().text = "crafter";
+            npc = t.gameObject.AddComponent<ActiveObject_Discraft>();
+            npc.actionType = ActiveObject_Base.Enum_ActiveActionType.E_BtnClick;
+            npc.activeObjName = "crafter";
+        });
+        RuntimeDataManager.resouceItemData.AddResource(1970101, 1);
+        RuntimeDataManager.resouceItemData.AddResource(1970201, 2);
+        hero.SetSoul(10);
+        RuntimeDataManager.worldData.SetCurSoul(10, true);
+        Assert.True(Run.WalkTo(npc.positionV2, 0.3f));
+        Run.Tap(Config.ACTION_PICK);
+        hero.modelManager.aniController.RaiseEvent("ActionEvent_PickInteractiveItem");
+        UI_ItemCrafter crafter = UIManager.instance.itemCrafterPanel;
+        UI_LootItemIcon[] icons = crafter.GetComponentsInChildren<UI_LootItemIcon>();
+        Assert.Equal(new[] { 1970101, 1980101 }, icons.Select(i => i.curItemId));
+        icons[1].OnBTNCallback_ShowCraft();
+        crafter.BTNCallback_Craft();
+        Assert.Equal(new[] { 1, 0, 0 }, new[] { 1980101, 1970101, 1970201 }.Select(RuntimeDataManager.resouceItemData.GetResourceCount));
+        Assert.Equal(0, hero.soul);
+    }
+}
