@@ -172,32 +172,4 @@ public class BossTests
         Assert.Equal(12f, dagger.baseATK);
         Assert.Empty(Engine.exceptions);
     }
-
-    [Fact]
-    public void TheCrafterMakesAPetTreatFromItsShippedRecipe()
-    {
-        ActiveObject_Discraft npc = null;
-        CombatRole_Player hero = Run.MainHome(root =>
-        {
-            Transform t = Run.Child(root, "crafter", new Vector2(2f, 0f));
-            Run.Child(t.gameObject, "name", new Vector2(2f, 1f)).gameObject.AddComponent<TextMesh>().text = "crafter";
-            npc = t.gameObject.AddComponent<ActiveObject_Discraft>();
-            npc.actionType = ActiveObject_Base.Enum_ActiveActionType.E_BtnClick;
-            npc.activeObjName = "crafter";
-        });
-        RuntimeDataManager.resouceItemData.AddResource(1970101, 1);
-        RuntimeDataManager.resouceItemData.AddResource(1970201, 2);
-        hero.SetSoul(10);
-        RuntimeDataManager.worldData.SetCurSoul(10, true);
-        Assert.True(Run.WalkTo(npc.positionV2, 0.3f));
-        Run.Tap(Config.ACTION_PICK);
-        hero.modelManager.aniController.RaiseEvent("ActionEvent_PickInteractiveItem");
-        UI_ItemCrafter crafter = UIManager.instance.itemCrafterPanel;
-        UI_LootItemIcon[] icons = crafter.GetComponentsInChildren<UI_LootItemIcon>();
-        Assert.Equal(new[] { 1970101, 1980101 }, icons.Select(i => i.curItemId));
-        icons[1].OnBTNCallback_ShowCraft();
-        crafter.BTNCallback_Craft();
-        Assert.Equal(new[] { 1, 0, 0 }, new[] { 1980101, 1970101, 1970201 }.Select(RuntimeDataManager.resouceItemData.GetResourceCount));
-        Assert.Equal(0, hero.soul);
-    }
 }

@@ -115,8 +115,7 @@ public class ProgressionTests
         Assert.Equal(0, Res(Iron));
         Engine.Run(60);
 
-        StaticDataManager.lootItemLib.GetLootItemById(Iron).param2 = "{C,5,1970201:1}";
-        RuntimeDataManager.resouceItemData.AddResource(Leather, 1);
+        RuntimeDataManager.resouceItemData.AddResource(Leather, 2);
         row.OnBTNCalback_ConfirmUpgrade();
         panel.OnBTNCallback_OnCraft();
         UI_ItemCrafter crafter = UIManager.instance.itemCrafterPanel;
@@ -213,10 +212,9 @@ public class ProgressionTests
     }
 
     [Fact]
-    public void TheCrafterMakesAnItemFromItsRecipe()
+    public void TheCrafterMakesAnItemFromItsShippedRecipe()
     {
         ActiveObject_Discraft npc = Home<ActiveObject_Discraft>();
-        StaticDataManager.lootItemLib.GetLootItemById(Iron).param2 = "{C,30,1970201:2}";
         RuntimeDataManager.resouceItemData.AddResource(Leather, 3);
         Soul(40);
         Use(npc);
@@ -229,7 +227,7 @@ public class ProgressionTests
         crafter.BTNCallback_Craft();
         Assert.Equal(1, Res(Iron));
         Assert.Equal(1, Res(Leather));
-        Assert.Equal(10, Run.player.soul);
+        Assert.Equal(35, Run.player.soul);
         Assert.False(crafter.craftBTN.activeSelf);
         crafter.BTNCallback_Craft();
         Assert.Equal(1, Res(Iron));
