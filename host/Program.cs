@@ -66,7 +66,8 @@ public static class Program
     /// <summary>
     /// What the first scene's UI holds beyond the references the wiring fills: the input panel's item
     /// slots and key parts, the loading map's items, the rarity backgrounds, the boxes that cards hide
-    /// as a whole, star slots and the tab buttons' images.
+    /// as a whole, star slots, the tab buttons' images, the wishing pool's result icons, the ad soul
+    /// page's reward slots and the tutorial's pages and dots.
     /// </summary>
     static void LayOutUI(UIManager ui, UIUtils utils)
     {
@@ -110,6 +111,22 @@ public static class Program
         Stars(pet.starList, pet.transform);
         ui.achievementPanel.achivementBTN.gameObject.AddComponent<Image>();
         ui.achievementPanel.dailyMissionBTN.gameObject.AddComponent<Image>();
+        ui.wishingPoolPanel.resultIconList.AddRange(new[] { new Sprite(), new Sprite(), new Sprite() });
+        for (int i = 0; i < 5; i++)
+        {
+            Transform item = Child(ui.adSoulPanel.transform, "item" + i);
+            foreach (string part in new[] { "alreadyGet", "btn_playVideo", "hint_noad" }) Child(item, part);
+            ui.adSoulPanel.itemRootList.Add(item.gameObject);
+        }
+        UI_Tutotrials tutorial = ui.tutorialPanel;
+        tutorial.tutorialImageList = new Image[4];
+        tutorial.pageDotList = new Image[4];
+        for (int i = 0; i < 4; i++)
+        {
+            tutorial.tutorialImageList[i] = Child(tutorial.transform, "page" + i).gameObject.AddComponent<Image>();
+            tutorial.tutorialImageList[i].gameObject.AddComponent<Animator>();
+            tutorial.pageDotList[i] = Child(tutorial.transform, "dot" + i).gameObject.AddComponent<Image>();
+        }
     }
 
     static Transform Child(Transform parent, string name)

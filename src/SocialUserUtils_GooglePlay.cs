@@ -2,8 +2,15 @@ using UnityEngine;
 
 public class SocialUserUtils_GooglePlay : MonoBehaviour
 {
+    /// <summary>
+    /// The automatic sign-in at the start, on Google Play only.
+    /// </summary>
     public static void InitSocial_GooglePlay()
     {
+        if (HotUpdate.instance.platformIdx == Config.PLATFORM_GOOGLEPLAY)
+        {
+            Authorize();
+        }
     }
     
     /// <summary>

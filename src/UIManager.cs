@@ -4,8 +4,8 @@ using System;
 
 /// <summary>
 /// Switches the visible UI. A page (ShowUI_*) hides every other panel, the combat HUD stays under
-/// in-game pages; an overlay (promotion, purchase, cloud save, save hint, test-play reward) opens
-/// over the current page.
+/// in-game pages; an overlay (promotion, purchase, cloud save, Google sign-in, save hint, test-play
+/// reward) opens over the current page.
 /// </summary>
 [RequireComponent(typeof(RectTransform))]
 public class UIManager : MonoBehaviour
@@ -38,6 +38,9 @@ public class UIManager : MonoBehaviour
     public UIPanel_SaveDataHint saveDataHintPanel;
     public UI_TestPlayReward testPlayRewardPanel;
     public UI_AdLoading adLoadingPanel;
+    public UI_WishingPool wishingPoolPanel;
+    public UIPage_AdSoul adSoulPanel;
+    public UI_LoginGoogle loginGooglePanel;
     public UI_NotificationManager notificationManager;
 
     void Awake()
@@ -65,7 +68,8 @@ public class UIManager : MonoBehaviour
             return new Component[] { hotUpdatePanel, loadingPanel, titlePanel, combatfieldPanel, finishedPanel, pausePanel,
                 achievementPanel, arenaTowerPanel, difficultyPanel, languagePanel, storePanel, equipUpgradepanel, rentPetPanel,
                 hairSaloonPanel, monsterLibPanel, itemCrafterPanel, talentPanel, passiveUpgradePanel, tutorialPanel,
-                tutorialTextFramePanel, promotionPackPanel, purchasePanel, dataPanel, saveDataHintPanel, testPlayRewardPanel, adLoadingPanel };
+                tutorialTextFramePanel, promotionPackPanel, purchasePanel, dataPanel, saveDataHintPanel, testPlayRewardPanel, adLoadingPanel,
+                wishingPoolPanel, adSoulPanel, loginGooglePanel };
         }
     }
 
@@ -205,6 +209,30 @@ public class UIManager : MonoBehaviour
         itemCrafterPanel.ShowItemCraft_Craft(materialListStr);
     }
 
+    public void ShowUI_Talent()
+    {
+        ShowPage(talentPanel, true);
+        talentPanel.Update_TalentPanel();
+    }
+
+    public void ShowUI_RentPet()
+    {
+        ShowPage(rentPetPanel, true);
+        rentPetPanel.Init_UIRentPet();
+    }
+
+    public void ShowUI_WishingPool(ActiveObject_Base npc)
+    {
+        ShowPage(wishingPoolPanel, true);
+        wishingPoolPanel.Show_WishingPool(npc);
+    }
+
+    public void ShowUI_AdSoul()
+    {
+        ShowPage(adSoulPanel, true);
+        adSoulPanel.UpdateUI_AD_Soul();
+    }
+
     public void ShowUI_PassiveUpgrade()
     {
         ShowPage(passiveUpgradePanel, true);
@@ -247,6 +275,13 @@ public class UIManager : MonoBehaviour
     {
         dataPanel.gameObject.SetActive(true);
         dataPanel.ShowUploadSaveData();
+    }
+
+    // Opened over the cloud save panel that asks for it.
+    public void ShowUI_LoginGoogle()
+    {
+        loginGooglePanel.gameObject.SetActive(true);
+        loginGooglePanel.UpdateUI_LoginGoogle();
     }
 
     public void ShowUI_ShowSaveDataHint()

@@ -45,7 +45,8 @@ public class UI_Title : MonoBehaviour
                 return;
             }
         }
-        GameStarter.instance.RestartGame(true);
+        // A save whose first loading screen has not run yet has never started a game: it plays the tutorial level.
+        GameStarter.instance.RestartGame(true, !RuntimeDataManager.worldData.isCheckedTestPlay);
     }
 
     public void BTNCallback_ShowGiftCode()

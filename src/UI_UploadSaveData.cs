@@ -206,6 +206,8 @@ public class UI_UploadSaveData : MonoBehaviour
 
 	public void OnBTNCallback_ShowGoogleplayUI ()
 	{
+		SoundCue.PlayPrefabAndDestroy ("SFX/SFX_UI_General_Click");
+		UIManager.instance.ShowUI_LoginGoogle ();
 	}
 
 	/// <summary>

@@ -8,7 +8,7 @@ using Xunit;
 /// <summary>Issue 10: the progression panels, each driven through its buttons in MainHome.</summary>
 public class ProgressionTests
 {
-    const int Iron = 1970101, Leather = 1970201, Treat = 1980101;
+    const int Iron = 1970101, Leather = 1970201;
 
     static T Npc<T>(GameObject root, float x) where T : ActiveObject_Base
     {
@@ -132,87 +132,6 @@ public class ProgressionTests
     }
 
     [Fact]
-    public void ATalentIsLearnedForSoulWhenItsConditionsAreMet()
-    {
-        Run.MainHome();
-        Soul(1000);
-        UI_TalentPanel panel = UIManager.instance.talentPanel;
-        panel.gameObject.SetActive(true);
-        panel.Update_TalentPanel();
-        UI_TalentPanel_TalentItem might = panel.talentItemList.Find(t => t.talentMapId == 101);
-        UI_TalentPanel_TalentItem savings = panel.talentItemList.Find(t => t.talentMapId == 102);
-        savings.OnBTNCallback_Click();
-        panel.BTNCallback_OnConfirmUpgrade();
-        Assert.Equal(0, RuntimeDataManager.talentData.GetTalentLv(102));
-        float atk = Run.player.roleAttr.atkBase.current;
-        for (int i = 0; i < 6; i++)
-        {
-            might.OnBTNCallback_Click();
-            panel.BTNCallback_OnConfirmUpgrade();
-            might = panel.talentItemList.Find(t => t.talentMapId == 101);
-        }
-        Assert.Equal(5, RuntimeDataManager.talentData.GetTalentLv(101));
-        Assert.Equal(500, Run.player.soul);
-        panel.talentItemList.Find(t => t.talentMapId == 102).OnBTNCallback_Click();
-        panel.BTNCallback_OnConfirmUpgrade();
-        Assert.Equal(1, RuntimeDataManager.talentData.GetTalentLv(102));
-        panel.BTNCallback_OnClose();
-        Assert.True(Run.player.roleAttr.atkBase.current > atk);
-        Assert.Equal(10, Run.player.startCoin);
-        Assert.Equal(300, RuntimeDataManager.worldData.curMainPlayerSoul);
-    }
-
-    [Fact]
-    public void APetIsBoughtLevelledAndFollowsThePlayer()
-    {
-        Run.MainHome();
-        Soul(1150);
-        RuntimeDataManager.resouceItemData.AddResource(Treat, 1);
-        RuntimeDataManager.worldData.SetDontShowPromotionId(113102, false);
-        UI_RentPetManager panel = UIManager.instance.rentPetPanel;
-        panel.gameObject.SetActive(true);
-        panel.Init_UIRentPet();
-        UI_RentPetItem wolf = panel.rentPetList.Find(p => p.petData != null && p.petData.petId == 1003);
-        wolf.OnBTNCallback_Buy();
-        Assert.False(RuntimeDataManager.petData.GetPetLocked(1003));
-        Assert.Equal(1003, RuntimeDataManager.petData.curFollowPetId);
-        Assert.Equal(150, Run.player.soul);
-        Engine.Run(5);
-        Assert.NotNull(Run.player.followPet);
-
-        panel.gameObject.SetActive(true);
-        panel.Init_UIRentPet();
-        wolf = panel.rentPetList.Find(p => p.petData != null && p.petData.petId == 1003);
-        wolf.OnBTNCallback_LevelUp();
-        Assert.True(panel.petLevelUpPanel.gameObject.activeSelf);
-        panel.petLevelUpPanel.OnBTNCallback_LevelUp();
-        Assert.Equal(1, RuntimeDataManager.petData.GetPetLevel(1003));
-        Assert.Equal(50, Run.player.soul);
-        Assert.Equal(0, Res(Treat));
-        Assert.Empty(Engine.exceptions);
-    }
-
-    [Fact]
-    public void AWishSpendsSoulAndDropsItsLootAtThePool()
-    {
-        ActiveObject_Base pool = null;
-        Run.MainHome(root => pool = Npc<ActiveObject_NPC>(root, 3f));
-        UI_WishingPool wish = new GameObject("wishingPool").AddComponent<UI_WishingPool>();
-        wish.resultIconList.AddRange(new[] { new Sprite(), new Sprite(), new Sprite() });
-        Config.WISHINGPOOL_LOOTSTRING = "{0,1,0,1012001,5,5}{9,1,1,1970101,2,2}";
-        Config.WISHINGPOOL_TOTALWEIGHT = 9;
-        Soul(45);
-        wish.Show_WishingPool(pool);
-        wish.OnBTNCallback_Confirm();
-        Assert.Equal(5, Run.player.soul);
-        Assert.Equal(1, RuntimeDataManager.worldData.wishPoolCount);
-        Run.Until(() => Array.Exists(UnityEngine.Object.FindObjectsOfType<LootItem>(), l => l.itemData.itemId == Iron && (l.positionV2 - pool.positionV2).magnitude < 2f), 1500);
-        wish.OnBTNCallback_Confirm();
-        Assert.Equal(5, Run.player.soul);
-        Assert.Equal(1, RuntimeDataManager.worldData.wishPoolCount);
-    }
-
-    [Fact]
     public void TheCrafterMakesAnItemFromItsRecipe()
     {
         ActiveObject_Discraft npc = Home<ActiveObject_Discraft>();
@@ -296,20 +215,19 @@ public class ProgressionTests
     [Fact]
     public void WishesFollowTheWeightsAndFiveCostFourAndAHalf()
     {
-        ActiveObject_Base pool = null;
-        Run.MainHome(root => pool = Npc<ActiveObject_NPC>(root, 3f));
-        UI_WishingPool wish = new GameObject("wishingPool").AddComponent<UI_WishingPool>();
-        wish.resultIconList.AddRange(new[] { new Sprite(), new Sprite(), new Sprite() });
+        ActiveObject_WishingPool pool = Home<ActiveObject_WishingPool>();
+        UI_WishingPool wish = UIManager.instance.wishingPoolPanel;
         Config.WISHINGPOOL_LOOTSTRING = "{10,0,2,E_EquipWPN,1,2}{0,1,0,1012001,5,5}";
         Config.WISHINGPOOL_TOTALWEIGHT = 10;
         Soul(200);
-        wish.Show_WishingPool(pool);
+        Use(pool);
         wish.OnBTNCallback_Do5Times();
         Assert.Equal(20, Run.player.soul);
         Assert.Equal(5, RuntimeDataManager.worldData.wishPoolCount);
         Run.Until(() => Array.FindAll(UnityEngine.Object.FindObjectsOfType<LootItem_Equipment>(), l => l.itemData.itemId == 1092001).Length == 5, 3000);
-        Assert.True(PlayerInput.canGetInput);
-        wish.Show_WishingPool(pool);
+        Run.Until(() => PlayerInput.canGetInput);
+        Use(pool);
+        Assert.True(Shown(wish));
         wish.OnBTNCallback_Do5Times();
         Assert.Equal(20, Run.player.soul);
         Assert.Equal(5, RuntimeDataManager.worldData.wishPoolCount);

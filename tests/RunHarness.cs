@@ -72,13 +72,15 @@ public static class Run
         levelExits = exitCount;
     }
 
-    /// <summary>A fresh game at the title: the host's first scene run until the title panel shows.</summary>
-    public static void Title()
+    /// <summary>A fresh game at the title: the host's first scene run until the title panel shows. Unless `fresh`,
+    /// its save has loaded a game before, so the title's start leads to MainHome, not the tutorial level.</summary>
+    public static void Title(bool fresh = false)
     {
         scenes.Clear();
         exits.Clear();
         Level();
         Play.Title();
+        if (!fresh) RuntimeDataManager.worldData.SetIsCheckedTestPlay();
         Session();
     }
 

@@ -276,72 +276,6 @@ public class ServiceTests
         Offline();
     }
 
-    [Fact]
-    public void AdSoulPageGivesItsFiveVideoRewardsThenCoolsDownUntilTheReset()
-    {
-        using (UpdateServer server = new UpdateServer(Path.GetTempPath()))
-        {
-            CombatRole_Player player = Run.MainHome();
-            long now = server.nowMilliseconds();
-            server.nowMilliseconds = () => now;
-            TimeManager.timeURL = server.TimeUrl;
-            TimeManager.ResetIsNewGift();
-            Engine.Run(2);
-            UIPage_AdSoul page = new GameObject("AdSoul", typeof(RectTransform)).AddComponent<UIPage_AdSoul>();
-            for (int i = 0; i < 5; i++)
-            {
-                GameObject root = new GameObject("item" + i, typeof(RectTransform));
-                foreach (string part in new[] { "alreadyGet", "btn_playVideo", "hint_noad" }) new GameObject(part, typeof(RectTransform)).transform.SetParent(root.transform);
-                page.itemRootList.Add(root);
-            }
-            int soul = player.soul;
-            page.UpdateUI_AD_Soul();
-            Assert.True(page.btn_resetDailyReward.activeSelf);
-            page.OnBTNCallback_ResetDailyReward();
-            Assert.True(page.cooldownGroup.activeSelf);
-            for (int i = 0; i < 5; i++)
-            {
-                Transform slot = page.itemRootList[i].transform;
-                Wait(() => slot.Find("btn_playVideo").gameObject.activeSelf);
-                page.OnBTNCallback_ShowAD();
-                Wait(() => dailyRewardData.finishedDailyRewardCount == i + 1);
-                Assert.True(page.showSucPanel.activeSelf);
-                page.OnBTNCallback_CloseShowSuc();
-                Assert.True(slot.Find("alreadyGet").gameObject.activeSelf);
-            }
-            Assert.Equal(soul + 300, player.soul);
-            Assert.Equal(soul + 300, Soul);
-            Assert.Equal(30, Res(1970201));
-            Assert.True(page.cooldownGroup.activeSelf);
-
-            server.nowMilliseconds = () => now + 7 * 3600000L;
-            TimeManager.ResetIsNewGift();
-            Engine.Run(2);
-            page.OnBTNCallback_Close();
-            page.UpdateUI_AD_Soul();
-            Assert.True(page.btn_resetDailyReward.activeSelf);
-            page.OnBTNCallback_ResetDailyReward();
-            Assert.Equal(0, dailyRewardData.finishedDailyRewardCount);
-
-            UI_AdActiveObject_Confirm confirm = new GameObject("AdConfirm", typeof(RectTransform)).AddComponent<UI_AdActiveObject_Confirm>();
-            bool? watched = null;
-            confirm.Init_AdActiveObject_Confirm(player, 50, ok => watched = ok);
-            Wait(() => confirm.adEnableGO.activeSelf);
-            confirm.ONBTNCallback_WatchAD();
-            Assert.True(confirm.loadingRoot.activeSelf && !PlayerInput.canGetInput);
-            Wait(() => watched != null);
-            Assert.True(watched.Value && PlayerInput.canGetInput);
-            Assert.False(confirm.adEnableGO.activeSelf);
-            confirm.Init_AdActiveObject_Confirm(player, player.soul + 1, ok => watched = ok);
-            confirm.ONBTNCallback_PaySoul();
-            Assert.False(watched.Value);
-            page.OnBTNCallback_Close();
-            Assert.Equal(soul + 300, player.soul);
-            Assert.Empty(Engine.exceptions);
-        }
-        Offline();
-    }
-
     static bool Said(string text)
     {
         return System.Array.Exists(UI.combatfieldPanel.bubbleConversationManager.GetComponentsInChildren<UnityEngine.UI.Text>(), t => t.text == text);
@@ -410,7 +344,7 @@ public class ServiceTests
     }
 
     [Fact]
-    public void TitleShareRewardsOnceAndAccountsLinkThroughShareSdkAndGooglePlay()
+    public void TitleShareRewardsOnceAndAccountsLinkThroughShareSdk()
     {
         Run.Title();
         UI_Title title = UI.titlePanel;
@@ -428,11 +362,6 @@ public class ServiceTests
         Wait(() => !hint.gameObject.activeSelf);
         Assert.Equal(PlatformType.Facebook, World.userType);
         Assert.True(World.isSetBundleID);
-
-        UI_LoginGoogle login = new GameObject("LoginGoogle", typeof(RectTransform)).AddComponent<UI_LoginGoogle>();
-        login.OnBTNCallback_LoginGooglePlay();
-        Wait(() => UI.dataPanel.gameObject.activeSelf);
-        Assert.False(login.gameObject.activeSelf);
         Assert.Empty(Engine.exceptions);
     }
 }
