@@ -4,8 +4,8 @@ using System;
 
 /// <summary>
 /// Switches the visible UI. A page (ShowUI_*) hides every other panel, the combat HUD stays under
-/// in-game pages; an overlay (promotion, purchase, cloud save, save hint, test-play reward) opens
-/// over the current page.
+/// in-game pages; an overlay (promotion, purchase, cloud save, Google sign-in, save hint, test-play
+/// reward) opens over the current page.
 /// </summary>
 [RequireComponent(typeof(RectTransform))]
 public class UIManager : MonoBehaviour
@@ -39,6 +39,9 @@ public class UIManager : MonoBehaviour
     public UI_TestPlayReward testPlayRewardPanel;
     public UI_AdLoading adLoadingPanel;
     public UI_ShowBoss showBossPanel;
+    public UI_WishingPool wishingPoolPanel;
+    public UIPage_AdSoul adSoulPanel;
+    public UI_LoginGoogle loginGooglePanel;
     public UI_NotificationManager notificationManager;
 
     void Awake()
@@ -67,7 +70,7 @@ public class UIManager : MonoBehaviour
                 achievementPanel, arenaTowerPanel, difficultyPanel, languagePanel, storePanel, equipUpgradepanel, rentPetPanel,
                 hairSaloonPanel, monsterLibPanel, itemCrafterPanel, talentPanel, passiveUpgradePanel, tutorialPanel,
                 tutorialTextFramePanel, promotionPackPanel, purchasePanel, dataPanel, saveDataHintPanel, testPlayRewardPanel, adLoadingPanel,
-                showBossPanel };
+                showBossPanel, wishingPoolPanel, adSoulPanel, loginGooglePanel };
         }
     }
 
@@ -207,6 +210,30 @@ public class UIManager : MonoBehaviour
         itemCrafterPanel.ShowItemCraft_Craft(materialListStr);
     }
 
+    public void ShowUI_Talent()
+    {
+        ShowPage(talentPanel, true);
+        talentPanel.Update_TalentPanel();
+    }
+
+    public void ShowUI_RentPet()
+    {
+        ShowPage(rentPetPanel, true);
+        rentPetPanel.Init_UIRentPet();
+    }
+
+    public void ShowUI_WishingPool(ActiveObject_Base npc)
+    {
+        ShowPage(wishingPoolPanel, true);
+        wishingPoolPanel.Show_WishingPool(npc);
+    }
+
+    public void ShowUI_AdSoul()
+    {
+        ShowPage(adSoulPanel, true);
+        adSoulPanel.UpdateUI_AD_Soul();
+    }
+
     public void ShowUI_PassiveUpgrade()
     {
         ShowPage(passiveUpgradePanel, true);
@@ -256,6 +283,13 @@ public class UIManager : MonoBehaviour
     {
         dataPanel.gameObject.SetActive(true);
         dataPanel.ShowUploadSaveData();
+    }
+
+    // Opened over the cloud save panel that asks for it.
+    public void ShowUI_LoginGoogle()
+    {
+        loginGooglePanel.gameObject.SetActive(true);
+        loginGooglePanel.UpdateUI_LoginGoogle();
     }
 
     public void ShowUI_ShowSaveDataHint()
