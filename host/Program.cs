@@ -8,15 +8,15 @@ using UnityEngine.UI;
 // and prints what the game logs.
 // Settings: --data DIR (persistent folder), --streaming DIR, --server URL (the update/time server),
 // --serve DIR (start the update/time server stand-in on 127.0.0.1 serving DIR and use it),
-// --platform ID (HotUpdate.platformIdx), --frames N.
+// --port N (the port --serve listens on; default a free one), --platform ID (HotUpdate.platformIdx), --frames N.
 public static class Program
 {
     public static int Main(string[] args)
     {
         string data = Path.Combine(Environment.CurrentDirectory, "persistent");
         string streaming = Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
-        string server = null, platform = null;
-        int frames = 600;
+        string server = null, platform = null, serve = null;
+        int frames = 600, port = 0;
         for (int i = 0; i + 1 < args.Length; i += 2)
         {
             switch (args[i])
@@ -24,12 +24,14 @@ public static class Program
                 case "--data": data = Path.GetFullPath(args[i + 1]); break;
                 case "--streaming": streaming = Path.GetFullPath(args[i + 1]); break;
                 case "--server": server = args[i + 1]; break;
-                case "--serve": server = new UpdateServer(args[i + 1]).AddressPrefix; break;
+                case "--serve": serve = args[i + 1]; break;
+                case "--port": port = int.Parse(args[i + 1]); break;
                 case "--platform": platform = args[i + 1]; break;
                 case "--frames": frames = int.Parse(args[i + 1]); break;
                 default: Console.Error.WriteLine("unknown setting " + args[i]); return 2;
             }
         }
+        if (serve != null) server = new UpdateServer(serve, port).AddressPrefix;
         Directory.CreateDirectory(data);
         Start(data, streaming, server, platform);
         Engine.Run(frames);
@@ -66,7 +68,8 @@ public static class Program
     /// <summary>
     /// What the first scene's UI holds beyond the references the wiring fills: the input panel's item
     /// slots and key parts, the loading map's items, the rarity backgrounds, the boxes that cards hide
-    /// as a whole, star slots and the tab buttons' images.
+    /// as a whole, star slots, the tab buttons' images, the HUD's player group, the arena's wave dots
+    /// and the promotion pack's slots with their product ids.
     /// </summary>
     static void LayOutUI(UIManager ui, UIUtils utils)
     {
@@ -110,6 +113,19 @@ public static class Program
         Stars(pet.starList, pet.transform);
         ui.achievementPanel.achivementBTN.gameObject.AddComponent<Image>();
         ui.achievementPanel.dailyMissionBTN.gameObject.AddComponent<Image>();
+        Child(ui.combatfieldPanel.transform, "playerGroupRoot");
+        Stars(input.starList, input.starGO.transform);
+        UI_CombatField_Wave wave = ui.combatfieldPanel.wavePanel;
+        for (int i = 0; i < 5; i++)
+        {
+            wave.waveDotList.Add(Child(wave.transform, "waveDot" + i).gameObject.AddComponent<Image>());
+            wave.waveDotList[i].rectTransform.anchoredPosition = new Vector2(i * 100, 0);
+        }
+        UI_PromotionPack pack = ui.promotionPackPanel;
+        pack.promotionId = new[] { 113101, 113102, 112101, 112102, 111101 };
+        pack.promotionSprite = new GameObject[pack.promotionId.Length];
+        for (int i = 0; i < pack.promotionSprite.Length; i++)
+            pack.promotionSprite[i] = Child(pack.transform, "promotion" + i).gameObject;
     }
 
     static Transform Child(Transform parent, string name)

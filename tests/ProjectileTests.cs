@@ -145,13 +145,6 @@ public class ProjectileTests
             group.eventList.Add(new CombatField_Zone_Event_ZoneFinish());
             root.GetComponent<CombatField_Zones>().teManager.groupList.Add(group);
         });
-        UI_CombatField_Wave wavePanel = UIManager.instance.combatfieldPanel.wavePanel;
-        for (int i = 0; i < 3; i++)
-        {
-            GameObject dot = new GameObject("waveDot" + i, typeof(RectTransform));
-            dot.transform.SetParent(wavePanel.transform);
-            wavePanel.waveDotList.Add(dot.AddComponent<UnityEngine.UI.Image>());
-        }
         Assert.True(Run.WalkTo(new Vector2(2f, 0f)));
         Run.Tap(Config.ACTION_PICK);
         player.modelManager.aniController.RaiseEvent("ActionEvent_PickInteractiveItem");

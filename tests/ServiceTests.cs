@@ -14,6 +14,8 @@ public class ServiceTests
         Play.Tables().gameObject.AddComponent<ShareSDK>();
         string dir = Application.persistentDataPath;
         AndroidPlatformPay.cloudFolder = BmobCloud.folder = dir + "_cloud";
+        Directory.CreateDirectory(dir + "_cloud");
+        File.WriteAllText(Path.Combine(dir + "_cloud", "openframechance.json"), "{\"firstHallChance\":\"100\",\"hallChance\":\"40\",\"petPageChance\":\"50\",\"weaponPageChance\":\"50\",\"soulPageChange\":\"0\"}");
         ServerRuntimeDataManager.isGetFromServer = false;
         Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         new GameObject("HotUpdate").AddComponent<HotUpdate>().platformIdx = platform;
@@ -115,7 +117,7 @@ public class ServiceTests
     {
         string dir = Services(Config.PLATFORM_MIGU);
         Assert.Equal(0, Config.OPENFRAMECHANCE_HALL);
-        Wait(() => Config.OPENFRAMECHANCE_HALL == 25);
+        Wait(() => Config.OPENFRAMECHANCE_HALL == 40);
         Directory.CreateDirectory(dir + "_cloud");
         File.WriteAllText(Path.Combine(dir + "_cloud", "giftcodes.txt"), "HELLO\t[soul:200][unlockequiptype:E_Weapon_Hammer][UnlockEquipId:1092001][unlockpassive:3063001][unlockpet:1004][unlockachievement:10002][item:1970201:5][unlockhair:1][nocolon]");
         UI.ShowUI_Title();
@@ -143,9 +145,9 @@ public class ServiceTests
 
         gift.OnBTNCallback_CloseReward();
         submit("HELLO");
-        Assert.Equal("uiText_GiftCode_ErrorCode_3", gift.errorCodeText.text);
+        Assert.Equal("This code was already used.", gift.errorCodeText.text);
         submit("NOSUCHCODE");
-        Assert.Equal("uiText_GiftCode_ErrorCode_2", gift.errorCodeText.text);
+        Assert.Equal("No such gift code.", gift.errorCodeText.text);
         Assert.Equal(soul + 200, Soul);
         Assert.Empty(Engine.exceptions);
     }
@@ -245,7 +247,6 @@ public class ServiceTests
         StaticData_StoreProductLib lib = StaticDataManager.storeProductLib;
         int soul = Soul;
         UI_PromotionPack pack = UI.promotionPackPanel;
-        pack.promotionId = new[] { 113101, 113102, 112101, 112102 };
         UI.ShowUI_PromotionPack(0);
         SDKManager.testPaysNext = true;
         pack.OnBTNCallback_Buy();

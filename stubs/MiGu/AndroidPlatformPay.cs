@@ -1,4 +1,4 @@
-// Stand-in for the MiGu (Metoo) Android Java bridge: billing answers unpaid unless a test sets testPaysNext; cloud saves live in a folder on this machine; gift codes come from a table file (code TAB rewards, a line each) beside them.
+// Stand-in for the MiGu (Metoo) Android Java bridge: billing answers unpaid unless a test sets testPaysNext; cloud saves live in a folder on this machine; gift codes come from a table file (code TAB rewards, a line each) beside them, and the promotion chances from openframechance.json there (absent: answered as an unknown request).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -14,6 +14,7 @@ public static class AndroidPlatformPay
     public static string giftCodeTablePath;
     public static readonly List<string> sentMessages = new List<string>();
     static readonly Dictionary<string, int> billingResults = new Dictionary<string, int>();
+    const string Unknown = "{\"status\":\"404\"}";
 
     static string CloudFolder
     {
@@ -34,8 +35,8 @@ public static class AndroidPlatformPay
             case "UploadSaveData": response = Upload(param); break;
             case "DownloadSaveData": response = Download(param); break;
             case "SubmitGiftCode": response = GiftCode(param); break;
-            case "GetOpenFrameChance": response = "{\"firstHallChance\":\"100\",\"hallChance\":\"25\",\"petPageChance\":\"50\",\"weaponPageChance\":\"50\",\"soulPageChange\":\"0\"}"; break;
-            default: response = "{\"status\":\"404\"}"; break;
+            case "GetOpenFrameChance": response = OpenFrameChance(); break;
+            default: response = Unknown; break;
         }
         ServiceAnswers.Later(() => { if (callback != null) callback(response); });
     }
@@ -75,6 +76,12 @@ public static class AndroidPlatformPay
         if (!File.Exists(path)) return "{\"status\":\"0\"}";
         string json = File.ReadAllText(path).Trim();
         return "{\"status\":\"1\"," + json.Substring(1);
+    }
+
+    static string OpenFrameChance()
+    {
+        string path = Path.Combine(CloudFolder, "openframechance.json");
+        return File.Exists(path) ? File.ReadAllText(path) : Unknown;
     }
 
     static string GiftCode(string code)
