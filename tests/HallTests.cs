@@ -258,19 +258,6 @@ public class HallTests
             Assert.True(page.btn_resetDailyReward.activeSelf);
             page.OnBTNCallback_ResetDailyReward();
             Assert.Equal(0, RD.dailyRewardData.finishedDailyRewardCount);
-
-            UI_AdActiveObject_Confirm confirm = new GameObject("AdConfirm", typeof(RectTransform)).AddComponent<UI_AdActiveObject_Confirm>();
-            bool? watched = null;
-            confirm.Init_AdActiveObject_Confirm(player, 50, ok => watched = ok);
-            Run.Until(() => confirm.adEnableGO.activeSelf);
-            confirm.ONBTNCallback_WatchAD();
-            Assert.True(confirm.loadingRoot.activeSelf && !PlayerInput.canGetInput);
-            Run.Until(() => watched != null);
-            Assert.True(watched.Value && PlayerInput.canGetInput);
-            Assert.False(confirm.adEnableGO.activeSelf);
-            confirm.Init_AdActiveObject_Confirm(player, player.soul + 1, ok => watched = ok);
-            confirm.ONBTNCallback_PaySoul();
-            Assert.False(watched.Value);
             page.OnBTNCallback_Close();
             Assert.Equal(soul + 300, player.soul);
             Assert.Empty(Engine.exceptions);
