@@ -10,14 +10,7 @@ public class BossTests
     // MainHome with a spawner placing roleId beside the player; the boss holds still, aimed at the player.
     static CombatRole Boss(int roleId)
     {
-        Run.MainHome(root =>
-        {
-            SceneEdit_Spawner sp = Run.Child(root, "spawner", new Vector2(0.5f, 0f)).gameObject.AddComponent<SceneEdit_Spawner>();
-            sp.normalCount = new Vec2(1, 1);
-            SceneEdit_Role role = Run.Child(root, "role", Vector2.zero).gameObject.AddComponent<SceneEdit_Role>();
-            role.roleId = roleId;
-            sp.roleList.Add(new SceneEdit_Spawner_RoleInfo { refRole = role, weight = 1 });
-        });
+        Run.MainHome(root => Run.Spawner(root, new Vector2(0.5f, 0f), roleId));
         CombatRole boss = Alive(roleId).Single();
         boss.aiManager.isAIWorking = false;
         boss.aiManager.targetRole = Run.player;
@@ -30,24 +23,14 @@ public class BossTests
         return CombatFieldUtils.GetZoneRoles().Where(r => !r.isDie && ids.Contains(r.roleId)).ToList();
     }
 
-    static BaseProjectile[] Flying()
-    {
-        return Object.FindObjectsOfType<BaseProjectile>().Where(p => p.gameObject.activeInHierarchy).ToArray();
-    }
-
     // Raises the role's Spine events as its animations would, then runs until a shot of each id has flown.
     static void Fires(CombatRole role, IEnumerable<string> events, params int[] projIds)
     {
         foreach (string e in events)
             role.modelManager.aniController.RaiseEvent(e);
         HashSet<int> seen = new HashSet<int>();
-        Run.Until(() => { seen.UnionWith(Flying().Select(p => p.projData.projectileId)); return seen.IsSupersetOf(projIds); }, 150);
+        Run.Until(() => { seen.UnionWith(Run.Flying().Select(p => p.projData.projectileId)); return seen.IsSupersetOf(projIds); }, 150);
         Assert.Empty(Engine.exceptions);
-    }
-
-    static void Kill(CombatRole role)
-    {
-        role.photonView.RPC("TakeDamageNetwork", PhotonTargets.All, -(role.roleAttr.curMaxHP + 1f), DMGResult.Enum_DMG_HitType.E_Hit, DMGResult.ENUM_DMG_Type.E_Melee, Vector2.zero, true);
     }
 
     [Fact]
@@ -57,9 +40,9 @@ public class BossTests
         float hp = Run.player.roleAttr.curHP;
         Fires(gorilla, new[] { "OnHit_Skill1_1", "OnHit_Skill8_1" }, 10001);
         Assert.True(Run.player.roleAttr.curHP < hp);
-        Assert.Equal(2, Flying().Count(p => p.projData.projectileId == 10001));
+        Assert.Equal(2, Run.Flying().Count(p => p.projData.projectileId == 10001));
         Assert.Equal(2, Alive(502002, 502003, 502005).Count());
-        Kill(gorilla);
+        Run.Kill(gorilla);
         Assert.Empty(Alive(502002, 502003, 502005));
     }
 
@@ -68,9 +51,9 @@ public class BossTests
     {
         CombatRole king = Boss(511001);
         Fires(king, new[] { "OnHit_Attack02_1", "OnHit_Attack07_1", "OnSummonSkeleton", "OnHit_Attack08_1" }, 90198101, 90101007, 90199104);
-        Assert.Equal(8, Flying().Count(p => p.projData.projectileId == 90198101));
+        Assert.Equal(8, Run.Flying().Count(p => p.projData.projectileId == 90198101));
         Assert.Equal(4, Alive(501001, 501002, 501011).Count());
-        Kill(king);
+        Run.Kill(king);
         Assert.Empty(Alive(501001, 501002, 501011));
     }
 
@@ -84,7 +67,7 @@ public class BossTests
         CombatRole slime = Alive(503001).Single();
         slime.modelManager.aniController.RaiseEvent("StartJump");
         slime.modelManager.aniController.RaiseEvent("OnHit_attack01");
-        Assert.Contains(Flying(), p => p.roleOwner == slime);
+        Assert.Contains(Run.Flying(), p => p.roleOwner == slime);
         Assert.Empty(Engine.exceptions);
     }
 
@@ -93,7 +76,7 @@ public class BossTests
     {
         CombatRole queen = Boss(512004);
         Fires(queen, new[] { "OnHit_Attack4" }, 90101015);
-        Kill(queen);
+        Run.Kill(queen);
         queen.modelManager.aniController.RaiseEvent("Elite_DeathAction");
         Assert.Equal(2, Alive(502004).Count());
         Assert.Empty(Engine.exceptions);
@@ -165,9 +148,9 @@ public class BossTests
             trap.cooldown = 5f;
         });
         Engine.Run(30);
-        Assert.Empty(Flying());
+        Assert.Empty(Run.Flying());
         Assert.True(Run.WalkTo(new Vector2(3f, 0f)));
-        BaseProjectile dagger = Flying().Single();
+        BaseProjectile dagger = Run.Flying().Single();
         Assert.Equal(ENUM_TeamType.E_Enemy, dagger.teamType);
         Assert.Equal(12f, dagger.baseATK);
         Assert.Empty(Engine.exceptions);

@@ -4,7 +4,6 @@ using EnumDefine;
 using UnityEngine;
 using Xunit;
 using Hit = DMGResult.Enum_DMG_HitType;
-using DmgType = DMGResult.ENUM_DMG_Type;
 
 public class FightTests
 {
@@ -78,11 +77,7 @@ public class FightTests
     {
         Run.MainHome(root =>
         {
-            SceneEdit_Spawner sp = Run.Child(root, "spawner", at).gameObject.AddComponent<SceneEdit_Spawner>();
-            sp.normalCount = new Vec2(1, 1);
-            SceneEdit_Role role = Run.Child(root, "role", at).gameObject.AddComponent<SceneEdit_Role>();
-            role.roleId = roleId;
-            sp.roleList.Add(new SceneEdit_Spawner_RoleInfo { refRole = role, weight = 1 });
+            Run.Spawner(root, at, roleId);
             CombatField_Zone_TEGroup group = new CombatField_Zone_TEGroup();
             group.triggerList.Add(new CombatField_Zone_Trigger { triggerType = CombatField_Zone_Trigger.ENUM_ZoneTriggerType.E_AllEnemyDie });
             group.eventList.Add(new CombatField_Zone_Event_ZoneFinish());
@@ -94,11 +89,6 @@ public class FightTests
     static LootItem Loot(int itemId)
     {
         return CombatFieldInfo.instance.curZone.activeObjectList.Find(o => o != null && o.isActive && o is LootItem && ((LootItem)o).itemData.itemId == itemId) as LootItem;
-    }
-
-    static void Kill(CombatRole role)
-    {
-        role.photonView.RPC("TakeDamageNetwork", PhotonTargets.All, -(role.roleAttr.curMaxHP + 1f), Hit.E_Hit, DmgType.E_Melee, Vector2.zero, true);
     }
 
     [Fact]
@@ -164,7 +154,7 @@ public class FightTests
         CombatRole_Player hero = Run.MainHome();
         hero.passiveManager.AddPassiveById(Config.PASSIVEID_HEART_LV1, 1, false);
         float max = hero.roleAttr.curMaxHP;
-        Kill(hero);
+        Run.Kill(hero);
         Assert.True(hero.isDie);
         Run.Until(() => !hero.isDie && hero.buffManager.GetBuffById(2001001) != null);
         Assert.True(RuntimeDataManager.combatFieldData.isRevived);
@@ -172,7 +162,7 @@ public class FightTests
         Assert.Equal(hero.roleAttr.curMaxHP, hero.roleAttr.curHP);
         Assert.False(hero.roleStatus.canBeHit.curStatus);
         Run.Until(() => hero.buffManager.GetBuffById(2001001) == null);
-        Kill(hero);
+        Run.Kill(hero);
         Run.Until(() => UIManager.instance.finishedPanel.gameObject.activeSelf);
         Assert.True(hero.isDie);
         UIManager.instance.finishedPanel.OnBTNCallback_Revive();
@@ -183,7 +173,7 @@ public class FightTests
     public void TwoAdChestsEachWaitOnTheLoadingPanelAndOpenAfterTheirVideos()
     {
         ActiveObject_Chest[] chests = new ActiveObject_Chest[2];
-        CombatRole_Player hero = Run.MainHome(root =>
+        Run.MainHome(root =>
         {
             for (int i = 0; i < 2; i++)
             {
@@ -196,21 +186,11 @@ public class FightTests
         UI_AdLoading loading = UIManager.instance.adLoadingPanel;
         foreach (ActiveObject_Chest chest in chests)
         {
-            Pick(hero, chest);
+            Run.Use(chest, false);
             Assert.True(loading.gameObject.activeSelf);
             Run.Until(() => !loading.gameObject.activeSelf);
             Assert.False(chest.isActive);
         }
-    }
-
-    static void Pick(CombatRole_Player hero, ActiveObject_Base obj, string compare = null)
-    {
-        Assert.True(Run.WalkTo(obj.positionV2, 0.3f));
-        Assert.Same(obj, hero.curActiveObject);
-        if (compare != null)
-            Assert.Equal(compare, UIManager.instance.combatfieldPanel.inputPanel.equipDetailPanel.newEquipItem.equipNameText.text);
-        Run.Tap(Config.ACTION_PICK);
-        hero.modelManager.aniController.RaiseEvent("ActionEvent_PickInteractiveItem");
     }
 
     [Fact]
@@ -232,12 +212,14 @@ public class FightTests
         float atkBase = hero.roleAttr.atkBase.current + 2f;
         foreach (var kv in RoleEquipmentManager.ParseAttr(hero.equipManager.weaponEnchant))
             if (kv.Key == ENUM_CombatFieldAttrType.E_BaseATK) atkBase -= kv.Value;
-        Pick(hero, sword, "Great Sword");
+        Assert.True(Run.WalkTo(sword.positionV2));
+        Assert.Equal("Great Sword", UIManager.instance.combatfieldPanel.inputPanel.equipDetailPanel.newEquipItem.equipNameText.text);
+        Run.Use(sword, false);
         Assert.Equal(1092001, hero.equipManager.weaponData.equipId);
         Assert.Equal(atkBase, hero.roleAttr.atkBase.current);
         Assert.Equal(RuntimeDataManager.equipData.GetEquipLocked(1092001), RuntimeDataManager.combatFieldData.GetEquipUnlocked(1092001));
         Assert.Contains(CombatFieldInfo.instance.curZone.activeObjectList, o => o is LootItem_Equipment && ((LootItem_Equipment)o).itemData.itemId == old.itemId);
-        Pick(hero, chest);
+        Run.Use(chest, false);
         Assert.False(chest.isActive);
         Run.Until(() => CombatFieldInfo.instance.curZone.activeObjectList.Exists(o => o is LootItem && !(o is LootItem_Equipment)));
     }

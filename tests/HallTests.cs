@@ -10,50 +10,14 @@ public class HallTests
     const int Iron = 1970101, Treat = 1980101;
     static UIManager UI { get { return UIManager.instance; } }
 
-    // MainHome holding the NPC of type T at x = 3 (a name tag child and its model manager), as the hall scene does.
-    static T Home<T>() where T : ActiveObject_NPC
-    {
-        T npc = null;
-        Run.MainHome(zone =>
-        {
-            Transform t = Run.Child(zone, typeof(T).Name, new Vector2(3f, 0f));
-            Run.Child(t.gameObject, "nameTag", new Vector2(3f, 1f)).gameObject.AddComponent<TextMesh>().text = "npc";
-            t.gameObject.AddComponent<ActiveObject_ModelManager_NPC>();
-            npc = t.gameObject.AddComponent<T>();
-            npc.actionType = ActiveObject_Base.Enum_ActiveActionType.E_BtnClick;
-            npc.activeObjName = typeof(T).Name;
-        });
-        return npc;
-    }
-
-    // Walks up to the NPC and presses the pick key; the pick animation's event uses it.
-    static void Use(ActiveObject_Base npc)
-    {
-        Assert.True(Run.WalkTo(npc.positionV2, 0.3f), string.Join("\n", Engine.exceptions));
-        Assert.Same(npc, Run.player.curActiveObject);
-        Run.Tap("ACTION_PICK");
-        Run.player.modelManager.aniController.RaiseEvent("ActionEvent_PickInteractiveItem");
-        Engine.Step();
-    }
-
-    static void Soul(int soul)
-    {
-        Run.player.SetSoul(soul);
-        RD.worldData.SetCurSoul(soul, true);
-    }
-
-    static bool Shown(Component panel) { return panel.gameObject.activeSelf; }
-
-    static void Back() { Assert.True(Shown(UI.combatfieldPanel) && PlayerInput.canGetInput); }
-
     [Fact]
     public void ATalentBoughtAtTheTalentNpcRaisesThePlayersAttributesOnceItsConditionsAreMet()
     {
-        ActiveObject_Talent npc = Home<ActiveObject_Talent>();
-        Soul(1000);
-        Use(npc);
+        ActiveObject_Talent npc = Run.Home<ActiveObject_Talent>();
+        Run.Soul(1000);
+        Run.Use(npc);
         UI_TalentPanel panel = UI.talentPanel;
-        Assert.True(Shown(panel) && !PlayerInput.canGetInput);
+        Assert.True(Run.Shown(panel) && !PlayerInput.canGetInput);
         Func<int, UI_TalentPanel_TalentItem> item = id => panel.talentItemList.Find(t => t.talentMapId == id);
         item(102).OnBTNCallback_Click();
         panel.BTNCallback_OnConfirmUpgrade();
@@ -69,7 +33,7 @@ public class HallTests
         panel.BTNCallback_OnConfirmUpgrade();
         Assert.Equal(1, RD.talentData.GetTalentLv(102));
         panel.BTNCallback_OnClose();
-        Back();
+        Run.Back();
         Assert.True(Run.player.roleAttr.atkBase.current > atk);
         Assert.Equal(10, Run.player.startCoin);
         Assert.Equal(300, Run.player.soul);
@@ -80,20 +44,20 @@ public class HallTests
     [Fact]
     public void APetRentedAndLevelledAtThePetNpcFollowsIntoTheNextLevel()
     {
-        ActiveObject_RentPet npc = Home<ActiveObject_RentPet>();
-        Soul(1150);
+        ActiveObject_RentPet npc = Run.Home<ActiveObject_RentPet>();
+        Run.Soul(1150);
         RD.resouceItemData.AddResource(Treat, 1);
         RD.worldData.SetDontShowPromotionId(113102, false);
         UI_RentPetManager panel = UI.rentPetPanel;
         Func<UI_RentPetItem> wolf = () => panel.rentPetList.Find(p => p.gameObject.activeSelf && p.petData.petId == 1003);
-        Use(npc);
-        Assert.True(Shown(panel) && !PlayerInput.canGetInput);
+        Run.Use(npc);
+        Assert.True(Run.Shown(panel) && !PlayerInput.canGetInput);
         wolf().OnBTNCallback_Buy();
-        Back();
+        Run.Back();
         Assert.False(RD.petData.GetPetLocked(1003));
         Assert.Equal(150, Run.player.soul);
 
-        Use(npc);
+        Run.Use(npc);
         wolf().OnBTNCallback_LevelUp();
         panel.petLevelUpPanel.OnBTNCallback_LevelUp();
         Assert.Equal(1, RD.petData.GetPetLevel(1003));
@@ -101,7 +65,7 @@ public class HallTests
         Assert.Equal(0, RD.resouceItemData.GetResourceCount(Treat));
         Engine.Run(30);
         panel.OnBTNCallback_Close();
-        Back();
+        Run.Back();
 
         Run.WalkOut();
         string first = StaticDataManager.sceneLib.GetSceneDataById(GameStarter.instance.levelList[0]).scenePath;
@@ -116,27 +80,27 @@ public class HallTests
     [Fact]
     public void AWishAtThePoolSpendsSoulDropsItsLootThereAndTheFieldComesBack()
     {
-        ActiveObject_WishingPool pool = Home<ActiveObject_WishingPool>();
+        ActiveObject_WishingPool pool = Run.Home<ActiveObject_WishingPool>();
         Config.WISHINGPOOL_LOOTSTRING = "{0,1,0,1012001,5,5}{9,1,1,1970101,2,2}";
         Config.WISHINGPOOL_TOTALWEIGHT = 9;
-        Soul(45);
-        Use(pool);
+        Run.Soul(45);
+        Run.Use(pool);
         UI_WishingPool wish = UI.wishingPoolPanel;
-        Assert.True(Shown(wish) && !PlayerInput.canGetInput);
+        Assert.True(Run.Shown(wish) && !PlayerInput.canGetInput);
         wish.OnBTNCallback_Confirm();
         Assert.Equal(5, Run.player.soul);
         Assert.Equal(1, RD.worldData.wishPoolCount);
         Run.Until(() => Array.Exists(UnityEngine.Object.FindObjectsOfType<LootItem>(), l => l.itemData.itemId == Iron && (l.positionV2 - pool.positionV2).magnitude < 2f), 1500);
-        Run.Until(() => !Shown(wish));
-        Back();
+        Run.Until(() => !Run.Shown(wish));
+        Run.Back();
 
-        Use(pool);
-        Assert.True(Shown(wish));
+        Run.Use(pool);
+        Assert.True(Run.Shown(wish));
         wish.OnBTNCallback_Confirm();
         Assert.Equal(5, Run.player.soul);
         Assert.Equal(1, RD.worldData.wishPoolCount);
-        Assert.False(Shown(wish));
-        Back();
+        Assert.False(Run.Shown(wish));
+        Run.Back();
         Assert.Empty(Engine.exceptions);
     }
 
@@ -146,7 +110,7 @@ public class HallTests
         Run.Title(true);
         UI.titlePanel.BTNCallback_OnStartGame();
         UI_Tutotrials tutorial = UI.tutorialPanel;
-        Run.Until(() => Shown(tutorial));
+        Run.Until(() => Run.Shown(tutorial));
         Assert.EndsWith("Tutorial_01", Application.loadedLevelName);
         Assert.Equal(100002, GameStarter.instance.levelList[0]);
         Assert.Equal(0f, Time.timeScale);
@@ -157,7 +121,7 @@ public class HallTests
             Assert.True(tutorial.tutorialImageList[i].gameObject.activeSelf);
             tutorial.OnBTNCallback_NextStep();
         }
-        Assert.True(Run.Ready("Tutorial_01") && !Shown(tutorial));
+        Assert.True(Run.Ready("Tutorial_01") && !Run.Shown(tutorial));
         Assert.Equal(1f, Time.timeScale);
         Assert.True(RD.worldData.isCheckedTestPlay);
         Assert.Empty(Engine.exceptions);
@@ -167,7 +131,7 @@ public class HallTests
     static void GooglePlayTitle()
     {
         Program.Start(Application.persistentDataPath, Application.streamingAssetsPath, null, Config.PLATFORM_GOOGLEPLAY);
-        Run.Until(() => UI != null && Shown(UI.titlePanel));
+        Run.Until(() => UI != null && Run.Shown(UI.titlePanel));
         Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         ServerRuntimeDataManager.isGetFromServer = false;
         UI.titlePanel.BTNCallback_ShowDataManager();
@@ -186,10 +150,10 @@ public class HallTests
             Assert.False(RD.worldData.isSetBundleID);
             data.OnBTNCallback_ShowGoogleplayUI();
             UI_LoginGoogle login = UI.loginGooglePanel;
-            Assert.True(Shown(login) && login.login_hint.activeSelf);
+            Assert.True(Run.Shown(login) && login.login_hint.activeSelf);
             Social.signInSucceeds = true;
             login.OnBTNCallback_LoginGooglePlay();
-            Run.Until(() => !Shown(login) && data.uploadBTNGO.activeSelf, 10);
+            Run.Until(() => !Run.Shown(login) && data.uploadBTNGO.activeSelf, 10);
             Assert.Equal(Social.signInUserId, RD.worldData.uId);
             Assert.True(data.googleplayImage.gameObject.activeSelf);
             RD.worldData.SetCurSoul(500, true);
@@ -219,7 +183,7 @@ public class HallTests
     {
         using (UpdateServer server = new UpdateServer(Path.GetTempPath()))
         {
-            ActiveObject_AdSoul npc = Home<ActiveObject_AdSoul>();
+            ActiveObject_AdSoul npc = Run.Home<ActiveObject_AdSoul>();
             CombatRole_Player player = Run.player;
             long now = server.nowMilliseconds();
             server.nowMilliseconds = () => now;
@@ -227,9 +191,9 @@ public class HallTests
             TimeManager.ResetIsNewGift();
             Engine.Run(2);
             int soul = player.soul;
-            Use(npc);
+            Run.Use(npc);
             UIPage_AdSoul page = UI.adSoulPanel;
-            Assert.True(Shown(page) && !PlayerInput.canGetInput);
+            Assert.True(Run.Shown(page) && !PlayerInput.canGetInput);
             Assert.True(page.btn_resetDailyReward.activeSelf);
             page.OnBTNCallback_ResetDailyReward();
             Assert.True(page.cooldownGroup.activeSelf);
@@ -253,8 +217,8 @@ public class HallTests
             TimeManager.ResetIsNewGift();
             Engine.Run(2);
             page.OnBTNCallback_Close();
-            Back();
-            Use(npc);
+            Run.Back();
+            Run.Use(npc);
             Assert.True(page.btn_resetDailyReward.activeSelf);
             page.OnBTNCallback_ResetDailyReward();
             Assert.Equal(0, RD.dailyRewardData.finishedDailyRewardCount);

@@ -73,16 +73,7 @@ public class LayoutTests
         EnumDefine.ENUM_Lanaguage lang = Config.USERLANGUAGE;
         ActiveObject_Language npc = null;
         Run.Title();
-        Run.Scene("MainHome", zone =>
-        {
-            Transform go = Run.Child(zone, "language", new Vector2(3f, 0f));
-            Run.Child(go.gameObject, "nameTag", new Vector2(3f, 1f)).gameObject.AddComponent<TextMesh>().text = "Language";
-            go.gameObject.AddComponent<ActiveObject_ModelManager_NPC>();
-            npc = go.gameObject.AddComponent<ActiveObject_Language>();
-            npc.talkingTextList = new string[0];
-            npc.activeObjName = "Language";
-            npc.actionType = ActiveObject_Base.Enum_ActiveActionType.E_BtnClick;
-        });
+        Run.Scene("MainHome", zone => npc = Run.Npc<ActiveObject_Language>(zone, "Language", 3f));
         Assert.Equal("No such gift code.", GiftCodeError());
         UI.titlePanel.BTNCallback_OnStartGame();
         UI_Tutorial_TextFrame tutorial = UI.tutorialTextFramePanel;
@@ -91,9 +82,7 @@ public class LayoutTests
         Run.Until(() => { if (!Run.Ready("MainHome")) tutorial.BTNCallback_OnClick(); return Run.Ready("MainHome"); });
         try
         {
-            Assert.True(Run.WalkTo(npc.positionV2));
-            Run.Tap(Config.ACTION_PICK);
-            Run.player.modelManager.aniController.RaiseEvent("ActionEvent_PickInteractiveItem");
+            Run.Use(npc, false);
             UI.languagePanel.BTNCallback_ChangeLanguage("E_JPN");
             GameStarter.instance.RestartGame(true, false);
             Run.Until(() => tutorial.gameObject.activeSelf && !Run.Ready("MainHome"));

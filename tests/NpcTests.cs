@@ -14,32 +14,6 @@ public class NpcTests
     static UIManager UI { get { return UIManager.instance; } }
     static string L(string key) { return SD.languageLib.GetLanaguage(key); }
 
-    // An NPC as MainHome holds it: a name tag child and the NPC component, used by click.
-    static T Npc<T>(GameObject zone, string tag, float x, params string[] talk) where T : ActiveObject_NPC
-    {
-        GameObject go = new GameObject(typeof(T).Name);
-        go.transform.SetParent(zone.transform);
-        go.transform.position = new Vector3(x, 0f, 0f);
-        Run.Child(go, "nameTag", new Vector2(x, 1f)).gameObject.AddComponent<TextMesh>().text = tag;
-        go.AddComponent<ActiveObject_ModelManager_NPC>();
-        T npc = go.AddComponent<T>();
-        npc.actionType = ActiveObject_Base.Enum_ActiveActionType.E_BtnClick;
-        npc.activeObjName = tag;
-        npc.talkingTextList = talk;
-        return npc;
-    }
-
-    // Walks up to the NPC and presses the pick key; the pick animation's event does the rest.
-    static void Use(ActiveObject_Base npc)
-    {
-        Assert.True(Run.WalkTo(npc.positionV2, 0.3f), string.Join("\n", Engine.exceptions));
-        Assert.Same(npc, Run.player.curActiveObject);
-        Run.Tap("ACTION_PICK");
-        Run.player.modelManager.aniController.RaiseEvent("ActionEvent_PickInteractiveItem");
-        Engine.Step();
-    }
-
-
     // A new run (as the failed panel's restart does) until `reloaded` and the HUD is up.
     static void NewRun(Func<bool> reloaded, bool restart = true)
     {
@@ -53,8 +27,6 @@ public class NpcTests
     }
 
     static Text[] Bubbles() { return UI.combatfieldPanel.bubbleConversationManager.GetComponentsInChildren<Text>(); }
-
-    static void Back() { Assert.True(UI.combatfieldPanel.gameObject.activeSelf && PlayerInput.canGetInput); }
 
     static UpdateServer TimeServer(Func<long> now)
     {
@@ -78,14 +50,14 @@ public class NpcTests
         ActiveObject_Achievement npc = null;
         Run.MainHome(zone =>
         {
-            npc = Npc<ActiveObject_Achievement>(zone, "Achievements", 3f, "uiText_Soul");
+            npc = Run.Npc<ActiveObject_Achievement>(zone, "Achievements", 3f, "uiText_Soul");
             RD.achievementData.UnlockAchievement(10001, false);
         });
         Assert.Contains(npc, CombatFieldInfo.instance.curZone.activeObjectList);
         Assert.Equal(9f / 12f * 0.15f, npc.GetComponentInChildren<TextMesh>().characterSize, 4);
         Assert.True(npc.redDotHint.activeSelf);
 
-        Use(npc);
+        Run.Use(npc);
         Assert.Equal(new Color(230 / 255f, 0, 1, 200 / 255f), npc.namePad.color);
         Assert.Equal("Achievements", UI.combatfieldPanel.inputPanel.activeObjName.text);
         Assert.Contains(Bubbles(), t => t.text == L("uiText_Soul"));
@@ -105,7 +77,7 @@ public class NpcTests
         Assert.True(panel.achievementItemList[0].finishedGO.activeSelf);
 
         panel.BTNCallback_Close();
-        Back();
+        Run.Back();
         Assert.False(npc.redDotHint.activeSelf);
         Run.WalkTo(Vector2.zero);
         Assert.Equal(new Color(1, 1, 1, 200 / 255f), npc.namePad.color);
@@ -115,13 +87,12 @@ public class NpcTests
     [Fact]
     public void DailyMissions_DeleteRollClaimAndNextDay()
     {
-        ActiveObject_Achievement npc = null;
-        Run.MainHome(zone => npc = Npc<ActiveObject_Achievement>(zone, "Missions", 3f));
+        ActiveObject_Achievement npc = Run.Home<ActiveObject_Achievement>(3f, "Missions");
         long shift = 0;
         using (TimeServer(() => DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() + shift))
         try
         {
-            Use(npc);
+            Run.Use(npc);
             UI_AchievementManager panel = UI.achievementPanel;
             panel.ShowUI_DailyMission();
             RuntimeData_DailyMissionItem[] slots = RD.dailyMissionData.dailyMissionList;
@@ -158,7 +129,7 @@ public class NpcTests
             panel.BTNCallback_GetMission();
             Assert.NotNull(RD.dailyMissionData.dailyMissionList[1]);
             panel.BTNCallback_Close();
-            Back();
+            Run.Back();
             Assert.Empty(Engine.exceptions);
         }
         finally { Offline(); }
@@ -169,7 +140,7 @@ public class NpcTests
     {
         ActiveObject_DailyGift gift = null;
         Offline();
-        Run.MainHome(zone => gift = Npc<ActiveObject_DailyGift>(zone, "Gift", 3f));
+        Run.MainHome(zone => gift = Run.Npc<ActiveObject_DailyGift>(zone, "Gift", 3f));
         Assert.Equal(L("uiText_dailyReward_disconnect"), gift.board.text);
         Assert.False(gift.isActive);
 
@@ -182,7 +153,7 @@ public class NpcTests
             Assert.True(TimeManager.isNewGift && gift.isActive && gift.modelGO.activeSelf && !gift.noticeGO.activeSelf);
 
             int soul = Run.player.soul;
-            Use(gift);
+            Run.Use(gift);
             Assert.Equal(soul + Config.DAILYREWARD_COUNT, Run.player.soul);
             Assert.Equal(soul + Config.DAILYREWARD_COUNT, RD.worldData.curMainPlayerSoul);
             Assert.Contains(Bubbles(), t => t.text == string.Format(L("uiText_npc_newgift_suc"), Config.DAILYREWARD_COUNT, "24:00:00"));
@@ -203,7 +174,7 @@ public class NpcTests
     public void DifficultyNpc_StartsAHardRun()
     {
         ActiveObject_Difficulty npc = null;
-        Run.MainHome(zone => npc = Npc<ActiveObject_Difficulty>(zone, "Difficulty", 3f));
+        Run.MainHome(zone => npc = Run.Npc<ActiveObject_Difficulty>(zone, "Difficulty", 3f));
         Assert.False(npc.isActive);
         Assert.Equal(Vector3.one * 10000, npc.transform.position);
 
@@ -212,7 +183,7 @@ public class NpcTests
         ActiveObject_Difficulty old = npc;
         NewRun(() => npc != old);
         Assert.True(npc.isActive);
-        Use(npc);
+        Run.Use(npc);
         UI_Difficulty panel = UI.difficultyPanel;
         Assert.True(panel.gameObject.activeSelf && panel.btnGO_hard.activeSelf && !panel.btnGO_normal.activeSelf);
         panel.OnBTNCallback_ChangeToHard();
@@ -233,7 +204,7 @@ public class NpcTests
         GameObject en = null, zh = null;
         Run.MainHome(zone =>
         {
-            npc = Npc<ActiveObject_Language>(zone, "Language", 3f);
+            npc = Run.Npc<ActiveObject_Language>(zone, "Language", 3f);
             label = new GameObject("label").AddComponent<Text>();
             label.gameObject.SetActive(false);
             label.gameObject.AddComponent<LanguageInitUtils>().languageKey = "uiText_Soul";
@@ -251,10 +222,10 @@ public class NpcTests
         {
             Assert.True(en.activeSelf && !zh.activeSelf);
             label.text = "stale";
-            Use(npc);
+            Run.Use(npc);
             Assert.True(UI.languagePanel.gameObject.activeSelf);
             UI.languagePanel.BTNCallback_ChangeLanguage("E_ZHCN");
-            Back();
+            Run.Back();
             Assert.Equal(EnumDefine.ENUM_Lanaguage.E_ZHCN, Config.USERLANGUAGE);
             Assert.Equal("E_ZHCN", File.ReadAllText(Config.PersistentPath + "/language.bytes"));
             Assert.Equal(L("uiText_Soul"), label.text);
@@ -267,13 +238,12 @@ public class NpcTests
     [Fact]
     public void MonsterLibNpc_ListsKillRecords()
     {
-        ActiveObject_MonsterLib npc = null;
-        Run.MainHome(zone => npc = Npc<ActiveObject_MonsterLib>(zone, "Monsters", 3f));
+        ActiveObject_MonsterLib npc = Run.Home<ActiveObject_MonsterLib>(3f, "Monsters");
         RuntimeData_WorldData_KDData kd = RD.worldData.GetKDDataByRoleId(501001);
         kd.killCount = 12;
         kd.bekilledCount = 2;
         kd.roleLevel = 1;
-        Use(npc);
+        Run.Use(npc);
         UI_MonsterLib panel = UI.monsterLibPanel;
         Assert.Equal(SD.roleLib.roleList.Where(r => r.isShowInLib).Select(r => r.roleId), panel.roleList.Select(r => r.roleId));
         Assert.Equal("Skeleton", panel.roleItem.roleNameText.text);
@@ -282,7 +252,7 @@ public class NpcTests
         Assert.Equal("???", panel.roleItem.roleNameText.text);
         Assert.Equal("0", panel.killCountText.text);
         panel.BTNCallback_Close();
-        Back();
+        Run.Back();
         Assert.Empty(Engine.exceptions);
     }
 
@@ -292,7 +262,7 @@ public class NpcTests
         ActiveObject_HairStyle npc = null;
         Run.MainHome(zone =>
         {
-            npc = Npc<ActiveObject_HairStyle>(zone, "Hair", 3f);
+            npc = Run.Npc<ActiveObject_HairStyle>(zone, "Hair", 3f);
             ActiveObject_PlayerSkin skin = npc.gameObject.AddComponent<ActiveObject_PlayerSkin>();
             skin.hairId = 101002;
             skin.hairColor = Color.red;
@@ -306,7 +276,7 @@ public class NpcTests
         SD.hairStyleLib.hairStyleList[3].isUnlock = false;
         try
         {
-            Use(npc);
+            Run.Use(npc);
             UI_HairSaloon panel = UI.hairSaloonPanel;
             panel.curIdx = 2;
             panel.BTNCallback_NextHair();
@@ -339,7 +309,7 @@ public class NpcTests
             Assert.Equal(new[] { 101003, 255, 51, 0 }, new[] { RD.worldData.currentHair, (int)RD.worldData.hairColor_r,
                 (int)RD.worldData.hairColor_g, (int)RD.worldData.hairColor_b });
             panel.BTNCallback_Close();
-            Back();
+            Run.Back();
 
             ActiveObject_HairStyle old = npc;
             NewRun(() => npc != old);
@@ -417,8 +387,7 @@ public class NpcTests
     [Fact]
     public void AchievementRules_RewardKindsAndRedDot()
     {
-        ActiveObject_Achievement npc = null;
-        Run.MainHome(zone => npc = Npc<ActiveObject_Achievement>(zone, "A", 3f));
+        ActiveObject_Achievement npc = Run.Home<ActiveObject_Achievement>(3f, "A");
         RuntimeData_Achievement data = RD.achievementData;
         Assert.False(npc.redDotHint.activeSelf);
 

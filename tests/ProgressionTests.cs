@@ -10,52 +10,18 @@ public class ProgressionTests
 {
     const int Iron = 1970101, Leather = 1970201;
 
-    static T Npc<T>(GameObject root, float x) where T : ActiveObject_Base
-    {
-        Transform t = Run.Child(root, typeof(T).Name, new Vector2(x, 0f));
-        Run.Child(t.gameObject, "name", new Vector2(x, 1f)).gameObject.AddComponent<TextMesh>().text = "npc";
-        T npc = t.gameObject.AddComponent<T>();
-        npc.actionType = ActiveObject_Base.Enum_ActiveActionType.E_BtnClick;
-        npc.activeObjName = typeof(T).Name;
-        return npc;
-    }
-
-    static T Home<T>() where T : ActiveObject_Base
-    {
-        T npc = null;
-        Run.MainHome(root => npc = Npc<T>(root, 2f));
-        return npc;
-    }
-
-    static void Soul(int soul)
-    {
-        Run.player.SetSoul(soul);
-        RuntimeDataManager.worldData.SetCurSoul(soul, true);
-    }
-
     static int Res(int id) { return RuntimeDataManager.resouceItemData.GetResourceCount(id); }
 
     static string Saved(string file) { return File.ReadAllText(Config.RuntimeData_PersistentPath + file); }
 
-    // Walks up to the NPC and presses the pick key; the pick animation's event uses it.
-    static void Use(ActiveObject_Base npc)
-    {
-        Assert.True(Run.WalkTo(npc.positionV2, 0.3f), string.Join("\n", Engine.exceptions));
-        Run.Tap("ACTION_PICK");
-        Run.player.modelManager.aniController.RaiseEvent("ActionEvent_PickInteractiveItem");
-        Engine.Step();
-    }
-
-    static bool Shown(Component panel) { return panel.gameObject.activeSelf; }
-
     [Fact]
     public void EquipmentUpgradeSpendsTheLevelsMaterials()
     {
-        ActiveObject_EquipUpgrade npc = Home<ActiveObject_EquipUpgrade>();
+        ActiveObject_EquipUpgrade npc = Run.Home<ActiveObject_EquipUpgrade>(2f);
         RuntimeDataManager.resouceItemData.AddResource(Iron, 7);
-        Use(npc);
+        Run.Use(npc);
         UI_EquipUpgradePanel panel = UIManager.instance.equipUpgradepanel;
-        Assert.True(Shown(panel) && !PlayerInput.canGetInput);
+        Assert.True(Run.Shown(panel) && !PlayerInput.canGetInput);
         UI_EquipUpgrade_Item card = panel.equipItemList.Find(c => c.gameObject.activeSelf && c.curData.equipId == 1091001);
         Assert.True(card.canUpgrade);
         card.BTNCallback_ShowUpgradeConfirm();
@@ -67,18 +33,18 @@ public class ProgressionTests
         reloaded.ResetDataByText(Saved("equipmentData.bytes"));
         Assert.Equal(1, reloaded.GetEquipLevel(1091001));
         panel.BTNCallback_Close();
-        Assert.True(Shown(UIManager.instance.combatfieldPanel) && PlayerInput.canGetInput);
+        Run.Back();
         Assert.Empty(Engine.exceptions);
     }
 
     [Fact]
     public void ALockedWeaponTypeIsUnlockedForSoulOrSentToThePurchase()
     {
-        Use(Home<ActiveObject_EquipUpgrade>());
+        Run.Use(Run.Home<ActiveObject_EquipUpgrade>(2f));
         UI_EquipUpgradePanel panel = UIManager.instance.equipUpgradepanel;
         panel.BTNCallback_OnSelectedSpear(false);
         Assert.True(panel.typeLockedGO.activeSelf);
-        Soul(3500);
+        Run.Soul(3500);
         panel.BTNCallback_UnlockType();
         panel.buyWeaponTypePanel.OnBTNCallback_BuyWeaponType();
         Assert.False(RuntimeDataManager.equipData.GetEquipTypeLocked(EnumDefine.ENUM_EquipType.E_Weapon_Spear));
@@ -98,14 +64,14 @@ public class ProgressionTests
     [Fact]
     public void PassiveUpgradeRaisesAStarForSoulAndMaterials()
     {
-        ActiveObject_PassiveUpgrade npc = Home<ActiveObject_PassiveUpgrade>();
+        ActiveObject_PassiveUpgrade npc = Run.Home<ActiveObject_PassiveUpgrade>(2f);
         RuntimeDataManager.resouceItemData.AddResource(Iron, 5);
-        Soul(150);
+        Run.Soul(150);
         npc.RecheckRedDot();
         Assert.True(npc.redDotHint.activeSelf);
-        Use(npc);
+        Run.Use(npc);
         UI_PassiveUpgradePanel panel = UIManager.instance.passiveUpgradePanel;
-        Assert.True(Shown(panel));
+        Assert.True(Run.Shown(panel));
         UI_PassiveUpgrade_Item row = panel.passiveItemList.Find(r => r.gameObject.activeSelf && r.curData.passiveId == 3063001);
         row.OnBTNCalback_ConfirmUpgrade();
         Assert.True(panel.passiveUpgradeConfirmPanel.activeSelf);
@@ -119,11 +85,11 @@ public class ProgressionTests
         row.OnBTNCalback_ConfirmUpgrade();
         panel.OnBTNCallback_OnCraft();
         UI_ItemCrafter crafter = UIManager.instance.itemCrafterPanel;
-        Assert.True(Shown(crafter) && crafter.craftPanel.activeSelf && crafter.curItemId == Iron);
+        Assert.True(Run.Shown(crafter) && crafter.craftPanel.activeSelf && crafter.curItemId == Iron);
         crafter.BTNCallback_Craft();
         crafter.BTNCallback_Close();
         Assert.Equal(1, Res(Iron));
-        Assert.True(Shown(panel) && !Shown(crafter) && panel.passiveUpgradeConfirmPanel.activeSelf);
+        Assert.True(Run.Shown(panel) && !Run.Shown(crafter) && panel.passiveUpgradeConfirmPanel.activeSelf);
         panel.BTNCallback_OnCloseUpgradePanel();
         panel.BTNCallback_OnClose();
         Assert.False(npc.redDotHint.activeSelf);
@@ -133,12 +99,12 @@ public class ProgressionTests
     [Fact]
     public void TheCrafterMakesAnItemFromItsShippedRecipe()
     {
-        ActiveObject_Discraft npc = Home<ActiveObject_Discraft>();
+        ActiveObject_Discraft npc = Run.Home<ActiveObject_Discraft>(2f);
         RuntimeDataManager.resouceItemData.AddResource(Leather, 3);
-        Soul(40);
-        Use(npc);
+        Run.Soul(40);
+        Run.Use(npc);
         UI_ItemCrafter crafter = UIManager.instance.itemCrafterPanel;
-        Assert.True(Shown(crafter));
+        Assert.True(Run.Shown(crafter));
         UI_LootItemIcon icon = crafter.GetComponentsInChildren<UI_LootItemIcon>()[0];
         Assert.Equal(Iron, icon.curItemId);
         icon.OnBTNCallback_ShowCraft();
@@ -168,7 +134,7 @@ public class ProgressionTests
     [Fact]
     public void UpgradesNeedMaterialsAndSoulStopAtTheCapAndCountForAchievements()
     {
-        Use(Home<ActiveObject_EquipUpgrade>());
+        Run.Use(Run.Home<ActiveObject_EquipUpgrade>(2f));
         StaticData_AchievementItem ach = new StaticData_AchievementItem { achievementId = 99001, achievementType = EnumDefine.ENUM_AchievementType.E_UpgradeWeapon, param1 = "2,2", _achievementName = "a", _achievementDes = "a" };
         StaticDataManager.achievementLib.achievementList = new List<StaticData_AchievementItem>(StaticDataManager.achievementLib.achievementList) { ach }.ToArray();
         RuntimeDataManager.achievementData.achievementItemList.Add(new RuntimeData_AchievementItem(99001));
@@ -192,13 +158,13 @@ public class ProgressionTests
 
         UI_PassiveUpgradePanel passive = UIManager.instance.passiveUpgradePanel;
         UIManager.instance.ShowUI_PassiveUpgrade();
-        Soul(50);
+        Run.Soul(50);
         passive.passiveItemList[0].OnBTNCalback_ConfirmUpgrade();
         passive.BTNCallback_OnUpgrade();
         Assert.Equal(0, RuntimeDataManager.passiveData.GetPassiveLevel(3063001));
-        Assert.True(Shown(UIManager.instance.storePanel));
+        Assert.True(Run.Shown(UIManager.instance.storePanel));
         UIManager.instance.ShowUI_PassiveUpgrade();
-        Soul(1000);
+        Run.Soul(1000);
         for (int i = 0; i < 4; i++)
         {
             passive.passiveItemList[0].OnBTNCalback_ConfirmUpgrade();
@@ -213,19 +179,19 @@ public class ProgressionTests
     [Fact]
     public void WishesFollowTheWeightsAndFiveCostFourAndAHalf()
     {
-        ActiveObject_WishingPool pool = Home<ActiveObject_WishingPool>();
+        ActiveObject_WishingPool pool = Run.Home<ActiveObject_WishingPool>(2f);
         UI_WishingPool wish = UIManager.instance.wishingPoolPanel;
         Config.WISHINGPOOL_LOOTSTRING = "{10,0,2,E_EquipWPN,1,2}{0,1,0,1012001,5,5}";
         Config.WISHINGPOOL_TOTALWEIGHT = 10;
-        Soul(200);
-        Use(pool);
+        Run.Soul(200);
+        Run.Use(pool);
         wish.OnBTNCallback_Do5Times();
         Assert.Equal(20, Run.player.soul);
         Assert.Equal(5, RuntimeDataManager.worldData.wishPoolCount);
         Run.Until(() => Array.FindAll(UnityEngine.Object.FindObjectsOfType<LootItem_Equipment>(), l => l.itemData.itemId == 1092001).Length == 5, 3000);
         Run.Until(() => PlayerInput.canGetInput);
-        Use(pool);
-        Assert.True(Shown(wish));
+        Run.Use(pool);
+        Assert.True(Run.Shown(wish));
         wish.OnBTNCallback_Do5Times();
         Assert.Equal(20, Run.player.soul);
         Assert.Equal(5, RuntimeDataManager.worldData.wishPoolCount);

@@ -5,11 +5,6 @@ using Xunit;
 
 public class ProjectileTests
 {
-    static BaseProjectile[] Flying()
-    {
-        return Object.FindObjectsOfType<BaseProjectile>().Where(p => p.gameObject.activeInHierarchy).ToArray();
-    }
-
     // Runs until the projectile is over the player, then raises its hit event as its animation would.
     static void HitWhenOver(BaseProjectile proj, CombatRole_Player player)
     {
@@ -29,7 +24,7 @@ public class ProjectileTests
         emitter.SetOwner(mage, 1f, false);
         emitter.LaunchEmitter(new[] { "attack" });
         emitter.aniController.RaiseEvent("OnLaunchProjectile", stringValue: "90501002");
-        BaseProjectile proj = Flying().Single();
+        BaseProjectile proj = Run.Flying().Single();
         Assert.True(proj.isMovingRight);
         Assert.Equal(mage.roleAttr.critBonus.current, proj.critBonus);
         HitWhenOver(proj, player);
@@ -44,8 +39,8 @@ public class ProjectileTests
         CombatRole_Player player = Run.MainHome(root =>
             Run.Child(root, "trap", new Vector2(3f, 0f)).gameObject.AddComponent<SceneEdit_Trap>().resPath = "Traps/Trap_Delay");
         float hp = player.roleAttr.curHP;
-        Run.Until(() => Flying().Length > 0, 120);
-        BaseProjectile proj = Flying()[0];
+        Run.Until(() => Run.Flying().Length > 0, 120);
+        BaseProjectile proj = Run.Flying()[0];
         Assert.Equal(ENUM_TeamType.E_Enemy, proj.teamType);
         Assert.Equal(12f, proj.baseATK);
         HitWhenOver(proj, player);
@@ -60,7 +55,7 @@ public class ProjectileTests
         CombatRole mage = CombatFieldUtils.SpawnRole(511002, 20211002, 1010, new Vector3(5f, 0f, 0f), ENUM_TeamType.E_Enemy);
         mage.roleMovement.UpdateFacing(Vector2.left);
         mage.modelManager.aniController.RaiseEvent("OnHit_Mage_Attack1");
-        BaseProjectile[] shots = Flying();
+        BaseProjectile[] shots = Run.Flying();
         Assert.Equal(3, shots.Length);
         Assert.All(shots, s => { Assert.Same(mage, s.roleOwner); Assert.False(s.isMovingRight); Assert.Equal(mage.atk, s.baseATK); });
         float hp = player.roleAttr.curHP;
@@ -84,7 +79,7 @@ public class ProjectileTests
             fire.isActive = true;
             fire.projectileId = 99001001;
         });
-        BaseProjectile wall = Flying().Single();
+        BaseProjectile wall = Run.Flying().Single();
         Assert.IsType<ProjectileSkillListener_FireWall>(wall.modelManager.GetComponent<ProjectileSkillListener>());
         Assert.Contains(door.blockSize, CombatFieldInfo.instance.blockerList);
         door.SetLocked();
@@ -95,9 +90,7 @@ public class ProjectileTests
         Assert.Contains(door.blockSize, CombatFieldInfo.instance.blockerList);
         int keys = player.key;
         player.photonView.RPC("AdjustKeyNetwork", PhotonTargets.All, 1);
-        Assert.True(Run.WalkTo(new Vector2(2f, 0f)));
-        Run.Tap(Config.ACTION_PICK);
-        player.modelManager.aniController.RaiseEvent("ActionEvent_PickInteractiveItem");
+        Run.Use(Object.FindObjectOfType<ActiveObject_Locker>(), false);
         Assert.Equal(keys, player.key);
         Run.Until(() => !CombatFieldInfo.instance.blockerList.Contains(door.blockSize), 120);
         Assert.False(door.isActive);
@@ -135,12 +128,14 @@ public class ProjectileTests
     [Fact]
     public void AnArenaWaveClearsAndTheLayerAdvances()
     {
-        CombatRole_Player player = Run.MainHome(root =>
+        ActiveObject_ArenaTower tower = null;
+        Run.MainHome(root =>
         {
             RuntimeDataManager.worldData.isFinishNormalLevels = true;
             Transform npc = Run.Child(root, "arenaTower", new Vector2(2f, 0f));
             Run.Child(npc.gameObject, "name", Vector2.zero).gameObject.AddComponent<TextMesh>().text = "Arena";
-            npc.gameObject.AddComponent<ActiveObject_ArenaTower>().activeObjName = "uiText_ArenaTower";
+            tower = npc.gameObject.AddComponent<ActiveObject_ArenaTower>();
+            tower.activeObjName = "uiText_ArenaTower";
         });
         SceneEdit_Spawner_ArenaTower spawner = null;
         Run.Scene("ArenaTower_Common_01", root =>
@@ -156,9 +151,7 @@ public class ProjectileTests
             group.eventList.Add(new CombatField_Zone_Event_ZoneFinish());
             root.GetComponent<CombatField_Zones>().teManager.groupList.Add(group);
         });
-        Assert.True(Run.WalkTo(new Vector2(2f, 0f)));
-        Run.Tap(Config.ACTION_PICK);
-        player.modelManager.aniController.RaiseEvent("ActionEvent_PickInteractiveItem");
+        Run.Use(tower, false);
         Assert.True(UIManager.instance.arenaTowerPanel.startBTNGO.activeSelf);
         UIManager.instance.arenaTowerPanel.OnBTNCallback_StartArenaTower();
         Assert.Equal(Config.ARENATOWER_TICKET_MAX - 1, RuntimeDataManager.arenaTowerData.curTicket);
@@ -168,7 +161,7 @@ public class ProjectileTests
             Run.Until(() => spawner.waveRoleList[w].TrueForAll(r => r.gameObject.activeSelf));
             // The wave dies at once, inside its staggered spawn.
             foreach (CombatRole role in spawner.waveRoleList[w])
-                role.photonView.RPC("TakeDamageNetwork", PhotonTargets.All, -(role.roleAttr.curMaxHP + 1), DMGResult.Enum_DMG_HitType.E_Hit, DMGResult.ENUM_DMG_Type.E_Melee, Vector2.zero, true);
+                Run.Kill(role);
         }
         Assert.True(CombatFieldInfo.instance.curZone.isVictory);
         Run.WalkOut();

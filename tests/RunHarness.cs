@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
@@ -156,5 +157,68 @@ public static class Run
         input.BTNCallback_OnKeyDown(action);
         Engine.Step();
         input.BTNCallback_OnKeyUp(action);
+    }
+
+    /// <summary>Walks up to `obj` and presses the pick key; the pick animation's event uses it (then a frame, if `step`).</summary>
+    public static void Use(ActiveObject_Base obj, bool step = true)
+    {
+        Assert.True(WalkTo(obj.positionV2, 0.3f), string.Join("\n", Engine.exceptions));
+        Assert.Same(obj, player.curActiveObject);
+        Tap(Config.ACTION_PICK);
+        player.modelManager.aniController.RaiseEvent("ActionEvent_PickInteractiveItem");
+        if (step) Engine.Step();
+    }
+
+    /// <summary>An NPC at (x, 0) as the hall scene holds it: a name tag child, its model manager and T, used by click.</summary>
+    public static T Npc<T>(GameObject zone, string tag, float x, params string[] talk) where T : ActiveObject_NPC
+    {
+        Transform t = Child(zone, typeof(T).Name, new Vector2(x, 0f));
+        Child(t.gameObject, "nameTag", new Vector2(x, 1f)).gameObject.AddComponent<TextMesh>().text = tag;
+        t.gameObject.AddComponent<ActiveObject_ModelManager_NPC>();
+        T npc = t.gameObject.AddComponent<T>();
+        npc.actionType = ActiveObject_Base.Enum_ActiveActionType.E_BtnClick;
+        npc.activeObjName = tag;
+        npc.talkingTextList = talk;
+        return npc;
+    }
+
+    /// <summary>MainHome holding the NPC T at x (see Npc).</summary>
+    public static T Home<T>(float x = 3f, string tag = "npc") where T : ActiveObject_NPC
+    {
+        T npc = null;
+        MainHome(zone => npc = Npc<T>(zone, tag, x));
+        return npc;
+    }
+
+    /// <summary>A spawner at `at` placing one roleId.</summary>
+    public static void Spawner(GameObject root, Vector2 at, int roleId)
+    {
+        SceneEdit_Spawner sp = Child(root, "spawner", at).gameObject.AddComponent<SceneEdit_Spawner>();
+        sp.normalCount = new Vec2(1, 1);
+        SceneEdit_Role role = Child(root, "role", at).gameObject.AddComponent<SceneEdit_Role>();
+        role.roleId = roleId;
+        sp.roleList.Add(new SceneEdit_Spawner_RoleInfo { refRole = role, weight = 1 });
+    }
+
+    /// <summary>Sets the player's soul and the saved soul.</summary>
+    public static void Soul(int soul)
+    {
+        player.SetSoul(soul);
+        RuntimeDataManager.worldData.SetCurSoul(soul, true);
+    }
+
+    public static bool Shown(Component panel) { return panel.gameObject.activeSelf; }
+
+    /// <summary>The field is back: the HUD shows and input is on.</summary>
+    public static void Back() { Assert.True(Shown(UIManager.instance.combatfieldPanel) && PlayerInput.canGetInput); }
+
+    public static BaseProjectile[] Flying()
+    {
+        return UnityEngine.Object.FindObjectsOfType<BaseProjectile>().Where(p => p.gameObject.activeInHierarchy).ToArray();
+    }
+
+    public static void Kill(CombatRole role)
+    {
+        role.photonView.RPC("TakeDamageNetwork", PhotonTargets.All, -(role.roleAttr.curMaxHP + 1f), DMGResult.Enum_DMG_HitType.E_Hit, DMGResult.ENUM_DMG_Type.E_Melee, Vector2.zero, true);
     }
 }

@@ -286,27 +286,15 @@ public class ServiceTests
     public void DonateNpcOpensTheStoreAndRewardsAPaidDonationOnly()
     {
         ActiveObject_Donate npc = null;
-        CombatRole_Player player = Run.MainHome(zone =>
-        {
-            GameObject go = new GameObject("Donate");
-            go.transform.SetParent(zone.transform);
-            go.transform.position = new Vector3(3f, 0f, 0f);
-            Run.Child(go, "nameTag", new Vector2(3f, 1f)).gameObject.AddComponent<TextMesh>().text = "Donate";
-            npc = go.AddComponent<ActiveObject_Donate>();
-            npc.actionType = ActiveObject_Base.Enum_ActiveActionType.E_BtnClick;
-            npc.activeObjName = "Donate";
-        });
+        CombatRole_Player player = Run.MainHome(zone => npc = Run.Npc<ActiveObject_Donate>(zone, "Donate", 3f));
         Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         UpdateServer prices = Prices();
         string file = Path.Combine(Application.persistentDataPath + "_prices", "Price", "Android", "101100.txt");
         File.WriteAllText(file, File.ReadAllText(file).Replace("[AddSoul:100]", "[AddSoul:120]"));
         int soul = player.soul;
-        Assert.True(Run.WalkTo(npc.positionV2, 0.3f));
         foreach (bool pays in new[] { false, true })
         {
-            Run.Tap("ACTION_PICK");
-            player.modelManager.aniController.RaiseEvent("ActionEvent_PickInteractiveItem");
-            Engine.Step();
+            Run.Use(npc);
             Assert.True(UI.storePanel.gameObject.activeSelf);
             Assert.False(PlayerInput.canGetInput);
             SDKManager.testPaysNext = pays;

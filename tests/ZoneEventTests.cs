@@ -25,13 +25,6 @@ public class ZoneEventTests
         return p;
     }
 
-    static void Pick(Vector2 at)
-    {
-        Assert.True(Run.WalkTo(at, 0.3f));
-        Run.Tap(Config.ACTION_PICK);
-        Run.player.modelManager.aniController.RaiseEvent("ActionEvent_PickInteractiveItem");
-    }
-
     [Fact]
     public void TheBossIntroOfTheEnterGroupFreezesTheFieldUntilItsAnimationEnds()
     {
@@ -48,7 +41,7 @@ public class ZoneEventTests
 
         intro.OnAniEnd(); // the intro animation's end event
         Assert.False(intro.gameObject.activeSelf);
-        Assert.True(UIManager.instance.combatfieldPanel.gameObject.activeSelf && PlayerInput.canGetInput);
+        Run.Back();
         Assert.Equal(1f, Time.timeScale);
         Assert.Empty(Engine.exceptions);
     }
@@ -71,7 +64,7 @@ public class ZoneEventTests
 
         p.photonView.RPC("AdjustKeyNetwork", PhotonTargets.All, 1);
         int keys = p.key;
-        Pick(new Vector2(2f, 0f));
+        Run.Use(Object.FindObjectOfType<ActiveObject_Locker>(), false);
         Assert.Equal(keys - 1, p.key);
         Run.Until(() => !CombatFieldInfo.instance.blockerList.Contains(door.blockSize), 120);
         Assert.False(door.isLockedBlock || door.isActive);
@@ -88,7 +81,7 @@ public class ZoneEventTests
         Assert.True(chest.isActive);
         Assert.Contains(chest, CombatFieldInfo.instance.curZone.activeObjectList);
 
-        Pick(new Vector2(3f, 0f));
+        Run.Use(chest, false);
         Assert.False(chest.isActive);
         Run.Until(() => Object.FindObjectsOfType<LootItem>().Length > 0);
         Assert.Empty(Engine.exceptions);
@@ -99,11 +92,7 @@ public class ZoneEventTests
     {
         CombatRole_Player p = EnterLevel(root =>
         {
-            SceneEdit_Spawner sp = Run.Child(root, "spawner", new Vector2(1f, 0f)).gameObject.AddComponent<SceneEdit_Spawner>();
-            sp.normalCount = new Vec2(1, 1);
-            SceneEdit_Role role = Run.Child(root, "role", new Vector2(1f, 0f)).gameObject.AddComponent<SceneEdit_Role>();
-            role.roleId = 501001;
-            sp.roleList.Add(new SceneEdit_Spawner_RoleInfo { refRole = role, weight = 1 });
+            Run.Spawner(root, new Vector2(1f, 0f), 501001);
         });
         CombatRole skel = CombatFieldUtils.GetZoneRoles().Find(r => r.teamType == EnumDefine.ENUM_TeamType.E_Enemy);
         p.roleAttr.AdjustHP(1f - p.roleAttr.curHP, false);
@@ -128,7 +117,7 @@ public class ZoneEventTests
         Assert.Equal(StaticDataManager.languageLib.GetLanaguage("uiText_basicAttrName_ATK"), row.attrTitle.text);
         Assert.Equal("2", row.attrValue.text);
 
-        Pick(new Vector2(3f, 0f));
+        Run.Use(Object.FindObjectOfType<ActiveObject_SingleItem>(), false);
         Assert.Equal(1092001, p.equipManager.weaponData.equipId);
         Assert.Equal("[ATTR:E_BaseATK:2]", p.equipManager.weaponEnchant);
         Assert.Empty(Engine.exceptions);
