@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
 using RD = RuntimeDataManager;
@@ -181,15 +180,11 @@ public class HallTests
     [Fact]
     public void TheAdSoulNpcsPageGivesItsFiveVideoRewardsThenCoolsDownUntilTheReset()
     {
-        using (UpdateServer server = new UpdateServer(Path.GetTempPath()))
+        ActiveObject_AdSoul npc = Run.Home<ActiveObject_AdSoul>();
+        long now = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+        using (Run.TimeServer(() => now))
         {
-            ActiveObject_AdSoul npc = Run.Home<ActiveObject_AdSoul>();
             CombatRole_Player player = Run.player;
-            long now = server.nowMilliseconds();
-            server.nowMilliseconds = () => now;
-            TimeManager.timeURL = server.TimeUrl;
-            TimeManager.ResetIsNewGift();
-            Engine.Run(2);
             int soul = player.soul;
             Run.Use(npc);
             UIPage_AdSoul page = UI.adSoulPanel;
@@ -213,7 +208,7 @@ public class HallTests
             Assert.Equal(30, RD.resouceItemData.GetResourceCount(1970201));
             Assert.True(page.cooldownGroup.activeSelf);
 
-            server.nowMilliseconds = () => now + 7 * 3600000L;
+            now += 7 * 3600000L;
             TimeManager.ResetIsNewGift();
             Engine.Run(2);
             page.OnBTNCallback_Close();

@@ -28,16 +28,6 @@ public class NpcTests
 
     static Text[] Bubbles() { return UI.combatfieldPanel.bubbleConversationManager.GetComponentsInChildren<Text>(); }
 
-    static UpdateServer TimeServer(Func<long> now)
-    {
-        UpdateServer server = new UpdateServer(Path.GetTempPath());
-        server.nowMilliseconds = now;
-        TimeManager.timeURL = server.TimeUrl;
-        TimeManager.ResetIsNewGift();
-        Run.Until(() => !TimeManager.isDisconnet, 10);
-        return server;
-    }
-
     static void Offline()
     {
         TimeManager.timeURL = null;
@@ -89,7 +79,7 @@ public class NpcTests
     {
         ActiveObject_Achievement npc = Run.Home<ActiveObject_Achievement>(3f, "Missions");
         long shift = 0;
-        using (TimeServer(() => DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() + shift))
+        using (Run.TimeServer(() => DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() + shift))
         try
         {
             Run.Use(npc);
@@ -145,7 +135,7 @@ public class NpcTests
         Assert.False(gift.isActive);
 
         long shift = 0;
-        using (TimeServer(() => DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() + shift))
+        using (Run.TimeServer(() => DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() + shift))
         try
         {
             ActiveObject_DailyGift old = gift;

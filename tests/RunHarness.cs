@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -198,6 +199,17 @@ public static class Run
         SceneEdit_Role role = Child(root, "role", at).gameObject.AddComponent<SceneEdit_Role>();
         role.roleId = roleId;
         sp.roleList.Add(new SceneEdit_Spawner_RoleInfo { refRole = role, weight = 1 });
+    }
+
+    /// <summary>The time server stand-in answering `now`, the game pointed at it and its time fetched.</summary>
+    public static UpdateServer TimeServer(Func<long> now)
+    {
+        UpdateServer server = new UpdateServer(Path.GetTempPath());
+        server.nowMilliseconds = now;
+        TimeManager.timeURL = server.TimeUrl;
+        TimeManager.ResetIsNewGift();
+        Until(() => !TimeManager.isDisconnet, 10);
+        return server;
     }
 
     /// <summary>Sets the player's soul and the saved soul.</summary>
