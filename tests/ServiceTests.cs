@@ -62,7 +62,7 @@ public class ServiceTests
             item.OnBTNCallback_BuyItem();
             Assert.True(Engine.RunUntil(() => Purchase.purchasedGO.activeSelf, 10), platform);
 
-            Assert.Equal("Purchase failed.", Purchase.purchaseText.text);
+            Assert.StartsWith("100 Souls: purchase failed.", Purchase.purchaseText.text);
             Assert.Equal(soul, Soul);
             Assert.Empty(World.purchasedIdList);
             Assert.False(World.isBuy100Soul);
@@ -235,7 +235,7 @@ public class ServiceTests
         SDKManager.testPaysNext = true;
         UI.PurchaseItem(product);
         Wait(() => Purchase.purchasedGO.activeSelf);
-        Assert.Equal("Purchase complete.", Purchase.purchaseText.text);
+        Assert.Equal(product.productName + ": purchase complete. ", Purchase.purchaseText.text);
     }
 
     [Fact]
@@ -292,8 +292,10 @@ public class ServiceTests
         string file = Path.Combine(Application.persistentDataPath + "_prices", "Price", "Android", "101100.txt");
         File.WriteAllText(file, File.ReadAllText(file).Replace("[AddSoul:100]", "[AddSoul:120]"));
         int soul = player.soul;
-        foreach (bool pays in new[] { false, true })
+        foreach (string pass in new[] { "offline", "cancel", "pay" })
         {
+            bool pays = pass == "pay";
+            Application.internetReachability = pass == "offline" ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork;
             Run.Use(npc);
             Assert.True(UI.storePanel.gameObject.activeSelf);
             Assert.False(PlayerInput.canGetInput);
@@ -301,6 +303,7 @@ public class ServiceTests
             UI.storePanel.storeItemList[0].OnBTNCallback_BuyItem();
             Run.Until(() => !UI.storePanel.gameObject.activeSelf, 20);
             Assert.True(PlayerInput.canGetInput);
+            Assert.Equal(pass == "offline" ? "100 Souls: purchase failed. Cannot reach the internet." : pays ? "100 Souls: purchase complete. " : "100 Souls: purchase failed. PayCancel", Purchase.purchaseText.text);
             Assert.Equal(pays ? soul + 120 + 50 : soul, player.soul);
             Assert.Equal(player.soul, Soul);
             Assert.True(Said(pays ? "Thank you! Take these souls." : "Maybe next time."));
