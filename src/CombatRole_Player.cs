@@ -630,7 +630,7 @@ public class CombatRole_Player : CombatRole
 			UIManager.instance.combatfieldPanel.inputPanel.ShowActiveHint(curActiveObject.modelManager.topPoint.position, curActiveObject, curActiveObject.isShowHint);
 		}
 
-		if(CombatFieldInfo.instance.curZone.isActive && PlayerInput.canGetInput == true && !isDie)
+		if(CombatFieldInfo.instance.curZone != null && CombatFieldInfo.instance.curZone.isActive && PlayerInput.canGetInput == true && !isDie)
 		{
 			//计算跳出事件
 			bool isHasLeave = false;
@@ -709,7 +709,7 @@ public class CombatRole_Player : CombatRole
 	{
 		base.Update();	
 		
-		if(Input.GetKeyDown(KeyCode.F11))
+		if(Application.isEditor && photonView.isMine && Input.GetKeyDown(KeyCode.F11))
 		{
 			TakeDamage(-roleAttr.maxHP.current, DMGResult.Enum_DMG_HitType.E_Hit, DMGResult.ENUM_DMG_Type.E_Melee, Vector2.zero);
 		}

@@ -64,6 +64,7 @@ public class ProjectileSkillListener_FireThruster : ProjectileSkillListener
 	}
 	public void OnHit()
 	{
+		OnCleanHasHitRoles();
 		Skill_HitFly(1f, 3f, new UnityEngine.Vector2(10f, 0f), EnumDefine.ENUM_HitMovementType.E_BothPositive);
 		if (buffId > 0)
 		{
@@ -72,7 +73,7 @@ public class ProjectileSkillListener_FireThruster : ProjectileSkillListener
 		Skill_PlayAudio("SFX/SFX_FireHit_01");
 	}
 	/// <summary>
-	/// Same as OnHit; neither clears hasHitRoles, so roles already struck are skipped.
+	/// Same as OnHit but keeps hasHitRoles, so roles already struck are skipped.
 	/// </summary>
 	public void OnHitWithoutCleanRole()
 	{

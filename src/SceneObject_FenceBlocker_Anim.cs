@@ -20,6 +20,11 @@ public class SceneObject_FenceBlocker_Anim : MonoBehaviour
 		}
 	}
 
+	void OnDestroy ()
+	{
+		Destroy(sharedMat);
+	}
+
 	public void PlayOpenAnim()
 	{
 		StartCoroutine(DoPlayOpenAnim());

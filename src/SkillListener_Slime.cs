@@ -275,8 +275,8 @@ public class SkillListener_Slime : BaseSkillListener
 		
 		roleOwner.roleMovement.TweenTo (targetPos - pos, 0.46666667f * (1f - Mathf.Max (0f, roleOwner.roleAttr.atkSpeed.current - 100f) / 100f));
 		
-		// Faces toward the middle of the arena, split at x 8.61.
-		roleOwner.roleMovement.UpdateFacing (roleOwner.x > 8.61f ? -Vector2.right : Vector2.right);
+		// Faces toward the middle of the arena, split at x 10.35 as the corner is.
+		roleOwner.roleMovement.UpdateFacing (roleOwner.x > 10.35f ? -Vector2.right : Vector2.right);
 	}
 	
 	public void OnHit_SlimeKing_skill1_7_StartMove ()

@@ -69,7 +69,7 @@ public class SkillListener_Stuff : BaseSkillListener
 
         Skill_PlayAudio("SFX/SFX_PoisonExplosion_01", false);
 
-        if (roleOwner.aiManager.targetRole != null)
+        if (roleOwner.aiManager.targetRole != null && summonRoleList.Count < 10)
         {
             int roleId = 502006;
             int fetterId = 20202004;
@@ -410,9 +410,10 @@ public class SkillListener_Stuff : BaseSkillListener
         }
 
         // Every summon death decrements this, including summons from OnHitGround and OnSpawnBug,
-        // so attack1_2 can trigger before all of this wave's spiders are dead.
+        // so attack1_2 can trigger before all of this wave's spiders are dead. It plays once, as
+        // the count reaches zero.
         backCount--;
-        if (backCount <= 0)
+        if (backCount == 0)
         {
             roleOwner.ExecuteAnyAnimActionStateNetwork("attack1_2");
         }

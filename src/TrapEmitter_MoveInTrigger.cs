@@ -36,8 +36,7 @@ public class TrapEmitter_MoveInTrigger : TrapEmitter {
 				bool test = Dest.Math.Intersection.TestBox2Box2(ref this.activeZone.bodyBox,ref allLivedRoleList[i].modelManager.bodySize.bodyBox);
 				if(test)
 				{
-					// Every overlapping ally in the same pass launches again, because the loop
-					// does not stop after a hit.
+					// One launch a pass, however many allies overlap.
 					this.curCooldown = this.cooldown;
 					
 					this.LaunchProjectile();
@@ -46,6 +45,7 @@ public class TrapEmitter_MoveInTrigger : TrapEmitter {
 					{
 						this.Dispose_Trap();
 					}
+					break;
 				}
 			}
 		}

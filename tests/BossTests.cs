@@ -104,6 +104,34 @@ public class BossTests
         Assert.Equal(8, Alive(minions).Count());
     }
 
+    // A wave of five spiders ends (attack1_2) as its fifth summon dies, and no later death plays it again.
+    [Fact]
+    public void TheMushroomKingsSpiderWaveEndsOnce()
+    {
+        CombatRole boss = Boss(512005);
+        boss.modelManager.aniController.RaiseEvent("OnHitGround");
+        boss.modelManager.aniController.RaiseEvent("OnSpawnSpiders");
+        RoleStateMachine sm = boss.roleStateMachine;
+        int ends = 0;
+        foreach (CombatRole minion in Alive(502003, 502004, 502005, 502006))
+        {
+            Run.Kill(minion);
+            if (sm.CurrentState == sm.anyAnimActionState && sm.anyAnimActionState.actionName == "attack1_2") ends++;
+            Run.Until(() => sm.CurrentState == sm.idleState);
+        }
+        Assert.Equal(1, ends);
+    }
+
+    [Fact]
+    public void TheSlimeKingJumpsToTheLeftCornerFacingTheMiddle()
+    {
+        CombatRole king = Boss(512003);
+        king.position = new Vector3(9.5f, 0f, 0f);
+        king.roleMovement.UpdateFacing(Vector2.left);
+        king.modelManager.aniController.RaiseEvent("OnHit_SlimeKing_skill1_7_Jump");
+        Assert.True(king.roleMovement.facingRight);
+    }
+
     // Every projectile row's prefab launched at the player; each listener kind's damage event raised once, as its animation would.
     [Fact]
     public void EveryProjectilePrefabHurtsThePlayer()
@@ -135,6 +163,32 @@ public class BossTests
                 Assert.True(hero.roleAttr.curHP < hero.roleAttr.curMaxHP, kind + " did no damage");
             proj.Dispose();
         }
+        Assert.Empty(Engine.exceptions);
+    }
+
+    [Fact]
+    public void AFireThrustersEachHitEventBurnsThePlayerAgain()
+    {
+        CombatRole_Player hero = Run.MainHome();
+        BaseProjectile proj = CombatFieldUtils.SpawnProjectile(StaticDataManager.projectileLib.GetProjectileById(90503001), ENUM_TeamType.E_Enemy, 0, 1f, 10f, false, false, hero.positionV2, hero.positionV2, 0f, 10f);
+        for (int i = 0; i < 2; i++)
+        {
+            Run.Until(() => hero.roleStateMachine.CurrentState == hero.roleStateMachine.idleState);
+            Assert.True(Run.WalkTo(proj.transform.position));
+            float hp = hero.roleAttr.curHP;
+            proj.modelManager.aniController.RaiseEvent("OnHit");
+            Assert.True(hero.roleAttr.curHP < hp, "hit " + i + " did no damage");
+        }
+    }
+
+    [Fact]
+    public void AMoveInTrapFiresOnceForTwoAlliesInIt()
+    {
+        Run.MainHome(root => Run.Child(root, "trap", new Vector2(3f, 0f)).gameObject.AddComponent<SceneEdit_Trap_MoveInTrigger>().resPath = "Traps/Trap_MoveIn");
+        for (int i = 0; i < 2; i++)
+            CombatFieldUtils.SpawnRole(1003, 10030, 2001, new Vector3(3f, 0f, 0f), ENUM_TeamType.E_Ally).aiManager.isAIWorking = false;
+        Engine.Step();
+        Assert.Single(Run.Flying());
         Assert.Empty(Engine.exceptions);
     }
 

@@ -250,21 +250,32 @@ public class FightTests
     }
 
     [Fact]
-    public void TalentKeysAndPotionsDoNotGrowWhenTalentsAreAppliedAgain()
+    public void TalentKeysPotionsAndPassivesDoNotGrowWhenTalentsAreAppliedAgain()
     {
         CombatRole_Player hero = Run.MainHome();
         var talents = new List<StaticData_TalentItem>(StaticDataManager.talentLib.talentList);
         talents.Add(new StaticData_TalentItem { talentId = 9001, talentType = ENUM_TalentType.E_WorldParam, talentMaxStack = 1, param1 = "[E_HasKey:1][E_HPBottle:50]" });
+        talents.Add(new StaticData_TalentItem { talentId = 9002, talentType = ENUM_TalentType.E_AddPassive, talentMaxStack = 1, param1 = "[3063001:1]" });
         StaticDataManager.talentLib.talentList = talents.ToArray();
         var map = new List<StaticData_TalentMapItem>(StaticDataManager.talentMapLib.talentMapList);
         map.Add(new StaticData_TalentMapItem { talentMapId = 901, talentId = 9001 });
+        map.Add(new StaticData_TalentMapItem { talentMapId = 902, talentId = 9002 });
         StaticDataManager.talentMapLib.talentMapList = map.ToArray();
         RuntimeDataManager.talentData.talentDic[901] = 1;
+        RuntimeDataManager.talentData.talentDic[902] = 1;
+        hero.passiveManager.AddPassiveById(3063001, 2, false);
         int key = hero.key, max = hero.maxHPBottle;
         for (int i = 0; i < 3; i++)
             hero.AdjustByTalentData(RuntimeDataManager.talentData);
         Assert.Equal(key + 1, hero.key);
         Assert.Equal(max + 50, hero.maxHPBottle);
+        Assert.Equal(3, hero.passiveManager.GetPassiveById(3063001).value);
+        // A remote copy of a player takes the keys its owner sends, and adds none on the talent string.
+        CombatRole_Player remote = PhotonNetwork.Instantiate("Player", Vector3.zero, Quaternion.identity, 0).GetComponent<CombatRole_Player>();
+        remote.photonView.owner = new PhotonPlayer(false, 2, "Player 2");
+        remote.InitRole(1001, 1000000, 1001, ENUM_TeamType.E_Ally, 1);
+        remote.photonView.RPC("AdjustByTalentStringNetwork", PhotonTargets.All, hero.curTalentStr);
+        Assert.Equal(0, remote.key);
         hero.SetKey(0);
         hero.OnSetMaxHPBottle(Config.BASE_MAXHPBOTTLE);
         hero.AdjustByTalentData(RuntimeDataManager.talentData);
