@@ -1389,24 +1389,30 @@ public class GameStarter : MonoBehaviour
                 Debug.Log("create : " + tempPath);
                 int len = 2048;
                 byte[] data = new byte[2048];
-                while (true)
+                try
                 {
-                    // Read returns 0 at the end of the current entry, which ends the loop. A short
-                    // read only writes the bytes actually returned.
-                    len = zipInStream.Read(data, 0, data.Length);
-
-                    
-
-                    if (len > 0)
+                    while (true)
                     {
-                        fs.Write(data, 0, len);
-                    }
-                    else
-                    {
-                        break;
+                        // Read returns 0 at the end of the current entry, which ends the loop. A
+                        // short read only writes the bytes actually returned.
+                        len = zipInStream.Read(data, 0, data.Length);
+
+                        
+
+                        if (len > 0)
+                        {
+                            fs.Write(data, 0, len);
+                        }
+                        else
+                        {
+                            break;
+                        }
                     }
                 }
-                fs.Close();
+                finally
+                {
+                    fs.Close();
+                }
             }
         }
     }

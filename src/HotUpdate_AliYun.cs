@@ -231,7 +231,7 @@ public class HotUpdate_AliYun : MonoBehaviour {
                 } else {
                     Debug.LogError(www.error);
                     triedCount++;
-                    StartCoroutine(LoadGameVer(triedCount));
+                    StartCoroutine(LoadGameVer(triedCount, isIgnoreIsTest));
                 }
             }
         }
@@ -449,16 +449,18 @@ public class HotUpdate_AliYun : MonoBehaviour {
                 int size = 2048;
                 byte[] buffer = new byte[2048];
 
-                while (true) {
-                    size = zipInStream.Read(buffer, 0, buffer.Length);
-                    if (size > 0) {
-                        fr.Write(buffer, 0, size);
-                    } else {
-                        break;
+                try {
+                    while (true) {
+                        size = zipInStream.Read(buffer, 0, buffer.Length);
+                        if (size > 0) {
+                            fr.Write(buffer, 0, size);
+                        } else {
+                            break;
+                        }
                     }
+                } finally {
+                    fr.Close();
                 }
-
-                fr.Close();
             }
         }
     }

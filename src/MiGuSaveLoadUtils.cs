@@ -161,6 +161,10 @@ public class MiGuSaveLoadUtils
 
         if (isWaitintForGiftCode && isGotGiftCodeResult)
         {
+            // Unlike the other handlers, both flags are cleared before the answer is handled, so a
+            // reward entry that throws is not handled, and granted, again on every later frame.
+            isGotGiftCodeResult = false;
+            isWaitintForGiftCode = false;
 			MiGuGiftCodeData rep = JsonUtility.FromJson<MiGuGiftCodeData> (giftcodeResult);
             if (rep.status == "0")
             {
@@ -189,8 +193,7 @@ public class MiGuSaveLoadUtils
                                     break;
                                 case "unlockequiptype":
                                     // Enum.Parse throws if the value does not name an equip type,
-                                    // which stops the remaining entries from being granted and
-                                    // leaves the waiting flags set.
+                                    // which stops the remaining entries from being granted.
                                     EnumDefine.ENUM_EquipType equipType = (EnumDefine.ENUM_EquipType)Enum.Parse(typeof(EnumDefine.ENUM_EquipType), keyValue[1]);
                                     RuntimeDataManager.equipData.UnlockEquipType(equipType);
                                     break;
@@ -213,7 +216,8 @@ public class MiGuSaveLoadUtils
                                 case "item":
                                     int itemId = Fun.GetInt(keyValue[1]);
                                     // Item entries need three parts, "item:id:count"; with only
-                                    // two parts keyValue[2] throws.
+                                    // two parts keyValue[2] throws, which stops the remaining
+                                    // entries from being granted.
                                     int count = Fun.GetInt(keyValue[2]);
                                     StaticData_LootItem item = StaticDataManager.lootItemLib.GetLootItemById(itemId);
                                     // Only resource-type items are granted; other loot item types
@@ -242,10 +246,6 @@ public class MiGuSaveLoadUtils
                 string errorString = StaticDataManager.languageLib.GetLanaguage("uiText_GiftCode_ErrorCode_"+rep.status);
                 UIManager.instance.titlePanel.giftCodePanel.OnSubmitGiftCode_Fail(errorString);
             }
-            // Unlike the other handlers, the result flag is cleared before the waiting flag; both
-            // are cleared in the same frame, so the order has no effect.
-            isGotGiftCodeResult = false;
-            isWaitintForGiftCode = false;
         }
         if (isWaitingForOpenFrameChance && isGotOpenFrameChance)
         {
@@ -328,12 +328,11 @@ public class MiGuSaveLoadUtils
         isWaitingForOpenFrameChance = true;
         isGotOpenFrameChance = false;
         // Chances are zeroed while the request is pending, so no frame opens from stale values.
-        // OPENFRAMECHANCE_SOUL is not reset here; it keeps its previous value until the response
-        // arrives.
         Config.OPENFRAMECHANCE_FIRSTHALL = 0;
         Config.OPENFRAMECHANCE_HALL = 0;
         Config.OPENFRAMECHANCE_PET = 0;
         Config.OPENFRAMECHANCE_WPN = 0;
+        Config.OPENFRAMECHANCE_SOUL = 0;
         AndroidPlatformPay.requestUrlFromJava("GetOpenFrameChance",string.Empty,OnGetOpenFrameChanceFinished);
     }
 

@@ -208,7 +208,7 @@ public class RuntimeData_AttrPassive
 	public void SaveDataByText(string saveDataText)
 	{
 		// local save
-		if(!Directory.Exists("attrPassive"))
+		if(!Directory.Exists(Config.RuntimeData_PersistentPath))
 		{
 			Directory.CreateDirectory(Config.RuntimeData_PersistentPath);
 		}

@@ -246,7 +246,7 @@ public class RuntimeData_DailyMission
 	public void SaveDataByText(string saveDataText)
 	{
 		// local save
-		if(!Directory.Exists("dailyMissionData"))
+		if(!Directory.Exists(Config.RuntimeData_PersistentPath))
 		{
 			Directory.CreateDirectory(Config.RuntimeData_PersistentPath);
 		}

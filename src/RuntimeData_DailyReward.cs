@@ -119,7 +119,7 @@ public class RuntimeData_DailyReward : MonoBehaviour {
 
 	public void SaveData(){
 		string saveDataText = GetSaveDataText ();
-		if (!Directory.Exists ("dailyReward")) {
+		if (!Directory.Exists (Config.RuntimeData_PersistentPath)) {
 			Directory.CreateDirectory (Config.RuntimeData_PersistentPath);
 		}
 		

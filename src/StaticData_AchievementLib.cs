@@ -24,9 +24,9 @@ public class StaticData_AchievementLib : GameData
 
         byte[] tempBytes = File.ReadAllBytes(Config.PersistentPath + "/StaticDataTXT/AchievementLib.bytes");
         string tempStr = DataUtils.GetString(tempBytes);
-        string[] lineStrList = tempStr.Split('\n');
+        string[] lineStrList = tempStr.TrimEnd('\n').Split('\n');
         // Rows are split on '\n' only, so a '\r' from CRLF files stays on the last column. A
-        // trailing newline leaves an empty final row, and indexing past column 0 on it throws.
+        // trailing newline is trimmed first, so it leaves no empty final row.
         for (int i = 2; i < lineStrList.Length; i++)
         {
 

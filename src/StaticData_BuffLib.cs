@@ -24,7 +24,7 @@ public class StaticData_BuffLib : GameData
 
         byte[] tempBytes = File.ReadAllBytes(Config.PersistentPath + "/StaticDataTXT/BuffLib.bytes");
         string tempStr = DataUtils.GetString(tempBytes);
-        string[] lineStrList = tempStr.Split('\n');
+        string[] lineStrList = tempStr.TrimEnd('\n').Split('\n');
         for (int i = 2; i < lineStrList.Length; i++)
         {
 

@@ -19,9 +19,9 @@ public class StaticData_DailyMissionLib : GameData {
 		//设置地址
 		byte[] bytes =File.ReadAllBytes(Config.PersistentPath + "/StaticDataTXT/DailyMissionLib.bytes");
 		string text = DataUtils.GetString(bytes);
-		string[] lineArray = text.Split('\n');
+		string[] lineArray = text.TrimEnd('\n').Split('\n');
 		// The first two lines of the table are headers, so data rows start at index 2. A trailing
-		// newline leaves a last empty row that is still parsed.
+		// newline is trimmed first, so it leaves no empty last row.
 		for (int i = 2; i < lineArray.Length; i++)
 		{
 			// Every row must have at least nine tab-separated fields; a shorter row throws

@@ -20,7 +20,7 @@ public class StaticData_EquipmentEnchantLib : GameData {
 		//设置地址
 		byte[] bytes =File.ReadAllBytes(Config.PersistentPath + "/StaticDataTXT/EquipmentEnchantLib.bytes");
 		string text = DataUtils.GetString(bytes);
-		string[] lineArray = text.Split('\n');
+		string[] lineArray = text.TrimEnd('\n').Split('\n');
         // Reset so that calling InitGameData again does not add onto the previous total.
         totalWeight = 0;
 

@@ -28,7 +28,7 @@ public class StaticData_EquipmentLib : GameData {
 		//设置地址
 		byte[] bytes =File.ReadAllBytes(Config.PersistentPath + "/StaticDataTXT/EquipmentLib.bytes");
 		string text = DataUtils.GetString(bytes);
-		string[] lineArray = text.Split('\n');
+		string[] lineArray = text.TrimEnd('\n').Split('\n');
 		for (int i = 2; i < lineArray.Length; i++)
 		{
 			string[] fieldArray = lineArray[i].Split('\t');

@@ -19,7 +19,7 @@ public class StaticData_FollowPetLib : GameData {
 		//设置地址
 		byte[] bytes =File.ReadAllBytes(Config.PersistentPath + "/StaticDataTXT/FollowPetLib.bytes");
 		string text = DataUtils.GetString(bytes);
-		string[] lineArray = text.Split('\n');
+		string[] lineArray = text.TrimEnd('\n').Split('\n');
 		for (int i = 2; i < lineArray.Length; i++)
 		{
 			string[] fieldArray = lineArray[i].Split('\t');

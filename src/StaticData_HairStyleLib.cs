@@ -19,8 +19,8 @@ public class StaticData_HairStyleLib : GameData {
 		//设置地址
 		byte[] bytes =File.ReadAllBytes(Config.PersistentPath + "/StaticDataTXT/HairStyleLib.bytes");
 		string text = DataUtils.GetString(bytes);
-		string[] lineArray = text.Split('\n');
-		// Rows need at least nine fields; a trailing empty line throws here.
+		string[] lineArray = text.TrimEnd('\n').Split('\n');
+		// Rows need at least nine fields; a trailing newline is trimmed first.
 		for (int i = 2; i < lineArray.Length; i++)
 		{
 			string[] fieldArray = lineArray[i].Split('\t');

@@ -38,7 +38,7 @@ public class StaticData_Language : GameData {
             byte[] downloadBytes = File.ReadAllBytes(Config.PersistentPath + "/StaticDataTXT/Language.bytes");
             languageText = DataUtils.GetString(downloadBytes);
         }
-        string[] lineArray = languageText.Split('\n');
+        string[] lineArray = languageText.TrimEnd('\n').Split('\n');
         // Unlike the other tables, every line is read from index 0, so there are no header rows.
         for (int i = 0; i < lineArray.Length; i++)
 		{

@@ -19,7 +19,7 @@ public class StaticData_LootItemLib : GameData
         base.InitGameData();
 
         List<StaticData_LootItem> tempList = new List<StaticData_LootItem>();
-        string[] lineStrList = DataUtils.GetString(File.ReadAllBytes(Config.PersistentPath + "/StaticDataTXT/LootItemLib.bytes")).Split('\n');
+        string[] lineStrList = DataUtils.GetString(File.ReadAllBytes(Config.PersistentPath + "/StaticDataTXT/LootItemLib.bytes")).TrimEnd('\n').Split('\n');
         for (int i = 2; i < lineStrList.Length; i++)
         {
             string[] itemStrList = lineStrList[i].Split('\t');

@@ -16,7 +16,7 @@ public class StaticData_LootWeightLib : GameData
         base.InitGameData();
 
         List<StaticData_LootWeightItem> tempList = new List<StaticData_LootWeightItem>();
-        string[] lineStrList = DataUtils.GetString(File.ReadAllBytes(Config.PersistentPath + "/StaticDataTXT/LootWeightLib.bytes")).Split('\n');
+        string[] lineStrList = DataUtils.GetString(File.ReadAllBytes(Config.PersistentPath + "/StaticDataTXT/LootWeightLib.bytes")).TrimEnd('\n').Split('\n');
         for (int i = 2; i < lineStrList.Length; i++)
         {
             string[] itemStrList = lineStrList[i].Split('\t');

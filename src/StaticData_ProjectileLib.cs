@@ -15,7 +15,7 @@ public class StaticData_ProjectileLib : GameData
         base.InitGameData();
 
         List<StaticData_ProjectileItem> tempList = new List<StaticData_ProjectileItem>();
-        string[] lineStrList = DataUtils.GetString(File.ReadAllBytes(Config.PersistentPath + "/StaticDataTXT/ProjectileLib.bytes")).Split('\n');
+        string[] lineStrList = DataUtils.GetString(File.ReadAllBytes(Config.PersistentPath + "/StaticDataTXT/ProjectileLib.bytes")).TrimEnd('\n').Split('\n');
         for (int i = 2; i < lineStrList.Length; i++)
         {
             string[] itemStrList = lineStrList[i].Split('\t');

@@ -15,7 +15,7 @@ public class StaticData_RoleAIActionItemLib : GameData
         base.InitGameData();
 
         List<StaticData_RoleAIActionItem> tempList = new List<StaticData_RoleAIActionItem>();
-        string[] lineStrList = DataUtils.GetString(File.ReadAllBytes(Config.PersistentPath + "/StaticDataTXT/RoleAIActionItemLib.bytes")).Split('\n');
+        string[] lineStrList = DataUtils.GetString(File.ReadAllBytes(Config.PersistentPath + "/StaticDataTXT/RoleAIActionItemLib.bytes")).TrimEnd('\n').Split('\n');
         for (int i = 2; i < lineStrList.Length; i++)
         {
             string[] itemStrList = lineStrList[i].Split('\t');

@@ -16,7 +16,7 @@ public class StaticData_RoleAILib : GameData
         base.InitGameData();
 
         List<StaticData_RoleAIItem> tempList = new List<StaticData_RoleAIItem>();
-        string[] lineStrList = DataUtils.GetString(File.ReadAllBytes(Config.PersistentPath + "/StaticDataTXT/RoleAILib.bytes")).Split('\n');
+        string[] lineStrList = DataUtils.GetString(File.ReadAllBytes(Config.PersistentPath + "/StaticDataTXT/RoleAILib.bytes")).TrimEnd('\n').Split('\n');
         for (int i = 2; i < lineStrList.Length; i++)
         {
             string[] itemStrList = lineStrList[i].Split('\t');

@@ -15,7 +15,7 @@ public class StaticData_RoleAttrLib : GameData
         base.InitGameData();
 
         List<StaticData_RoleAttrItem> tempList = new List<StaticData_RoleAttrItem>();
-        string[] lineStrList = DataUtils.GetString(File.ReadAllBytes(Config.PersistentPath + "/StaticDataTXT/RoleAttrLib.bytes")).Split('\n');
+        string[] lineStrList = DataUtils.GetString(File.ReadAllBytes(Config.PersistentPath + "/StaticDataTXT/RoleAttrLib.bytes")).TrimEnd('\n').Split('\n');
         for (int i = 2; i < lineStrList.Length; i++)
         {
             string[] itemStrList = lineStrList[i].Split('\t');

@@ -15,7 +15,7 @@ public class StaticData_RolePassiveLib : GameData
         base.InitGameData();
 
         List<StaticData_RolePassiveItem> tempList = new List<StaticData_RolePassiveItem>();
-        string[] lineStrList = DataUtils.GetString(File.ReadAllBytes(Config.PersistentPath + "/StaticDataTXT/RolePassiveLib.bytes")).Split('\n');
+        string[] lineStrList = DataUtils.GetString(File.ReadAllBytes(Config.PersistentPath + "/StaticDataTXT/RolePassiveLib.bytes")).TrimEnd('\n').Split('\n');
         for (int i = 2; i < lineStrList.Length; i++)
         {
             string[] itemStrList = lineStrList[i].Split('\t');

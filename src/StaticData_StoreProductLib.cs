@@ -15,7 +15,7 @@ public class StaticData_StoreProductLib : GameData
         base.InitGameData();
 
         List<StaticData_ProductItem> tempList = new List<StaticData_ProductItem>();
-        string[] lineStrList = DataUtils.GetString(File.ReadAllBytes(Config.PersistentPath + "/StaticDataTXT/StoreProductLib.bytes")).Split('\n');
+        string[] lineStrList = DataUtils.GetString(File.ReadAllBytes(Config.PersistentPath + "/StaticDataTXT/StoreProductLib.bytes")).TrimEnd('\n').Split('\n');
         for (int i = 2; i < lineStrList.Length; i++)
         {
             string[] itemStrList = lineStrList[i].Split('\t');

@@ -16,7 +16,7 @@ public class StaticData_TalentMap : GameData
         base.InitGameData();
 
         List<StaticData_TalentMapItem> tempList = new List<StaticData_TalentMapItem>();
-        string[] lineStrList = DataUtils.GetString(File.ReadAllBytes(Config.PersistentPath + "/StaticDataTXT/TalentMap.bytes")).Split('\n');
+        string[] lineStrList = DataUtils.GetString(File.ReadAllBytes(Config.PersistentPath + "/StaticDataTXT/TalentMap.bytes")).TrimEnd('\n').Split('\n');
         for (int i = 2; i < lineStrList.Length; i++)
         {
             string[] itemStrList = lineStrList[i].Split('\t');
@@ -32,7 +32,7 @@ public class StaticData_TalentMap : GameData
         talentMapList = tempList.ToArray();
 
         List<StaticData_TalentMapLineItem> lineList = new List<StaticData_TalentMapLineItem>();
-        lineStrList = DataUtils.GetString(File.ReadAllBytes(Config.PersistentPath + "/StaticDataTXT/TalentMapLine.bytes")).Split('\n');
+        lineStrList = DataUtils.GetString(File.ReadAllBytes(Config.PersistentPath + "/StaticDataTXT/TalentMapLine.bytes")).TrimEnd('\n').Split('\n');
         for (int i = 2; i < lineStrList.Length; i++)
         {
             string[] itemStrList = lineStrList[i].Split('\t');

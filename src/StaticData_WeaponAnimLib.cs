@@ -15,7 +15,7 @@ public class StaticData_WeaponAnimLib : GameData
         base.InitGameData();
 
         List<StaticData_WeaponAnimItem> tempList = new List<StaticData_WeaponAnimItem>();
-        string[] lineStrList = DataUtils.GetString(File.ReadAllBytes(Config.PersistentPath + "/StaticDataTXT/WeaponAnimLib.bytes")).Split('\n');
+        string[] lineStrList = DataUtils.GetString(File.ReadAllBytes(Config.PersistentPath + "/StaticDataTXT/WeaponAnimLib.bytes")).TrimEnd('\n').Split('\n');
         for (int i = 2; i < lineStrList.Length; i++)
         {
             string[] itemStrList = lineStrList[i].Split('\t');

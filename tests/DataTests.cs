@@ -31,6 +31,14 @@ public class DataTests
         foreach (int id in new[] { 1051006, 1041001, 1011001 }) Assert.NotNull(StaticDataManager.dailyMissionLib.GetDailyMissionDataById(id));
         Assert.NotNull(StaticDataManager.storeProductLib.GetStoreProductById(101100));
         Assert.Equal("Loading data 2/5", string.Format(StaticDataManager.languageLib.GetLanaguage("uiText_loading_data"), 2, 5));
+
+        // Tables saved with a trailing newline load the same rows on the next start.
+        int achievements = StaticDataManager.achievementLib.achievementList.Length, buffs = StaticDataManager.buffLib.buffList.Length;
+        foreach (string table in Directory.GetFiles(Path.Combine(dir, "StaticDataTXT"))) File.AppendAllText(table, "\n");
+        Play.Restart();
+        Assert.Empty(Engine.exceptions);
+        Assert.Equal(achievements, StaticDataManager.achievementLib.achievementList.Length);
+        Assert.Equal(buffs, StaticDataManager.buffLib.buffList.Length);
     }
 
     [Fact]

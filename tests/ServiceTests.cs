@@ -150,6 +150,17 @@ public class ServiceTests
         Assert.Equal("No such gift code.", gift.errorCodeText.text);
         Assert.Equal(soul + 200, Soul);
         Assert.Empty(Engine.exceptions);
+
+        // An answer with an unknown equip type or an item without its count is handled once.
+        File.AppendAllText(Path.Combine(dir + "_cloud", "giftcodes.txt"), "\nBADTYPE\t[soul:200][unlockequiptype:E_Nothing]\nNOCOUNT\t[soul:200][item:1970201]");
+        foreach (string code in new[] { "BADTYPE", "NOCOUNT" })
+        {
+            submit(code);
+            int thrown = Engine.exceptions.Count, granted = Soul;
+            Engine.Run(10);
+            Assert.Equal(thrown, Engine.exceptions.Count);
+            Assert.Equal(granted, Soul);
+        }
     }
 
     static readonly string offlinePrefix = HotUpdate_AliYun.addressPrefix;

@@ -32,6 +32,12 @@ public class StartTests
         Assert.Equal(old, File.GetLastWriteTime(config));
         Assert.Equal(old, File.GetLastWriteTime(world));
         Assert.NotSame(ui, UIManager.instance);
+
+        // Data that an online update made newer than the bundled one (1_1_0 over 1_0_1) is kept.
+        File.WriteAllText(Path.Combine(dir, "excelDataVER.bytes"), "1_1_0");
+        Play.Restart();
+        Assert.Equal("1_1_0", Config.curExcelVer);
+        Assert.Equal(old, File.GetLastWriteTime(config));
     }
 
     [Fact]
