@@ -59,6 +59,7 @@ namespace EnumDefine
     {
         E_BloodMagic, E_GiantForce, E_TailwindSpeed, E_InstinctResponse, E_PassiveContainer_RuleBreaker,
         E_HighQuality_BloodMagic, E_HighQuality_GiantForce, E_HighQuality_TailwindSpeed, E_HighQuality_InstinctResponse,
-        E_Legend_BloodMagic, E_Legend_TailwindSpeed, E_Legend_InstinctResponse, E_Legend_PassiveContainer_RuleBreaker
+        E_Legend_BloodMagic, E_Legend_TailwindSpeed, E_Legend_InstinctResponse, E_Legend_PassiveContainer_RuleBreaker,
+        E_HighQuality_PassiveContainer_RuleBreaker, E_Legend_GiantForce
     }
 }

@@ -226,10 +226,10 @@ public class UIUtils : MonoBehaviour
     {
 
         t.fontSize = fontSize;
-        if (t.preferredHeight > t.rectTransform.sizeDelta.y)
+        if (fontSize > 1 && t.preferredHeight > t.rectTransform.sizeDelta.y)
         {
-            // Steps down one size per call until the text fits the box height. There is no lower
-            // bound, so text that never fits keeps recursing.
+            // Steps down one size per call until the text fits the box height, and stops at size 1
+            // for text that never fits.
             FitText2(t, fontSize - 1);
         }
     }

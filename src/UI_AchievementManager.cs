@@ -93,6 +93,9 @@ public class UI_AchievementManager : MonoBehaviour
     /// </summary>
     public void ShowUI_Achievement()
     {
+        // The daily mission countdown belongs to the other tab; ShowUI_DailyMission starts it again.
+        StopAllCoroutines();
+
         achivementRootGO.SetActive(true);
 
         //dispose old items
@@ -220,6 +223,9 @@ public class UI_AchievementManager : MonoBehaviour
     /// </summary>
     public void ShowUI_DailyMission()
     {
+        // A redraw replaces the running countdown instead of starting a second one beside it.
+        StopAllCoroutines();
+
         TimeManager.instance.RecalculateDailyMission(false);
 
         achivementRootGO.SetActive(false);
@@ -280,8 +286,8 @@ public class UI_AchievementManager : MonoBehaviour
             if (curCountdownTimer > 0)
             {
                 // One second is added, presumably so that the first tick shows the full remaining
-                // time rounded upward. The coroutine stops when the component is disabled or the
-                // screen is closed.
+                // time rounded upward. The coroutine stops when the component is disabled, the
+                // screen is closed, the tab is redrawn or the achievement tab is shown.
                 StartCoroutine(UpdateEverySec(curCountdownTimer + 1));
 
                 getMissionBTNGO.gameObject.SetActive(false);

@@ -137,6 +137,7 @@ public class UI_Controller_Input : MonoBehaviour
 			// fits with padding.
 			activeObjName.transform.parent.GetComponent<RectTransform> ().sizeDelta = new Vector2 (activeObjName.preferredWidth + 100, activeObjName.preferredHeight + 100);
 		} else {
+			showIdx = 0;
 			activeObjectPanel.GetComponent<RectTransform> ().anchoredPosition = Vector2.one * 10000;
 		}
 	}
@@ -170,18 +171,20 @@ public class UI_Controller_Input : MonoBehaviour
 		showIdx = 2;
 		lastPosition = position;
 
-		// Skips rebuilding the text and stars when the same item id is shown again; the position
-		// still updates through showIdx and lastPosition.
-		if (lastLootItem == data.itemId) {
+		// Skips rebuilding the text and stars when the same item id is shown again with the same
+		// secret view; the position still updates through showIdx and lastPosition.
+		if (lastLootItem == data.itemId && lastShowSecret == showSecret) {
 			return;
 		}
 		lastLootItem = data.itemId;
+		lastShowSecret = showSecret;
 
         UIUtils.SetImageLootIcon(lootObjIcon, data, 60, 1f);
 		if (data.isSecrect && !showSecret) {
 			lootObjName.text = "???";
 			lootObjDes.text = "??????";
 			starGO.SetActive(false);
+			secretEye.SetActive (false);
 		} else {
 			lootObjName.text = data.itemName;
 			lootObjDes.text = data.itemDes;
@@ -234,6 +237,7 @@ public class UI_Controller_Input : MonoBehaviour
 
 
 	private int lastLootItem;
+	private bool lastShowSecret;
 
 	/// <summary>
 	/// Switches the main button to pick mode and starts its pop animation; HidePickBTN reverses
@@ -464,6 +468,8 @@ public class UI_Controller_Input : MonoBehaviour
     {
         if (showPetBTNHandler != null)
             StopCoroutine(showPetBTNHandler);
+        // A cooldown stopped in its pulse leaves the button enlarged.
+        petBTN.transform.localScale = Vector3.one;
         if (CombatFieldInfo.instance.mainPlayer.followPet == null || CombatFieldInfo.instance.mainPlayer.followPet.isDie)
         {
             if (CombatFieldInfo.instance.mainPlayer.followPetId > 0)

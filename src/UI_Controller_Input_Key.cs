@@ -78,8 +78,12 @@ public class UI_Controller_Input_Key : MonoBehaviour, IPointerUpHandler, IPointe
         // degrees.
         rageCostImage.rectTransform.localEulerAngles = new Vector3(0, 0, -1f * curNeedRage / 100f * 360);
 
+        // The pips and the rage fill show the bound role at once, not from its next change.
         if (role!=null)
-            isMPLeak = role.roleAttr.curMP < curNeedMG;
+        {
+            Role_roleAttr_Event_OnMPChanged(role.roleAttr.curMP, role.roleAttr.maxMP);
+            Role_roleAttr_Event_OnRageChanged(role.roleAttr.curRage, role.roleAttr.maxRage);
+        }
     }
 
     public void SetCanControl(bool value)

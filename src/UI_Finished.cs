@@ -37,7 +37,8 @@ public class UI_Finished : MonoBehaviour
 
     /// <summary>
     /// On a win outside Simple difficulty, the story page plays first and the panel is filled from
-    /// its callback; otherwise it is filled at once.
+    /// its callback. A fallen player who has not used the ad revive on this field gets the revive
+    /// countdown first; otherwise the panel is filled at once.
     /// </summary>
     public void Update_FinishedPanel(bool isWin)
     {
@@ -54,6 +55,10 @@ public class UI_Finished : MonoBehaviour
             {
                 DoShowFinishPanel(isWin);
             }
+        }
+        else if (CombatFieldInfo.instance.mainPlayer.isDie && !RuntimeDataManager.combatFieldData.isADRevived)
+        {
+            StartCountingDown();
         }
         else
         {
@@ -226,16 +231,16 @@ public class UI_Finished : MonoBehaviour
                 && sd.passiveId != (int)EnumDefine.ENUM_RoleIniPassive.E_HighQuality_GiantForce
                 && sd.passiveId != (int)EnumDefine.ENUM_RoleIniPassive.E_HighQuality_TailwindSpeed
                 && sd.passiveId != (int)EnumDefine.ENUM_RoleIniPassive.E_HighQuality_InstinctResponse
-                && sd.passiveId != (int)EnumDefine.ENUM_RoleIniPassive.E_PassiveContainer_RuleBreaker
+                && sd.passiveId != (int)EnumDefine.ENUM_RoleIniPassive.E_HighQuality_PassiveContainer_RuleBreaker
                 && sd.passiveId != (int)EnumDefine.ENUM_RoleIniPassive.E_Legend_BloodMagic
-                && sd.passiveId != (int)EnumDefine.ENUM_RoleIniPassive.E_GiantForce
+                && sd.passiveId != (int)EnumDefine.ENUM_RoleIniPassive.E_Legend_GiantForce
                 && sd.passiveId != (int)EnumDefine.ENUM_RoleIniPassive.E_Legend_TailwindSpeed
                 && sd.passiveId != (int)EnumDefine.ENUM_RoleIniPassive.E_Legend_InstinctResponse
                 && sd.passiveId != (int)EnumDefine.ENUM_RoleIniPassive.E_Legend_PassiveContainer_RuleBreaker)
             {
                 UI_PlayerInfo_Detail_PassiveItem item = null;
-                // Item widgets are reused by position and created only when the list is too short.
-                if (i >= detail_PassiveItemList.Count)
+                // Item widgets are reused by shown position and created only when the list is too short.
+                if (passiveCount >= detail_PassiveItemList.Count)
                 {
                     item = Instantiate(detail_PassiveItemPrefab);
                     item.transform.SetParent(detail_PassiveRoot);
@@ -245,7 +250,7 @@ public class UI_Finished : MonoBehaviour
                 }
                 else
                 {
-                    item = detail_PassiveItemList[i];
+                    item = detail_PassiveItemList[passiveCount];
                 }
                 string passiveName = player.passiveManager.passiveList[i].passiveData.passiveName;
                 string passiveDes = player.passiveManager.passiveList[i].passiveData.passiveDes;
@@ -271,9 +276,9 @@ public class UI_Finished : MonoBehaviour
         detail_PassiveRoot.GetComponent<RectTransform>().sizeDelta = new Vector2(0f, Mathf.Max(584, 200 * (player.passiveManager.passiveList.Count / 2 + player.passiveManager.passiveList.Count % 2)));
 
         // 移除多余的Item
-        for (int i = detail_PassiveItemList.Count - 1; i >= player.passiveManager.passiveList.Count; i--)
+        for (int i = detail_PassiveItemList.Count - 1; i >= passiveCount; i--)
         {
-            // Widgets beyond the passive count are destroyed so a run with fewer passives shows no
+            // Widgets beyond the shown passives are destroyed so a run with fewer passives shows no
             // stale entries.
             Destroy(detail_PassiveItemList[i].gameObject);
             detail_PassiveItemList.RemoveAt(i);

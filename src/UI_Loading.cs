@@ -358,7 +358,7 @@ public class UI_Loading : MonoBehaviour
 			{
 				RuntimeDataManager.worldData.AddTestPlayReward("[HAS_TESTPLAY][500]");
 			}
-			File.Delete(Config.RuntimeData_PersistentPath + "/excelDataVER.txt");
+			File.Delete(Config.PersistentPath + "/excelDataVER.txt");
 		}
 
 		// reset world data

@@ -45,8 +45,8 @@ public class UI_RentPetManager : MonoBehaviour
         }
 
         // Height fits two cards per row at 650 each plus 50, with 842 as the floor; 5 pets give
-        // 5/2*650+50 = 1350, since integer division drops the odd card's row.
-        rentPetItemRoot.transform.parent.GetComponent<RectTransform>().sizeDelta = new Vector2(1312, Mathf.Max(842, StaticDataManager.followpetLib.petList.Length / 2 * 650 + 50));
+        // 3 rows, 3*650+50 = 2000.
+        rentPetItemRoot.transform.parent.GetComponent<RectTransform>().sizeDelta = new Vector2(1312, Mathf.Max(842, (StaticDataManager.followpetLib.petList.Length + 1) / 2 * 650 + 50));
 
         totalSoulText.text = CombatFieldInfo.instance.mainPlayer.soul.ToString();
 

@@ -21,6 +21,7 @@ public class UI_Store : MonoBehaviour {
             this.storeItemList[i].gameObject.SetActive(false);
         }
 
+        int shownCount = 0;
         for (int i = 0; i < StaticDataManager.storeProductLib.productList.Length; i++) {
 			
 			// && binds tighter than ||: the MIGU platform uses isStoreItemMiGu and every other
@@ -41,14 +42,14 @@ public class UI_Store : MonoBehaviour {
 					item.Update_StoreItem(StaticDataManager.storeProductLib.productList[i]);
 					
 					item.transform.SetAsLastSibling();
+					shownCount++;
 				}
             }
         }
         
         Vector2 size = this.root.transform.parent.GetComponent<RectTransform>().sizeDelta;
-        // Width is 430 per entry in storeItemList with a minimum of 1313; for example, 4 entries
-        // give 1720.
-        size.x = Mathf.Max(1313, this.storeItemList.Count * 430);
+        // Width is 430 per shown row with a minimum of 1313; for example, 4 rows give 1720.
+        size.x = Mathf.Max(1313, shownCount * 430);
         this.root.transform.parent.GetComponent<RectTransform>().sizeDelta = size;
 
 		// On MIGU a percent roll may open promotion slot 4 over the store.

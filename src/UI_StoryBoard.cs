@@ -32,14 +32,16 @@ public class UI_StoryBoard : MonoBehaviour {
     }
 
     /// <summary>
-    /// The callback is cleared after running, so it fires at most once.
+    /// The callback is cleared before running, so it fires at most once and a callback it sets for
+    /// the next page is kept.
     /// </summary>
     public void OnAniEnd()
     {
         if (callback != null)
         {
-            callback();
+            Action cb = callback;
             callback = null;
+            cb();
         }
     }
 

@@ -77,6 +77,26 @@ public class HallTests
     }
 
     [Fact]
+    public void APetListWithAnOddCountGivesTheLastCardItsOwnRow()
+    {
+        ActiveObject_RentPet npc = null;
+        Run.Title();
+        string lib = System.IO.Path.Combine(Application.persistentDataPath, "StaticDataTXT", "FollowPetLib.bytes");
+        string owl = System.IO.File.ReadAllText(lib).Split('\n')[3];
+        System.IO.File.AppendAllText(lib, "\n1005" + owl.Substring(owl.IndexOf('\t')));
+        Run.Restart();
+        Run.Scene("MainHome", zone => npc = Run.Npc<ActiveObject_RentPet>(zone, "npc", 3f));
+        UI.titlePanel.BTNCallback_OnStartGame();
+        Run.Until(() => { if (Run.Shown(UI.tutorialTextFramePanel)) UI.tutorialTextFramePanel.BTNCallback_OnClick(); return Run.Ready("MainHome"); });
+        Assert.Equal(3, StaticDataManager.followpetLib.petList.Length);
+        Run.Use(npc);
+        UI_RentPetManager panel = UI.rentPetPanel;
+        Assert.True(Run.Shown(panel));
+        Assert.Equal(2 * 650 + 50, panel.rentPetItemRoot.parent.GetComponent<RectTransform>().sizeDelta.y);
+        Assert.Empty(Engine.exceptions);
+    }
+
+    [Fact]
     public void AWishAtThePoolSpendsSoulDropsItsLootThereAndTheFieldComesBack()
     {
         ActiveObject_WishingPool pool = Run.Home<ActiveObject_WishingPool>();

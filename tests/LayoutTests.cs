@@ -68,6 +68,31 @@ public class LayoutTests
     }
 
     [Fact]
+    public void AnObjectWithoutAHintParksTheLootHintShownBeforeIt()
+    {
+        ActiveObject_Chest chest = null;
+        Run.MainHome(zone =>
+        {
+            ActiveObject_SingleItem scroll = Run.Child(zone, "scroll", new Vector2(3f, 0f)).gameObject.AddComponent<ActiveObject_SingleItem>();
+            scroll.actionType = ActiveObject_Base.Enum_ActiveActionType.E_BtnClick;
+            scroll.itemData = StaticDataManager.lootItemLib.GetLootItemById(1063001);
+            chest = Run.Child(zone, "chest", new Vector2(3.5f, 0f)).gameObject.AddComponent<ActiveObject_Chest>();
+            chest.actionType = ActiveObject_Base.Enum_ActiveActionType.E_BtnClick;
+            chest.isShowHint = false;
+        });
+        UI_Controller_Input input = UI.combatfieldPanel.inputPanel;
+        RectTransform hint = input.lootObjPanel.GetComponent<RectTransform>();
+        Assert.True(Run.WalkTo(new Vector2(2.6f, 0f)));
+        Assert.Equal("Fire Scroll", input.lootObjName.text);
+        Assert.NotEqual(Vector2.one * 10000, hint.anchoredPosition);
+        Assert.True(Run.WalkTo(chest.positionV2));
+        Assert.Same(chest, Run.player.curActiveObject);
+        Engine.Step();
+        Assert.Equal(Vector2.one * 10000, hint.anchoredPosition);
+        Assert.Empty(Engine.exceptions);
+    }
+
+    [Fact]
     public void TutorialFrameAndGiftCodeErrorShowTheirTextInTheChosenLanguage()
     {
         EnumDefine.ENUM_Lanaguage lang = Config.USERLANGUAGE;

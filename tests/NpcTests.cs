@@ -118,6 +118,15 @@ public class NpcTests
             Assert.True(panel.getMissionBTNGO.activeSelf);
             panel.BTNCallback_GetMission();
             Assert.NotNull(RD.dailyMissionData.dailyMissionList[1]);
+
+            shift += Config.DAILYMISSION_TIMEOFFSET - 2000;
+            TimeManager.ResetIsNewGift();
+            Engine.Run(3);
+            panel.ShowUI_DailyMission();
+            Assert.NotEqual(L("uiText_DailyMission_Ready"), panel.nextMissionText.text);
+            panel.ShowUI_Achievement();
+            Engine.Run(150);
+            Assert.True(panel.achivementRootGO.activeSelf && !panel.dailyMissionRootGO.activeSelf);
             panel.BTNCallback_Close();
             Run.Back();
             Assert.Empty(Engine.exceptions);

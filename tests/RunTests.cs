@@ -136,6 +136,7 @@ public class RunTests
 
         p.TakeDamage(-(p.roleAttr.curMaxHP + 1f), DMGResult.Enum_DMG_HitType.E_Hit, DMGResult.ENUM_DMG_Type.E_Melee, Vector2.right);
         Run.Until(() => UIManager.instance.finishedPanel.gameObject.activeSelf);
+        Run.Until(() => UIManager.instance.finishedPanel.generalGO.activeSelf); // the revive countdown runs out
 
         Assert.True(p.isDie);
         Assert.True(UIManager.instance.finishedPanel.failEffect.activeSelf);
@@ -147,6 +148,33 @@ public class RunTests
         Run.Until(() => UIManager.instance.tutorialTextFramePanel.gameObject.activeSelf);
         Assert.False(Run.player.isDie);
         Assert.True(Run.player.roleAttr.curHP > 0f);
+        Assert.Empty(Engine.exceptions);
+    }
+
+    [Fact]
+    public void AFallenPlayerIsOfferedTheAdReviveOnceInARun()
+    {
+        CombatRole_Player p = Run.MainHome();
+        Run.WalkOut();
+        Run.Until(() => Run.Ready(Last(LevelName(0))));
+        UI_Finished panel = UIManager.instance.finishedPanel;
+
+        Run.Kill(p);
+        Run.Until(() => Run.Shown(panel));
+        Assert.True(panel.countingDownGO.activeSelf && !panel.generalGO.activeSelf);
+        Assert.Equal("9", panel.text_countingDown.text);
+        Engine.Step();
+        panel.OnBTNCallback_Revive();
+        Run.Until(() => !p.isDie && p.buffManager.GetBuffById(2001001) != null);
+        Run.Back();
+        Assert.False(Run.Shown(panel));
+        Assert.True(RuntimeDataManager.combatFieldData.isADRevived);
+
+        Run.Until(() => p.buffManager.GetBuffById(2001001) == null);
+        Run.Kill(p);
+        Run.Until(() => Run.Shown(panel));
+        Assert.True(panel.generalGO.activeSelf && !panel.countingDownGO.activeSelf);
+        Assert.Equal(StaticDataManager.languageLib.GetLanaguage("uiText_Finish_failed"), panel.finishText.text);
         Assert.Empty(Engine.exceptions);
     }
 
@@ -238,6 +266,7 @@ public class RunTests
             Group(1, true, CombatField_Zone_Trigger.ENUM_ZoneTriggerType.E_AllEnemyDie, new CombatField_Zone_Event_ZoneFinish { finishType = CombatField_Zone_Event_ZoneFinish.ENUM_ZoneFinishType.E_Failed })));
         Run.WalkOut();
         Run.Until(() => UIManager.instance.finishedPanel.gameObject.activeSelf);
+        Assert.True(UIManager.instance.finishedPanel.generalGO.activeSelf);
         Assert.Equal(Last(LevelName(1)), Last(Application.loadedLevelName));
         Assert.False(PlayerInput.canGetInput);
         Assert.False(CombatFieldInfo.instance.isVictory);
