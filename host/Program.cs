@@ -69,8 +69,8 @@ public static class Program
     /// What the first scene's UI holds beyond the references the wiring fills: the input panel's item
     /// slots and key parts, the loading map's items, the rarity backgrounds, the boxes that cards hide
     /// as a whole, star slots, the tab buttons' images, the wishing pool's result icons, the ad soul
-    /// page's reward slots, the tutorial's pages and dots, the HUD's player group, the arena's wave dots
-    /// and the promotion pack's slots with their product ids.
+    /// page's reward slots, the tutorial's pages and dots, the HUD's player group, the arena's wave dots,
+    /// the promotion pack's slots with their product ids and the store row's product icons.
     /// </summary>
     static void LayOutUI(UIManager ui, UIUtils utils)
     {
@@ -145,6 +145,10 @@ public static class Program
         pack.promotionSprite = new GameObject[pack.promotionId.Length];
         for (int i = 0; i < pack.promotionSprite.Length; i++)
             pack.promotionSprite[i] = Child(pack.transform, "promotion" + i).gameObject;
+        UI_StoreItem storeRow = ui.storePanel.storeItemPrefab;
+        storeRow.iconList = new GameObject[4];
+        for (int i = 0; i < storeRow.iconList.Length; i++)
+            storeRow.iconList[i] = Child(storeRow.transform, "icon" + i).gameObject;
     }
 
     static Transform Child(Transform parent, string name)

@@ -1025,7 +1025,6 @@ public class GameStarter : MonoBehaviour
         if (zoneList.Count > 0)
         {
             CombatFieldInfo.instance.isShowTreasure = UnityEngine.Random.Range(0, 100) < (Config.SHOWTREASUREEXITCHANCE + CombatFieldInfo.instance.mainPlayer.showTreasureExitExtraChance);
-            CombatFieldInfo.instance.isShowTreasure = true;
 
             mainZone = zoneList[0];
 

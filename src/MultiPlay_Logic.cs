@@ -8,6 +8,10 @@ public class MultiPlay_Logic : Photon.MonoBehaviour
 
 	int loadedPlayerCount;
 	int leaveZonePlayerCount;
+	// A defeat is saved before its revive offer; after an ad revive the field's next save adds only
+	// the kills and loot that came since.
+	Dictionary<int, RuntimeData_WorldData_KDData> savedKD = new Dictionary<int, RuntimeData_WorldData_KDData>();
+	Dictionary<int, int> savedLoot = new Dictionary<int, int>();
 
 	void Awake()
 	{
@@ -50,13 +54,32 @@ public class MultiPlay_Logic : Photon.MonoBehaviour
 	{
 		RuntimeData_CombatField cf = RuntimeDataManager.combatFieldData;
 		RuntimeData_WorldData world = RuntimeDataManager.worldData;
+		if (!cf.isADRevived)
+		{
+			savedKD.Clear();
+			savedLoot.Clear();
+		}
 		if (isWin)
 			world.SetIsFinished();
-		world.UpdateKDData(cf.kdData);
+		List<RuntimeData_WorldData_KDData> kd = new List<RuntimeData_WorldData_KDData>();
+		foreach (RuntimeData_WorldData_KDData d in cf.kdData)
+		{
+			RuntimeData_WorldData_KDData saved;
+			if (!savedKD.TryGetValue(d.roleId, out saved))
+				saved = new RuntimeData_WorldData_KDData();
+			kd.Add(new RuntimeData_WorldData_KDData { roleId = d.roleId, killCount = d.killCount - saved.killCount, bekilledCount = d.bekilledCount - saved.bekilledCount });
+			savedKD[d.roleId] = new RuntimeData_WorldData_KDData { roleId = d.roleId, killCount = d.killCount, bekilledCount = d.bekilledCount };
+		}
+		world.UpdateKDData(kd);
 		world.SetCurSoul(CombatFieldInfo.instance.mainPlayer.soul, true);
 		List<Vec2> loot = new List<Vec2>();
 		foreach (var kv in CombatFieldInfo.instance.mainPlayer.inventory.inventoryDic)
-			loot.Add(new Vec2(kv.Key, kv.Value));
+		{
+			int saved;
+			savedLoot.TryGetValue(kv.Key, out saved);
+			loot.Add(new Vec2(kv.Key, kv.Value - saved));
+			savedLoot[kv.Key] = kv.Value;
+		}
 		RuntimeDataManager.resouceItemData.AddResource(loot);
 		foreach (int id in cf.unlockedEquipList)
 			RuntimeDataManager.equipData.UnlockEquip(id);

@@ -50,7 +50,7 @@ public class UI_StoreItem : MonoBehaviour {
             this.iconList[2].SetActive(true);
         } else if (productData.productId == 101101) {
             this.iconList[1].SetActive(true);
-        } else if (productData.productId == 1011010) {
+        } else if (productData.productId == 101100) {
             this.iconList[0].SetActive(true);
         }
     }

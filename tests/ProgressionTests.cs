@@ -163,6 +163,9 @@ public class ProgressionTests
         passive.BTNCallback_OnUpgrade();
         Assert.Equal(0, RuntimeDataManager.passiveData.GetPassiveLevel(3063001));
         Assert.True(Run.Shown(UIManager.instance.storePanel));
+        UI_StoreItem soulPack = UIManager.instance.storePanel.storeItemList[0];
+        Assert.Equal("100 Souls", soulPack.productName.text);
+        Assert.True(soulPack.iconList[0].activeSelf);
         UIManager.instance.ShowUI_PassiveUpgrade();
         Run.Soul(1000);
         for (int i = 0; i < 4; i++)

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -78,6 +79,7 @@ public class RunTests
         gs.levelList[0] = 100101;
         gs.levelTreasureList.Clear();
         gs.levelTreasureList.Add(100901);
+        Config.SHOWTREASUREEXITCHANCE = 100;
 
         Run.WalkOut();
         Run.Until(() => Run.Ready("Graveyard_Common_01"));
@@ -158,6 +160,9 @@ public class RunTests
         Run.WalkOut();
         Run.Until(() => Run.Ready(Last(LevelName(0))));
         UI_Finished panel = UIManager.instance.finishedPanel;
+        Dictionary<int, int> ore = RuntimeDataManager.resouceItemData.resourceCount;
+        int oreBefore = ore.GetValueOrDefault(1970101);
+        p.inventory.AddItem(1970101, 2);
 
         Run.Kill(p);
         Run.Until(() => Run.Shown(panel));
@@ -175,6 +180,8 @@ public class RunTests
         Run.Until(() => Run.Shown(panel));
         Assert.True(panel.generalGO.activeSelf && !panel.countingDownGO.activeSelf);
         Assert.Equal(StaticDataManager.languageLib.GetLanaguage("uiText_Finish_failed"), panel.finishText.text);
+        // The run's loot, saved at the first fall, is not saved again at the second.
+        Assert.Equal(oreBefore + 2, ore[1970101]);
         Assert.Empty(Engine.exceptions);
     }
 

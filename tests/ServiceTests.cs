@@ -20,6 +20,11 @@ public class ServiceTests
         Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         new GameObject("HotUpdate").AddComponent<HotUpdate>().platformIdx = platform;
         new GameObject("UIManager", typeof(RectTransform)).AddComponent<UIManager>();
+        // The store row's product icons and the language, as the first scene lays them out.
+        UI_StoreItem storeRow = UIManager.instance.storePanel.storeItemPrefab;
+        storeRow.iconList = new GameObject[4];
+        for (int i = 0; i < storeRow.iconList.Length; i++) storeRow.iconList[i] = new GameObject("icon" + i);
+        Config.USERLANGUAGE = EnumDefine.ENUM_Lanaguage.E_EN;
         new GameObject("IAPUtils").AddComponent<IAPUtils>();
         InitRuntimeData();
         Engine.Step();
