@@ -94,11 +94,12 @@ public class UI_WishingPool : MonoBehaviour
 			yield return null;
 		}
 
-		// Pop Item
+		// Pop Item, around the fit scale above
+		float fitScale = resultIcon.transform.localScale.x;
 		float size = 1.0f;
 		while (size < 1.5f) {
 			size += Time.deltaTime * popSpeed;
-			resultIcon.transform.localScale = Vector3.one * size;
+			resultIcon.transform.localScale = Vector3.one * size * fitScale;
 			yield return null;
 		}
 		// Loot spawns at the peak of the pop, between growing and shrinking.
@@ -106,10 +107,10 @@ public class UI_WishingPool : MonoBehaviour
 		size = 1.5f;
 		while (size > 1.0f) {
 			size -= Time.deltaTime * popSpeed;
-			resultIcon.transform.localScale = Vector3.one * size;
+			resultIcon.transform.localScale = Vector3.one * size * fitScale;
 			yield return null;
 		}
-		resultIcon.transform.localScale = Vector3.one;
+		resultIcon.transform.localScale = Vector3.one * fitScale;
 
 		// repeat
 		repeatCount -= 1;
