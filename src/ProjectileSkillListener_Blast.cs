@@ -3,7 +3,7 @@ using UnityEngine;
 public class ProjectileSkillListener_Blast : ProjectileSkillListener
 {
 	public string effectResPath = "Effects/Thruster/Effect_Thruster_Fire01";
-	public int buffId = 2011001;
+	public int buffId = Config.BUFF_FIRE;
 	public override void SetOwner(BaseProjectile o)
 	{
 		base.SetOwner(o);

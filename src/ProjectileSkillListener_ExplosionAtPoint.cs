@@ -14,7 +14,7 @@ public class ProjectileSkillListener_ExplosionAtPoint : ProjectileSkillListener
 	{
 		// Hits, burns and sounds on every call, even with no targets for the sound.
 		Skill_HitFly(1f, 5f, new UnityEngine.Vector2(4f, 0f), EnumDefine.ENUM_HitMovementType.E_SideDepart);
-		Skill_AddBuff(false, 2011001);
+		Skill_AddBuff(false, Config.BUFF_FIRE);
 		Skill_PlayAudio("SFX/SFX_FireHit_01", false);
 	}
 }

@@ -4,7 +4,7 @@ using UnityEngine;
 public class ProjectileSkillListener_FireThruster : ProjectileSkillListener
 {
 	public string effectResPath = "Effects/Thruster/Effect_Thruster_Fire01";
-	public int buffId = 2011001;
+	public int buffId = Config.BUFF_FIRE;
 	/// <summary>
 	/// Marks made by Show3TargetPosMark, destroyed when the three effects appear.
 	/// </summary>

@@ -16,7 +16,7 @@ public class ProjectileSkillListener_FollowDot_Fire_Hitfly : ProjectileSkillList
     public void OnHit()
     {
         Skill_HitFly(1, 3, new Vector2(6, 0), EnumDefine.ENUM_HitMovementType.E_BothPositive);
-        Skill_AddBuff(false, 2011001);
+        Skill_AddBuff(false, Config.BUFF_FIRE);
         Skill_PlayHitEffect("Effects/HitImpact/Effect_HitImpact_Fire_01");
         Skill_PlayAudio("SFX/SFX_FireHit_01", true);
     }

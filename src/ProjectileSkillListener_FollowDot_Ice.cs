@@ -15,7 +15,7 @@ public class ProjectileSkillListener_FollowDot_Ice : ProjectileSkillListener
     public void OnHit()
     {
         Skill_Hit();
-        Skill_AddBuff(false, 2011002);
+        Skill_AddBuff(false, Config.BUFF_FROZEN);
         Skill_PlayHitEffect("Effects/HitImpact/Effect_HitImpact_Ice_01");
         Skill_PlayAudio("SFX/SFX_FrostHit_01", true);
     }

@@ -17,7 +17,7 @@ public class ProjectileSkillListener_FollowDot_Poison : ProjectileSkillListener
     public void OnHit()
     {
         Skill_Hit();
-        Skill_AddBuff(false, 2911201);
+        Skill_AddBuff(false, Config.BUFF_POISON);
         Skill_PlayHitEffect("Effects/HitImpact/Effect_HitImpact_Poison_01");
         Skill_PlayAudio("SFX/SFX_PoisonHit_01", true);
     }

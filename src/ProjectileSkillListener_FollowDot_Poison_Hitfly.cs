@@ -18,7 +18,7 @@ public class ProjectileSkillListener_FollowDot_Poison_Hitfly : ProjectileSkillLi
     public void OnHit()
     {
         Skill_HitFly(1, 3, new Vector2(6, 0), EnumDefine.ENUM_HitMovementType.E_BothPositive);
-        Skill_AddBuff(false, 2911201);
+        Skill_AddBuff(false, Config.BUFF_POISON);
         Skill_PlayHitEffect("Effects/HitImpact/Effect_HitImpact_Poison_01");
         Skill_PlayAudio("SFX/SFX_PoisonHit_01", true);
     }
@@ -41,7 +41,7 @@ public class ProjectileSkillListener_FollowDot_Poison_Hitfly : ProjectileSkillLi
     public void OnExplosion_ForMushroom()
     {
         Skill_HitFly(1, 3, new Vector2(6, 0), EnumDefine.ENUM_HitMovementType.E_BothPositive);
-        Skill_AddBuff(false, 2911201);
+        Skill_AddBuff(false, Config.BUFF_POISON);
         Skill_PlayerSceneEffect("Effects/Explosion/Explosion_2_Posion", proOwner.transform.position, transform.localPosition.y, 1);
         Skill_PlayAudio("SFX/SFX_PoisonExplosion_01", false);
     }

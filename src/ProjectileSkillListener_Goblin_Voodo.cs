@@ -21,7 +21,7 @@ public class ProjectileSkillListener_Goblin_Voodo : ProjectileSkillListener
     public void OnExplosion_Fire()
     {
         Skill_HitFly(1, 3, new Vector2(2, 0), EnumDefine.ENUM_HitMovementType.E_SideDepart);
-        Skill_AddBuff(false, 2011001);
+        Skill_AddBuff(false, Config.BUFF_FIRE);
         Skill_PlayerSceneEffect("Effects/Explosion/Explosion_2_Meteor", proOwner.modelManager.transform.position, 0, 1);
         Skill_PlayAudio("SFX/SFX_FireHit_01", false);
         Skill_CreateProjectile(1, 90503008, 1, 0);
@@ -30,7 +30,7 @@ public class ProjectileSkillListener_Goblin_Voodo : ProjectileSkillListener
     public void OnExplosion_Frost()
     {
         Skill_HitFly(1, 3, new Vector2(2, 0), EnumDefine.ENUM_HitMovementType.E_SideDepart);
-        Skill_AddBuff(false, 2011003);
+        Skill_AddBuff(false, Config.BUFF_FROZEN_BOSS);
         Skill_PlayerSceneEffect("Effects/Explosion/Explosion_1_Frost", proOwner.modelManager.transform.position, 0, 1);
         Skill_PlayAudio("SFX/SFX_FrostHit_01", false);
     }

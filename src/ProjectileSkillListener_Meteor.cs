@@ -25,7 +25,7 @@ public class ProjectileSkillListener_Meteor : ProjectileSkillListener
         Skill_HideBoneEffect(0);
         HideTargetPosMark();
         Skill_HitFly(1, 5, new Vector2(4, 0), EnumDefine.ENUM_HitMovementType.E_SideDepart);
-        Skill_AddBuff(false, 2011001);
+        Skill_AddBuff(false, Config.BUFF_FIRE);
         Skill_PlayerSceneEffect("Effects/Explosion/Explosion_2_Meteor", proOwner.transform.position, 0, 1);
         Skill_PlayAudio("SFX/SFX_FireHit_01", false);
     }

@@ -19,7 +19,7 @@ public class ProjectileSkillListener_Mushroom : ProjectileSkillListener
     public void OnExplosion_ForMushroom()
     {
         Skill_HitFly(1, 3, new Vector2(6, 0), EnumDefine.ENUM_HitMovementType.E_SideDepart);
-        Skill_AddBuff(false, 2911201);
+        Skill_AddBuff(false, Config.BUFF_POISON);
         Skill_PlayerSceneEffect("Effects/Explosion/Explosion_2_Posion_Skull", proOwner.transform.position, transform.localPosition.y + 0.5f, 1);
         Skill_PlayHitEffect("Effects/HitImpact/Effect_HitImpact_Poison_01");
         Skill_PlayAudio("SFX/SFX_PoisonExplosion_01", false);
@@ -28,7 +28,7 @@ public class ProjectileSkillListener_Mushroom : ProjectileSkillListener
     public void OnExplosion_ForDragonMaster()
     {
         Skill_HitFly(1, 3, new Vector2(6, 0), EnumDefine.ENUM_HitMovementType.E_SideDepart);
-        Skill_AddBuff(false, 2011001);
+        Skill_AddBuff(false, Config.BUFF_FIRE);
         Skill_PlayerSceneEffect("Effects/Explosion/Explosion_5", proOwner.transform.position, transform.localPosition.y + 0.5f, 1);
         Skill_PlayHitEffect("Effects/HitImpact/Effect_HitImpact_Fire_01");
         Skill_PlayAudio("SFX/SFX_FireExplosion_01", false);

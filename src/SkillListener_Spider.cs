@@ -37,7 +37,7 @@ public class SkillListener_Spider : BaseSkillListener
     public void OnHit_Attack1()
     {
         Skill_HitFly(1f, 3f, new Vector2(6f, 0f), EnumDefine.ENUM_HitMovementType.E_BothPositive);
-        Skill_AddBuff(false, 2911201, 1);
+        Skill_AddBuff(false, Config.BUFF_POISON, 1);
         Skill_PlayHitEffect("Effects/HitImpact/Effect_HitImpact_03");
         Skill_PlayAudio("SFX/SFX_WPN_Swing_Medium", false);
         Skill_PlayAudio("SFX/SFX_WPN_Hit_Sword", true);
@@ -68,7 +68,7 @@ public class SkillListener_Spider : BaseSkillListener
     {
         Skill_PlayerSceneEffect("Effects/Explosion/Explosion_2_Posion_Big", roleOwner.transform.position, 0.49f, 1f);
         Skill_HitFly(1f, 3f, new Vector2(10f, 0f), EnumDefine.ENUM_HitMovementType.E_SideDepart);
-        Skill_AddBuff(false, 2911201, 1);
+        Skill_AddBuff(false, Config.BUFF_POISON, 1);
         Skill_PlayHitEffect("Effects/HitImpact/Effect_HitImpact_Poison_01");
         Skill_PlayAudio("SFX/SFX_PoisonExplosion_01", false);
     }

@@ -53,7 +53,7 @@ public class SkillListener_Stuff : BaseSkillListener
     {
         Skill_PlayerSceneEffect("Effects/SphereBlast/SphereBlast_Life", new Vector2(roleOwner.position.x, roleOwner.position.y), 0, 1);
         Skill_HitFly(1, 3, new Vector2(10, 0), EnumDefine.ENUM_HitMovementType.E_SideDepart);
-        Skill_AddBuff(false, 2911201, 1);
+        Skill_AddBuff(false, Config.BUFF_POISON, 1);
         Skill_PlayHitEffect("Effects/HitImpact/Effect_HitImpact_03");
         Skill_CameraEffect_Shake(0.05f, 0.05f, 0.1f);
 
@@ -99,7 +99,7 @@ public class SkillListener_Stuff : BaseSkillListener
             // Below half health, each new summon gets buff 2091001 from the boss.
             if (roleOwner.roleAttr.curHP < roleOwner.roleAttr.curMaxHP * 0.5f)
             {
-                CombatFieldUtils.AddBuff(roleOwner, role, 2091001, 1);
+                CombatFieldUtils.AddBuff(roleOwner, role, Config.BUFF_FURY, 1);
             }
         }
 
@@ -249,7 +249,7 @@ public class SkillListener_Stuff : BaseSkillListener
 
             if (roleOwner.roleAttr.curHP < roleOwner.roleAttr.curMaxHP * 0.5f)
             {
-                CombatFieldUtils.AddBuff(roleOwner, role, 2091001, 1);
+                CombatFieldUtils.AddBuff(roleOwner, role, Config.BUFF_FURY, 1);
             }
         }
 
@@ -300,7 +300,7 @@ public class SkillListener_Stuff : BaseSkillListener
 
             if (roleOwner.roleAttr.curHP < roleOwner.roleAttr.curMaxHP * 0.5f)
             {
-                CombatFieldUtils.AddBuff(roleOwner, role, 2091001, 1);
+                CombatFieldUtils.AddBuff(roleOwner, role, Config.BUFF_FURY, 1);
             }
         }
 
