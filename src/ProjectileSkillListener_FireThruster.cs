@@ -40,27 +40,27 @@ public class ProjectileSkillListener_FireThruster : ProjectileSkillListener
 	}
 	public void Show3TargetPosMark()
 	{
-		Vector3 v = proOwner.targetPos;
+		Vector3 targetPos = proOwner.targetPos;
 		// Clearing without destroying leaves any earlier marks in the scene if this runs twice
 		// before OnCreate3Effect.
 		targetPosList.Clear();
-		GameObject gameObject = ObjectPool.instance.GetObjectByResPath("Utils/ProjectileTargetPosMark").gameObject;
+		GameObject mark = ObjectPool.instance.GetObjectByResPath("Utils/ProjectileTargetPosMark").gameObject;
 		// Taken out of the persistent scene so the marks go away with the level.
-		gameObject.RemoveFromDontDestroyOnLoad();
-		gameObject.transform.position = v;
+		mark.RemoveFromDontDestroyOnLoad();
+		mark.transform.position = targetPos;
 		// Flattened to 1.2 by 0.6 to read as a ground marker.
-		gameObject.transform.localScale = new Vector3(1.2f, 0.6f, 1f);
-		targetPosList.Add(gameObject);
-		gameObject = ObjectPool.instance.GetObjectByResPath("Utils/ProjectileTargetPosMark").gameObject;
-		gameObject.RemoveFromDontDestroyOnLoad();
-		gameObject.transform.position = v + new Vector3(-2f, 0f, 0f);
-		gameObject.transform.localScale = new Vector3(1.2f, 0.6f, 1f);
-		targetPosList.Add(gameObject);
-		gameObject = ObjectPool.instance.GetObjectByResPath("Utils/ProjectileTargetPosMark").gameObject;
-		gameObject.RemoveFromDontDestroyOnLoad();
-		gameObject.transform.position = v + new Vector3(2f, 0f, 0f);
-		gameObject.transform.localScale = new Vector3(1.2f, 0.6f, 1f);
-		targetPosList.Add(gameObject);
+		mark.transform.localScale = new Vector3(1.2f, 0.6f, 1f);
+		targetPosList.Add(mark);
+		mark = ObjectPool.instance.GetObjectByResPath("Utils/ProjectileTargetPosMark").gameObject;
+		mark.RemoveFromDontDestroyOnLoad();
+		mark.transform.position = targetPos + new Vector3(-2f, 0f, 0f);
+		mark.transform.localScale = new Vector3(1.2f, 0.6f, 1f);
+		targetPosList.Add(mark);
+		mark = ObjectPool.instance.GetObjectByResPath("Utils/ProjectileTargetPosMark").gameObject;
+		mark.RemoveFromDontDestroyOnLoad();
+		mark.transform.position = targetPos + new Vector3(2f, 0f, 0f);
+		mark.transform.localScale = new Vector3(1.2f, 0.6f, 1f);
+		targetPosList.Add(mark);
 	}
 	public void OnHit()
 	{
