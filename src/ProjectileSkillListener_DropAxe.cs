@@ -29,21 +29,17 @@ public class ProjectileSkillListener_DropAxe : ProjectileSkillListener
 		{
 			for (int i = 0; i < 5; i++)
 			{
-				Transform objectByResPath = ObjectPool.instance.GetObjectByResPath(effectResPath);
-				if (objectByResPath != null)
+				Transform debris = ObjectPool.instance.GetObjectByResPath(effectResPath);
+				if (debris != null)
 				{
-					objectByResPath.transform.position = proOwner.transform.position;
-					float time = 0.5f;
-					float magnitude = 5f;
-					objectByResPath.GetComponent<MovingBrokenObj>().StartMove(new UnityEngine.Vector2(magnitude, Random.Range(-0.5f, 0.5f)), time, Random.Range(1f, 2f));
+					debris.transform.position = proOwner.transform.position;
+					debris.GetComponent<MovingBrokenObj>().StartMove(new Vector2(5f, Random.Range(-0.5f, 0.5f)), 0.5f, Random.Range(1f, 2f));
 				}
-				objectByResPath = ObjectPool.instance.GetObjectByResPath(effectResPath);
-				if (objectByResPath != null)
+				debris = ObjectPool.instance.GetObjectByResPath(effectResPath);
+				if (debris != null)
 				{
-					objectByResPath.transform.position = proOwner.transform.position;
-					float time2 = 0.5f;
-					float num = 5f;
-					objectByResPath.GetComponent<MovingBrokenObj>().StartMove(new UnityEngine.Vector2(0f - num, Random.Range(-0.5f, 0.5f)), time2, Random.Range(1f, 2f));
+					debris.transform.position = proOwner.transform.position;
+					debris.GetComponent<MovingBrokenObj>().StartMove(new Vector2(-5f, Random.Range(-0.5f, 0.5f)), 0.5f, Random.Range(1f, 2f));
 				}
 			}
 		}
