@@ -81,8 +81,8 @@ public class RoleAIManager
 			OnNoTarget();
 			return;
 		}
-		Vector2 d = targetRole.positionV2 - owner.positionV2;
-		float dist = d.magnitude;
+		Vector2 toTarget = targetRole.positionV2 - owner.positionV2;
+		float dist = toTarget.magnitude;
 		bool isReady = false;
 		if (Time.time >= nextCombatTime)
 		{
@@ -104,7 +104,7 @@ public class RoleAIManager
 					continue;
 				if (roll < item.actionData.actionWeight)
 				{
-					ExecuteAction(item, d);
+					ExecuteAction(item, toTarget);
 					return;
 				}
 				roll -= item.actionData.actionWeight;
@@ -118,14 +118,14 @@ public class RoleAIManager
 			goal += new Vector2((owner.x > targetRole.x ? 1f : -1f) * aiData.distanceCombat.x, aiData.distanceCombat.y);
 			range = new Vector2(aiData.distanceCombat.width, aiData.distanceCombat.height);
 		}
-		Vector2 g = goal - owner.positionV2;
-		if (Mathf.Abs(g.x) <= range.x && Mathf.Abs(g.y) <= range.y)
+		Vector2 toGoal = goal - owner.positionV2;
+		if (Mathf.Abs(toGoal.x) <= range.x && Mathf.Abs(toGoal.y) <= range.y)
 		{
 			owner.curMoveDir = Vector2.zero;
-			owner.roleMovement.UpdateFacing(d);
+			owner.roleMovement.UpdateFacing(toTarget);
 		}
 		else
-			owner.curMoveDir = g.normalized;
+			owner.curMoveDir = toGoal.normalized;
 	}
 
 	protected virtual void OnNoTarget()

@@ -17,8 +17,8 @@ public class RoleAIManager_Pet : RoleAIManager
 			base.OnNoTarget();
 			return;
 		}
-		Vector2 g = ownerRole.positionV2 + new Vector2(ownerRole.roleMovement.facingRight ? -1f : 1f, 0.3f) - owner.positionV2;
-		owner.curMoveDir = g.magnitude > 0.5f ? g.normalized : Vector2.zero;
+		Vector2 toGoal = ownerRole.positionV2 + new Vector2(ownerRole.roleMovement.facingRight ? -1f : 1f, 0.3f) - owner.positionV2;
+		owner.curMoveDir = toGoal.magnitude > 0.5f ? toGoal.normalized : Vector2.zero;
 	}
 
 	public void DiposePetAI()
