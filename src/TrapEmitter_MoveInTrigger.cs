@@ -33,8 +33,7 @@ public class TrapEmitter_MoveInTrigger : TrapEmitter {
 			if(allLivedRoleList[i].teamType == ENUM_TeamType.E_Ally)
 			{
 				allLivedRoleList[i].modelManager.bodySize.ReCalculateBox();
-				bool test = Dest.Math.Intersection.TestBox2Box2(ref this.activeZone.bodyBox,ref allLivedRoleList[i].modelManager.bodySize.bodyBox);
-				if(test)
+				if(Dest.Math.Intersection.TestBox2Box2(ref this.activeZone.bodyBox,ref allLivedRoleList[i].modelManager.bodySize.bodyBox))
 				{
 					// One launch a pass, however many allies overlap.
 					this.curCooldown = this.cooldown;
