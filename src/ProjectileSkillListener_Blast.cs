@@ -22,7 +22,7 @@ public class ProjectileSkillListener_Blast : ProjectileSkillListener
 	public void OnExplosion()
 	{
 		OnCleanHasHitRoles();
-		Skill_HitFly(1f, 3f, new UnityEngine.Vector2(10f, 0f), EnumDefine.ENUM_HitMovementType.E_SideDepart);
+		Skill_HitFly(1f, 3f, new Vector2(10f, 0f), EnumDefine.ENUM_HitMovementType.E_SideDepart);
 		if (buffId > 0)
 		{
 			Skill_AddBuff(false, buffId);

@@ -13,7 +13,7 @@ public class ProjectileSkillListener_DropAxe : ProjectileSkillListener
 	public void OnHit()
 	{
 		// The attack box is passed as the body part to ignore.
-		Skill_HitFly(1f, 5f, new UnityEngine.Vector2(5f, 0f), EnumDefine.ENUM_HitMovementType.E_SideDepart, proOwner.modelManager.atkSize);
+		Skill_HitFly(1f, 5f, new Vector2(5f, 0f), EnumDefine.ENUM_HitMovementType.E_SideDepart, proOwner.modelManager.atkSize);
 		// Shakes even on a miss, since the impact is with the ground.
 		Skill_CameraEffect_ShakeNormal(false);
 		Skill_PlayAudio("SFX/SFX_Trap_hitGround_01", false);

@@ -65,7 +65,7 @@ public class ProjectileSkillListener_FireThruster : ProjectileSkillListener
 	public void OnHit()
 	{
 		OnCleanHasHitRoles();
-		Skill_HitFly(1f, 3f, new UnityEngine.Vector2(10f, 0f), EnumDefine.ENUM_HitMovementType.E_BothPositive);
+		Skill_HitFly(1f, 3f, new Vector2(10f, 0f), EnumDefine.ENUM_HitMovementType.E_BothPositive);
 		if (buffId > 0)
 		{
 			Skill_AddBuff(false, buffId);
@@ -77,7 +77,7 @@ public class ProjectileSkillListener_FireThruster : ProjectileSkillListener
 	/// </summary>
 	public void OnHitWithoutCleanRole()
 	{
-		Skill_HitFly(1f, 3f, new UnityEngine.Vector2(10f, 0f), EnumDefine.ENUM_HitMovementType.E_BothPositive);
+		Skill_HitFly(1f, 3f, new Vector2(10f, 0f), EnumDefine.ENUM_HitMovementType.E_BothPositive);
 		if (buffId > 0)
 		{
 			Skill_AddBuff(false, buffId);
