@@ -158,8 +158,8 @@ public class UI_ItemCrafter : MonoBehaviour
 
     static Vec2 ParseMaterial(string str)
     {
-        string[] nd = str.Split(':');
-        return new Vec2(Fun.GetInt(nd[0]), nd.Length > 1 ? Fun.GetInt(nd[1]) : 0);
+        string[] parts = str.Split(':');
+        return new Vec2(Fun.GetInt(parts[0]), parts.Length > 1 ? Fun.GetInt(parts[1]) : 0);
     }
 
     static string[] GetRecipe(int itemId)

@@ -374,7 +374,7 @@ public class UI_Loading : MonoBehaviour
 			RuntimeData_Talent_SaveData saveData = JsonUtility.FromJson(data, typeof(RuntimeData_Talent_SaveData)) as RuntimeData_Talent_SaveData;
 			if (saveData != null)
 			{
-				int num = 0;
+				int talentPoints = 0;
 				for (int i = 0; i < saveData.talentList.Count; i++)
 				{
 					int id = saveData.talentList[i].x;
@@ -385,18 +385,18 @@ public class UI_Loading : MonoBehaviour
 						// then 23 / 2 + 1 = 12, worth 15 * 12 = 180 points.
 						int level = (saveData.talentList[i].x % (int)Mathf.Pow(10, 4)) / (int)Mathf.Pow(10, 2);
 						level = level / 2 + 1;
-						num += 15 * level;
+						talentPoints += 15 * level;
 						// Spent talents are zeroed in the in-memory copy only. The file is deleted
 						// below either way.
 						saveData.talentList[i] = new Vec2(id, 0);
 					}
 				}
 
-				if (num > 0)
+				if (talentPoints > 0)
 				{
 					// Only 30% of the summed talent points is paid back, rounded up. For example,
 					// 180 points pays 54.
-					RuntimeDataManager.worldData.AddTestPlayReward("[HAS_TALENT][" + Mathf.CeilToInt(num * 0.3f) + "]");
+					RuntimeDataManager.worldData.AddTestPlayReward("[HAS_TALENT][" + Mathf.CeilToInt(talentPoints * 0.3f) + "]");
 				}
 			}
 
@@ -411,7 +411,7 @@ public class UI_Loading : MonoBehaviour
 			RuntimeData_Equipments_SaveData saveData = JsonUtility.FromJson(data, typeof(RuntimeData_Equipments_SaveData)) as RuntimeData_Equipments_SaveData;
 			if (saveData != null)
 			{
-				int num = 0;
+				int equipmentPoints = 0;
 				foreach (int i in System.Enum.GetValues(typeof(ENUM_EquipType)))
 				{
 					ENUM_EquipType equipType = (ENUM_EquipType)i;
@@ -433,14 +433,14 @@ public class UI_Loading : MonoBehaviour
 						if (equipType == ENUM_EquipType.E_Weapon_Staff || equipType == ENUM_EquipType.E_Weapon_Hammer
 							|| equipType == ENUM_EquipType.E_Weapon_Dagger)
 						{
-							num += 300;
+							equipmentPoints += 300;
 						}
 					}
 				}
 
-				if (num > 0)
+				if (equipmentPoints > 0)
 				{
-					RuntimeDataManager.worldData.AddTestPlayReward("[HAS_EQUIPMENT][" + num + "]");
+					RuntimeDataManager.worldData.AddTestPlayReward("[HAS_EQUIPMENT][" + equipmentPoints + "]");
 				}
 			}
 

@@ -158,21 +158,21 @@ public class UI_RentPetItem : MonoBehaviour
             // models across openings.
             string modelResPath = roleItem.modelResPath[UnityEngine.Random.Range(0, roleItem.modelResPath.Length)];
             GameObject modelPrefab = Resources.Load(modelResPath) as GameObject;
-            Transform modelGO = GameObject.Instantiate(modelPrefab).transform;
-            modelGO.SetParent(modelRoot);
-            modelGO.transform.localPosition = Vector3.zero;
+            Transform modelTransform = GameObject.Instantiate(modelPrefab).transform;
+            modelTransform.SetParent(modelRoot);
+            modelTransform.transform.localPosition = Vector3.zero;
             // Scaled by 100 and given sorting order 2 so the 3D model draws at UI size above the
             // card.
-            modelGO.transform.localScale = Vector3.one * 100f;
+            modelTransform.transform.localScale = Vector3.one * 100f;
 
-            Renderer[] allrRenderers = modelGO.GetComponentsInChildren<Renderer>();
+            Renderer[] allrRenderers = modelTransform.GetComponentsInChildren<Renderer>();
             for (int i = 0; i < allrRenderers.Length; i++)
             {
                 allrRenderers[i].sortingOrder = 2;
                 allrRenderers[i].sortingLayerName = "Default";
             }
 
-            lastModel = modelGO.gameObject;
+            lastModel = modelTransform.gameObject;
         }
     }
 

@@ -70,14 +70,14 @@ public class UI_Store : MonoBehaviour {
             }
         }
 
-        UI_StoreItem obj = Instantiate(this.storeItemPrefab);
-        obj.transform.SetParent(this.root);
-        obj.transform.localScale = Vector3.one;
-        obj.gameObject.SetActive(true);
+        UI_StoreItem newItem = Instantiate(this.storeItemPrefab);
+        newItem.transform.SetParent(this.root);
+        newItem.transform.localScale = Vector3.one;
+        newItem.gameObject.SetActive(true);
 
-        this.storeItemList.Add(obj);
+        this.storeItemList.Add(newItem);
 
-        return obj;
+        return newItem;
     }
 
     public void OnBTNCallback_Close() {

@@ -294,13 +294,13 @@ public class UI_TalentPanel : MonoBehaviour {
             }
         }
 
-        UI_TalentPanel_TalentItem obj = Instantiate(talentItemPrefab);
+        UI_TalentPanel_TalentItem newItem = Instantiate(talentItemPrefab);
         // New items start under talentItemRoot; Update_TalentPanel moves them to talentMapRoot.
-        obj.transform.SetParent(this.talentItemRoot);
-        obj.transform.localScale = Vector3.one;
-        this.talentItemStorage.Add(obj);
+        newItem.transform.SetParent(this.talentItemRoot);
+        newItem.transform.localScale = Vector3.one;
+        this.talentItemStorage.Add(newItem);
 
-        return obj;
+        return newItem;
     }
 
     private Image GetLine() {

@@ -53,9 +53,9 @@ public class UI_TitleNotification : MonoBehaviour {
         {
             return true;
         }
-        int idx = Fun.GetInt(titleNotificationId.Trim());
-        int idx2 = Fun.GetInt(lastTitleNotificationId);
-        return idx > idx2;
+        int configuredId = Fun.GetInt(titleNotificationId.Trim());
+        int lastId = Fun.GetInt(lastTitleNotificationId);
+        return configuredId > lastId;
     }
 
     /// <summary>

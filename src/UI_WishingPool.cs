@@ -35,9 +35,9 @@ public class UI_WishingPool : MonoBehaviour
 
 		// Five rolls cost five single rolls minus 10%, rounded. For example, a cost of 100 gives
 		// 450.
-		int val = Mathf.RoundToInt (Config.WISHINGPOOL_COST * 5.0f * 0.9f);
-		soul2Text.text = "X" + val;
-		soul2Text.color = (CombatFieldInfo.instance.mainPlayer.soul >= val) ? Color.white : new Color (0.8745098f, 0.0f, 0.0f, 1.0f);
+		int fiveRollCost = Mathf.RoundToInt (Config.WISHINGPOOL_COST * 5.0f * 0.9f);
+		soul2Text.text = "X" + fiveRollCost;
+		soul2Text.color = (CombatFieldInfo.instance.mainPlayer.soul >= fiveRollCost) ? Color.white : new Color (0.8745098f, 0.0f, 0.0f, 1.0f);
 
 		// The pet's AI and movement stop while the panel is open. Every exit path turns the AI
 		// back on.
@@ -171,11 +171,11 @@ public class UI_WishingPool : MonoBehaviour
 
 	public void OnBTNCallback_Do5Times ()
 	{
-		int val = Mathf.RoundToInt (Config.WISHINGPOOL_COST * 5.0f * 0.9f);
-		if (CombatFieldInfo.instance.mainPlayer.soul >= val) {
+		int fiveRollCost = Mathf.RoundToInt (Config.WISHINGPOOL_COST * 5.0f * 0.9f);
+		if (CombatFieldInfo.instance.mainPlayer.soul >= fiveRollCost) {
 			int curSoul = CombatFieldInfo.instance.mainPlayer.soul;
-			Debug.Log (curSoul + " :: " + val);
-			curSoul = Mathf.Max (0, curSoul - val);
+			Debug.Log (curSoul + " :: " + fiveRollCost);
+			curSoul = Mathf.Max (0, curSoul - fiveRollCost);
 			CombatFieldInfo.instance.mainPlayer.SetSoul (curSoul);
 			RuntimeDataManager.worldData.SetCurSoul (curSoul, true);
 
@@ -187,7 +187,7 @@ public class UI_WishingPool : MonoBehaviour
 			// Five rolls use shorter, faster rounds.
 			StartCoroutine (Start_WishingPool (1.5f, 3, 4, 5));
 
-			TalkingDataUtils.SendData_CostSoul ("wishPool_5", val, 1);
+			TalkingDataUtils.SendData_CostSoul ("wishPool_5", fiveRollCost, 1);
 			RuntimeDataManager.worldData.AddWishPoolCount (5);
 		} else {
 			UIManager.instance.ShowUI_CombatField ();
