@@ -70,7 +70,7 @@ public class UI_Loading : MonoBehaviour
 			if (curPercent >= 1f)
 			{
 				if (Event_OnLoadingFinished != null)
-					Event_OnLoadingFinished?.Invoke();
+					Event_OnLoadingFinished();
 			}
 		}
 		else

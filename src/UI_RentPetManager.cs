@@ -249,7 +249,7 @@ public class UI_RentPetManager : MonoBehaviour
             scale -= TimeManager.deltaTime * 10 / 0.3f;
             star.transform.localScale = Vector3.one * scale;
 
-            if (scale <= 2.0f && dostarEffect == false)
+            if (scale <= 2.0f && !dostarEffect)
             {
                 Transform effect = ObjectPool.instance.GetObjectByResPath("Effects/UI/Effect_UI_Star_Finish", true);
                 if (effect != null)

@@ -147,7 +147,7 @@ public class UI_WishingPool : MonoBehaviour
 	{
 		if (CombatFieldInfo.instance.mainPlayer.soul < Config.WISHINGPOOL_COST) {
 			OnBTNCallback_Cancel ();
-			UIManager.instance.combatfieldPanel.bubbleConversationManager.AddBubbleForRole ((CombatRole)CombatFieldInfo.instance.mainPlayer, StaticDataManager.languageLib.GetLanaguage ("uiText_System_NotEnoughSoul"), 500, 2f);
+			UIManager.instance.combatfieldPanel.bubbleConversationManager.AddBubbleForRole (CombatFieldInfo.instance.mainPlayer, StaticDataManager.languageLib.GetLanaguage ("uiText_System_NotEnoughSoul"), 500, 2f);
 			return;
 		}
 		int curSoul = CombatFieldInfo.instance.mainPlayer.soul;
@@ -197,7 +197,7 @@ public class UI_WishingPool : MonoBehaviour
 			}
 
 			// 魂不够
-			UIManager.instance.combatfieldPanel.bubbleConversationManager.AddBubbleForRole ((CombatRole)CombatFieldInfo.instance.mainPlayer, StaticDataManager.languageLib.GetLanaguage ("uiText_System_NotEnoughSoul"), 500, 2f);
+			UIManager.instance.combatfieldPanel.bubbleConversationManager.AddBubbleForRole (CombatFieldInfo.instance.mainPlayer, StaticDataManager.languageLib.GetLanaguage ("uiText_System_NotEnoughSoul"), 500, 2f);
 		}
 	}
 
