@@ -66,11 +66,11 @@ public class UI_RentPetManager : MonoBehaviour
             List<int> availablePromotionId = new List<int>();           
             // A promotion index is offered only while its pet is still locked and its promotion is
             // still allowed to show.
-            if(RuntimeDataManager.petData.GetPetLocked(1003) && RuntimeDataManager.worldData.IsShowForPromotionId(113101))
+            if(RuntimeDataManager.petData.GetPetLocked(Config.PETID_1003) && RuntimeDataManager.worldData.IsShowForPromotionId(113101))
             {
                 availablePromotionId.Add(0);
             }
-            if(RuntimeDataManager.petData.GetPetLocked(1004) && RuntimeDataManager.worldData.IsShowForPromotionId(113102))
+            if(RuntimeDataManager.petData.GetPetLocked(Config.PETID_1004) && RuntimeDataManager.worldData.IsShowForPromotionId(113102))
             {
                 availablePromotionId.Add(1);
             }
