@@ -66,11 +66,11 @@ public class UI_RentPetManager : MonoBehaviour
             List<int> availablePromotionId = new List<int>();           
             // A promotion index is offered only while its pet is still locked and its promotion is
             // still allowed to show.
-            if(RuntimeDataManager.petData.GetPetLocked(1003) && RuntimeDataManager.worldData.IsShowForPromotionId(113101))
+            if(RuntimeDataManager.petData.GetPetLocked(Config.PETID_1003) && RuntimeDataManager.worldData.IsShowForPromotionId(113101))
             {
                 availablePromotionId.Add(0);
             }
-            if(RuntimeDataManager.petData.GetPetLocked(1004) && RuntimeDataManager.worldData.IsShowForPromotionId(113102))
+            if(RuntimeDataManager.petData.GetPetLocked(Config.PETID_1004) && RuntimeDataManager.worldData.IsShowForPromotionId(113102))
             {
                 availablePromotionId.Add(1);
             }
@@ -249,7 +249,7 @@ public class UI_RentPetManager : MonoBehaviour
             scale -= TimeManager.deltaTime * 10 / 0.3f;
             star.transform.localScale = Vector3.one * scale;
 
-            if (scale <= 2.0f && dostarEffect == false)
+            if (scale <= 2.0f && !dostarEffect)
             {
                 Transform effect = ObjectPool.instance.GetObjectByResPath("Effects/UI/Effect_UI_Star_Finish", true);
                 if (effect != null)
