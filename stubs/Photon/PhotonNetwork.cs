@@ -71,7 +71,7 @@ public static class PhotonNetwork
             Debug.LogError("Failed to Instantiate prefab: " + prefabName + ". Verify the Prefab is in a Resources folder (and not in a subfolder)");
             return null;
         }
-        GameObject go = Object.Instantiate(prefab) as GameObject;
+        GameObject go = Object.Instantiate(prefab);
         go.transform.position = position;
         go.transform.rotation = rotation;
         PhotonView[] views = go.GetComponentsInChildren<PhotonView>(true);

@@ -240,8 +240,7 @@ namespace Spine
         {
             for (TrackEntry next = entry.next; next != null; next = next.next)
             {
-                TrackEntry n = next;
-                Enqueue(n, (s, e) => { e.OnDispose(); if (s.Dispose != null) s.Dispose(e); });
+                Enqueue(next, (s, e) => { e.OnDispose(); if (s.Dispose != null) s.Dispose(e); });
             }
             entry.next = null;
         }

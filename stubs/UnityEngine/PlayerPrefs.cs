@@ -64,9 +64,8 @@ namespace UnityEngine
 
         public static void Save()
         {
-            var v = Values;
             Directory.CreateDirectory(Path.GetDirectoryName(FilePath));
-            File.WriteAllText(FilePath, JsonSerializer.Serialize(v));
+            File.WriteAllText(FilePath, JsonSerializer.Serialize(Values));
         }
     }
 }

@@ -18,8 +18,8 @@ namespace UnityEngine
 		public static float Range(float min, float max) => min + (max - min) * value;
 		public static int Range(int min, int max)
 		{
-			if (min < max) return (int)(min + Next() % (long)((long)max - min));
-			if (min > max) return (int)(min - Next() % (long)((long)min - max));
+			if (min < max) return (int)(min + Next() % ((long)max - min));
+			if (min > max) return (int)(min - Next() % ((long)min - max));
 			return min;
 		}
 		public static Vector2 insideUnitCircle { get { float a = Range(0f, Mathf.PI * 2f), r = Mathf.Sqrt(value); return new Vector2(Mathf.Cos(a) * r, Mathf.Sin(a) * r); } }

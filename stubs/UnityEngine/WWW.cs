@@ -38,7 +38,7 @@ namespace UnityEngine
         }
         public override bool keepWaiting { get { return !isDone; } }
 
-        public WWW(string url) : this(url, (byte[])null, null) { }
+        public WWW(string url) : this(url, null, null) { }
         public WWW(string url, WWWForm form) : this(url, form.data, form.headers) { }
         public WWW(string url, byte[] postData) : this(url, postData, null) { }
 
