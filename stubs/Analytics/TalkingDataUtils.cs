@@ -1,16 +1,11 @@
 // Stand-in for the TalkingData analytics SDK and the game's thin wrapper of it: each event is recorded with Debug.Log.
-using System.Collections.Generic;
 using UnityEngine;
 
 public static class TalkingDataUtils
 {
-    public static readonly List<string> sentEvents = new List<string>();
-
     static void Send(string eventName, params object[] values)
     {
-        string line = eventName + (values.Length > 0 ? " : " + string.Join(", ", values) : "");
-        sentEvents.Add(line);
-        Debug.Log("TalkingData : " + line);
+        Debug.Log("TalkingData : " + eventName + (values.Length > 0 ? " : " + string.Join(", ", values) : ""));
     }
 
     public static void SendData_StatisticsInit() { Send("StatisticsInit"); }

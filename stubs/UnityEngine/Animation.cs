@@ -53,17 +53,6 @@ namespace UnityEngine
         public void Rebind() { layers.Clear(); }
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return layers.TryGetValue(layerIndex, out var s) ? s : default(AnimatorStateInfo); }
 
-        // Stand-in only: raise an animation event (clips carry none here), calling the named method on the object's scripts.
-        public void FireEvent(string functionName, object parameter = null)
-        {
-            foreach (var mb in GetComponents<MonoBehaviour>())
-            {
-                var m = parameter != null ? Engine.FindMethod(mb.GetType(), functionName, 1) : null;
-                if (m != null) m.Invoke(mb, new[] { parameter });
-                else Engine.FindMethod(mb.GetType(), functionName, 0)?.Invoke(mb, null);
-            }
-        }
-
         T Get<T>(string name) { return parameters.TryGetValue(StringToHash(name), out var v) && v is T t ? t : default(T); }
         public void SetTrigger(string name) { parameters[StringToHash(name)] = true; }
         public void ResetTrigger(string name) { parameters[StringToHash(name)] = false; }

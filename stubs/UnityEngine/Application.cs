@@ -38,7 +38,6 @@ namespace UnityEngine
         public static bool isMobilePlatform { get { return platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer; } }
         public static bool isEditor { get { return platform == RuntimePlatform.WindowsEditor || platform == RuntimePlatform.OSXEditor || platform == RuntimePlatform.LinuxEditor; } }
         public static bool isPlaying { get { return true; } }
-        public static bool isQuitting { get; private set; }
         public static event Action quitting;
 
         public static string loadedLevelName { get { return SceneManager.GetActiveScene().name; } }
@@ -48,7 +47,6 @@ namespace UnityEngine
         public static void Quit()
         {
             Debug.Log("Application.Quit");
-            isQuitting = true;
             quitting?.Invoke();
         }
 

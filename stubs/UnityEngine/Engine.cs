@@ -10,9 +10,7 @@ namespace UnityEngine
 	public static partial class Engine
 	{
 		public static float frameTime = 1f / 30f;
-		public static int frameCount => Time.frameCount;
 		public static readonly List<Exception> exceptions = new List<Exception>();
-		public static bool rethrowExceptions;
 
 		internal static readonly List<GameObject> s_Objects = new List<GameObject>();
 		internal static readonly List<Behaviour> s_Behaviours = new List<Behaviour>();
@@ -84,7 +82,6 @@ namespace UnityEngine
 			while (e is TargetInvocationException t && t.InnerException != null) e = t.InnerException;
 			exceptions.Add(e);
 			Debug.LogException(e);
-			if (rethrowExceptions) ExceptionDispatchInfo.Capture(e).Throw();
 		}
 
 		static readonly Dictionary<string, MethodInfo> s_Methods = new Dictionary<string, MethodInfo>();
