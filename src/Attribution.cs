@@ -41,12 +41,12 @@ public class Attribution
 		get { return Mathf.Max(1f, maxHP.current - maxHPDebuff); }
 	}
 
-	public Attribution(CombatRole o, StaticData_RoleAttrItem data)
+	public Attribution(CombatRole role, StaticData_RoleAttrItem data)
 	{
-		owner = o;
+		owner = role;
 		if (data != null)
 		{
-			bool isEnemy = o.teamType == EnumDefine.ENUM_TeamType.E_Enemy;
+			bool isEnemy = role.teamType == EnumDefine.ENUM_TeamType.E_Enemy;
 			maxHP.baseValue = data.maxHP * (isEnemy ? Config.ATTRADJUST_HP : 1f);
 			atkBase.baseValue = data.atk * (isEnemy ? Config.ATTRADJUST_ATK : 1f);
 			defBase.baseValue = data.def;

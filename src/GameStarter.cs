@@ -1257,17 +1257,17 @@ public class GameStarter : MonoBehaviour
             // locally and through the user data update.
             if (RuntimeDataManager.worldData.testplayRewardList.Count > 0)
             {
-                int num = 0;
+                int rewardSoul = 0;
                 for (int i = 0; i < RuntimeDataManager.worldData.testplayRewardList.Count; ++i)
                 {
                     string[] arr = DataUtils.SplitStringToStringList(RuntimeDataManager.worldData.testplayRewardList[i]);
-                    num += (Fun.GetInt(arr[1]));
+                    rewardSoul += (Fun.GetInt(arr[1]));
                 }
 
-                if (num > 0)
+                if (rewardSoul > 0)
                 {
                     int curSoul = CombatFieldInfo.instance.mainPlayer.soul;
-                    curSoul += num;
+                    curSoul += rewardSoul;
                     CombatFieldInfo.instance.mainPlayer.SetSoul(curSoul);
                     RuntimeDataManager.worldData.SetCurSoul(curSoul, true);
                     RuntimeDataManager.UpdateUserData(false, true, false, false, false, false, false, false);

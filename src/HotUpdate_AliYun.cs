@@ -150,18 +150,18 @@ public class HotUpdate_AliYun : MonoBehaviour {
             UnityEngine.Debug.Log(www.url);
             yield return www;
             if (string.IsNullOrEmpty(www.error)) {
-                string[] localver = localAPKVer.Split('_');
-                int localAdd_1 = Fun.GetInt(localver[0]);
-                int localAdd_2 = Fun.GetInt(localver[1]);
-                int localAdd_3 = Fun.GetInt(localver[2]);
+                string[] ver = localAPKVer.Split('_');
+                int localAPKVer_1 = Fun.GetInt(ver[0]);
+                int localAPKVer_2 = Fun.GetInt(ver[1]);
+                int localAPKVer_3 = Fun.GetInt(ver[2]);
 
                 UnityEngine.Debug.Log(www.text);
                 string[] verinfo = www.text.Split('\n');
                 serverAPKVer = verinfo[0];
-                localver = serverAPKVer.Split('_');
-                int serverAdd_1 = Fun.GetInt(localver[0]);
-                int serverAdd_2 = Fun.GetInt(localver[1]);
-                int serverAdd_3 = Fun.GetInt(localver[2]);
+                ver = serverAPKVer.Split('_');
+                int serverAPKVer_1 = Fun.GetInt(ver[0]);
+                int serverAPKVer_2 = Fun.GetInt(ver[1]);
+                int serverAPKVer_3 = Fun.GetInt(ver[2]);
                 bool isNewAPK = false;
                 if (Config.Ver1SmallerVer2(localAPKVer, serverAPKVer)) {
                     isNewAPK = true;
@@ -175,25 +175,25 @@ public class HotUpdate_AliYun : MonoBehaviour {
 
                     UnityEngine.Debug.Log(localExcelVer);
 
-                    localver = localExcelVer.Split('_');
-                    int localExcelVer_1 = Fun.GetInt(localver[0]);
-                    int localExcelVer_2 = Fun.GetInt(localver[1]);
-                    int localExcelVer_3 = Fun.GetInt(localver[2]);
+                    ver = localExcelVer.Split('_');
+                    int localExcelVer_1 = Fun.GetInt(ver[0]);
+                    int localExcelVer_2 = Fun.GetInt(ver[1]);
+                    int localExcelVer_3 = Fun.GetInt(ver[2]);
 
-                    localver = serverExcelVer.Split('_');
-                    int serverExcelVer_1 = Fun.GetInt(localver[0]);
-                    int serverExcelVer_2 = Fun.GetInt(localver[1]);
-                    int serverExcelVer_3 = Fun.GetInt(localver[2]);
+                    ver = serverExcelVer.Split('_');
+                    int serverExcelVer_1 = Fun.GetInt(ver[0]);
+                    int serverExcelVer_2 = Fun.GetInt(ver[1]);
+                    int serverExcelVer_3 = Fun.GetInt(ver[2]);
 
-                    localver = localLevelVer.Split('_');
-                    int localLevelVer_1 = Fun.GetInt(localver[0]);
-                    int localLevelVer_2 = Fun.GetInt(localver[1]);
-                    int localLevelVer_3 = Fun.GetInt(localver[2]);
+                    ver = localLevelVer.Split('_');
+                    int localLevelVer_1 = Fun.GetInt(ver[0]);
+                    int localLevelVer_2 = Fun.GetInt(ver[1]);
+                    int localLevelVer_3 = Fun.GetInt(ver[2]);
 
-                    localver = serverLevelVer.Split('_');
-                    int serverLevelVer_1 = Fun.GetInt(localver[0]);
-                    int serverLevelVer_2 = Fun.GetInt(localver[1]);
-                    int serverLevelVer_3 = Fun.GetInt(localver[2]);
+                    ver = serverLevelVer.Split('_');
+                    int serverLevelVer_1 = Fun.GetInt(ver[0]);
+                    int serverLevelVer_2 = Fun.GetInt(ver[1]);
+                    int serverLevelVer_3 = Fun.GetInt(ver[2]);
 
                     Debug.Log("Excel ver : " + localExcelVer + " :: " + serverExcelVer);
                     Debug.Log("Level ver : " + localLevelVer + " :: " + serverLevelVer);
@@ -211,13 +211,13 @@ public class HotUpdate_AliYun : MonoBehaviour {
                     if (isLoadExcelData || isLoadLevelData) {
                         downloadUrlDic.Clear();
                         if (isLoadExcelData) {
-                            localver = serverExcelVer.Split('_');
-                            string newUrl = serverUrl + localver[0] + "_" + localver[1] + "/excelData_" + localver[2] + ".zip";
+                            ver = serverExcelVer.Split('_');
+                            string newUrl = serverUrl + ver[0] + "_" + ver[1] + "/excelData_" + ver[2] + ".zip";
                             downloadUrlDic.Add(0, newUrl);
                         }
                         if (isLoadLevelData) {
-                            localver = serverLevelVer.Split('_');
-                            string newUrl = serverUrl + localver[0] + "_" + localver[1] + "/levelData_" + localver[2] + ".zip";
+                            ver = serverLevelVer.Split('_');
+                            string newUrl = serverUrl + ver[0] + "_" + ver[1] + "/levelData_" + ver[2] + ".zip";
                             downloadUrlDic.Add(1, newUrl);
                         }
                         UIManager.instance.hotUpdatePanel.OnHotupdate_ShowNewDownload();

@@ -79,19 +79,19 @@ public static class RuntimeDataManager
         string platform = HotUpdate.instance.platformIdx;
         System.Action<string> merge = json =>
         {
-            bool[] s = pendingSections;
-            if (System.Array.IndexOf(s, true) < 0) return;
+            bool[] sections = pendingSections;
+            if (System.Array.IndexOf(sections, true) < 0) return;
             pendingSections = new bool[7];
             MiGuSaveData_Upload data = string.IsNullOrEmpty(json) ? null : JsonUtility.FromJson<MiGuSaveData_Upload>(json);
             if (data == null) data = new MiGuSaveData_Upload();
             data.deviceUniqueId = id;
-            if (s[0]) data.saveData_world = worldData.GetSaveDataString();
-            if (s[1]) data.saveData_equip = equipData.GetSaveDataText();
-            if (s[2]) data.saveData_resource = resouceItemData.GetSaveDataText();
-            if (s[3]) data.saveData_talent = talentData.GetSaveDataText();
-            if (s[4]) data.saveData_passive = passiveData.GetSaveDataText();
-            if (s[5]) data.saveData_pet = petData.GetSaveDataText();
-            if (s[6])
+            if (sections[0]) data.saveData_world = worldData.GetSaveDataString();
+            if (sections[1]) data.saveData_equip = equipData.GetSaveDataText();
+            if (sections[2]) data.saveData_resource = resouceItemData.GetSaveDataText();
+            if (sections[3]) data.saveData_talent = talentData.GetSaveDataText();
+            if (sections[4]) data.saveData_passive = passiveData.GetSaveDataText();
+            if (sections[5]) data.saveData_pet = petData.GetSaveDataText();
+            if (sections[6])
             {
                 data.saveData_achievement = achievementData.GetSaveDataText();
                 data.saveData_attrPassive = attrPassiveData.GetSaveDataText();
