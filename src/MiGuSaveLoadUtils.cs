@@ -108,43 +108,35 @@ public class MiGuSaveLoadUtils
                 ServerRuntimeDataManager.ResetServerRuntimeDataManager();
                 if(!string.IsNullOrEmpty(rep.saveData_world))
                 {
-                    string savestr = rep.saveData_world;
-                    ServerRuntimeDataManager.worldData.ResetData(savestr);
+                    ServerRuntimeDataManager.worldData.ResetData(rep.saveData_world);
                 }
                 if(!string.IsNullOrEmpty(rep.saveData_equip))
                 {
-                    string savestr = rep.saveData_equip;
-                    ServerRuntimeDataManager.equipData.ResetDataByText(savestr);
+                    ServerRuntimeDataManager.equipData.ResetDataByText(rep.saveData_equip);
                 }
                 if(!string.IsNullOrEmpty(rep.saveData_pet))
                 {
-                    string savestr = rep.saveData_pet;
-                    ServerRuntimeDataManager.petData.ResetDataByText(savestr);
+                    ServerRuntimeDataManager.petData.ResetDataByText(rep.saveData_pet);
                 }
                 if(!string.IsNullOrEmpty(rep.saveData_resource))
                 {
-                    string savestr = rep.saveData_resource;
-                    ServerRuntimeDataManager.resouceItemData.ResetDataByText(savestr);
+                    ServerRuntimeDataManager.resouceItemData.ResetDataByText(rep.saveData_resource);
                 }
                 if(!string.IsNullOrEmpty(rep.saveData_talent))
                 {
-                    string savestr = rep.saveData_talent;
-                    ServerRuntimeDataManager.talentData.ResetDataByText(savestr);
+                    ServerRuntimeDataManager.talentData.ResetDataByText(rep.saveData_talent);
                 }
                 if(!string.IsNullOrEmpty(rep.saveData_passive))
                 {
-                    string savestr = rep.saveData_passive;
-                    ServerRuntimeDataManager.passiveData.ResetDataByText(savestr);
+                    ServerRuntimeDataManager.passiveData.ResetDataByText(rep.saveData_passive);
                 }
                 if(!string.IsNullOrEmpty(rep.saveData_achievement))
                 {
-                    string savestr = rep.saveData_achievement;
-                    ServerRuntimeDataManager.achievementData.ResetDataByText(savestr);
+                    ServerRuntimeDataManager.achievementData.ResetDataByText(rep.saveData_achievement);
                 }
                 if(!string.IsNullOrEmpty(rep.saveData_attrPassive))
                 {
-                    string savestr = rep.saveData_attrPassive;
-                    ServerRuntimeDataManager.attrPassiveData.ResetDataByText(savestr);
+                    ServerRuntimeDataManager.attrPassiveData.ResetDataByText(rep.saveData_attrPassive);
                 }
                 // Set only after every returned section has been applied, so code reading this
                 // flag sees a complete restore.

@@ -181,8 +181,7 @@ public class RuntimeData_AttrPassive
 
 	public void SaveData()
 	{
-		string dataStr = GetSaveDataText();
-		SaveDataByText(dataStr);
+		SaveDataByText(GetSaveDataText());
 	}
 
 	public string GetSaveDataText()
@@ -200,9 +199,7 @@ public class RuntimeData_AttrPassive
 		saveData.critPotionLevel = critPotionLevel;
 		saveData.heartPotionLevel = heartPotionLevel;
 
-		string dataStr = JsonUtility.ToJson(saveData);
-
-		return dataStr;
+		return JsonUtility.ToJson(saveData);
 	}
 	
 	public void SaveDataByText(string saveDataText)

@@ -212,8 +212,7 @@ public class RuntimeData_DailyMission
 
 	public void SaveData()
 	{
-		string dataStr = GetSaveDataText();
-		SaveDataByText(dataStr);
+		SaveDataByText(GetSaveDataText());
 	}
 
 	public string GetSaveDataText()
