@@ -234,7 +234,7 @@ public class Config
 	{
 		// A missing key reads as 0, so the static move pad is off by default.
 		get{return PlayerPrefs.GetInt(_isStaticMovePad) == 0? false:true;}
-		set{PlayerPrefs.SetInt(_isStaticMovePad,value==true? 1: 0);}
+		set{PlayerPrefs.SetInt(_isStaticMovePad,value? 1: 0);}
 	}
 	public static float MovePad_Reset_X
 	{
@@ -283,7 +283,7 @@ public class Config
 	{
 		// Stored inverted (0 means on) so a missing key reads as music enabled.
 		get{return PlayerPrefs.GetInt(_isMusic) == 0? true:false;}
-		set{PlayerPrefs.SetInt(_isMusic,value==true?0:1);
+		set{PlayerPrefs.SetInt(_isMusic,value?0:1);
 			// Every SoundCue tagged MUSIC is refreshed at once; objects spawned later must read
 			// the setting themselves.
 			GameObject[] musicInWorldList = GameObject.FindGameObjectsWithTag("MUSIC");
@@ -299,7 +299,7 @@ public class Config
 	public static bool IsSFX
 	{
 		get{return PlayerPrefs.GetInt(_isSFX) == 0? true:false;}
-		set{PlayerPrefs.SetInt(_isSFX,value==true?0:1);
+		set{PlayerPrefs.SetInt(_isSFX,value?0:1);
 			GameObject[] soundInWorldList = GameObject.FindGameObjectsWithTag("SFX");
 			for(int i = 0; i < soundInWorldList.Length; i++)
 			{
@@ -313,7 +313,7 @@ public class Config
 	public static bool IsAMB
 	{
 		get{return PlayerPrefs.GetInt(_isAMB) == 0? true:false;}
-		set{PlayerPrefs.SetInt(_isAMB,value==true?0:1);
+		set{PlayerPrefs.SetInt(_isAMB,value?0:1);
 			GameObject[] soundInWorldList = GameObject.FindGameObjectsWithTag("AMB");
 			for(int i = 0; i < soundInWorldList.Length; i++)
 			{

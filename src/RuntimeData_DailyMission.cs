@@ -197,7 +197,7 @@ public class RuntimeData_DailyMission
 				if(dailyMissionList[i].dailyMissionId == id)
 				{
 					// Finished missions are kept so their reward can still be collected.
-					if(dailyMissionList[i].isFinished == false)
+					if(!dailyMissionList[i].isFinished)
 					{
 						dailyMissionList[i] = null;
 					}
