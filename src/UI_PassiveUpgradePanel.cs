@@ -18,7 +18,7 @@ public class UI_PassiveUpgrade_Item : MonoBehaviour
 
     public List<Image> passiveStarList = new List<Image>();
 
-    public void Update_EquipUpgradeItem(StaticData_RolePassiveItem passiveData, bool isForceShow = false)
+    public void Update_PassiveUpgradeItem(StaticData_RolePassiveItem passiveData, bool isForceShow = false)
     {
         curData = passiveData;
         int level = RuntimeDataManager.passiveData.GetPassiveLevel(passiveData.passiveId);
@@ -275,7 +275,7 @@ public class UI_PassiveUpgradePanel : MonoBehaviour
                 }
                 showItemCount++;
 
-                item.Update_EquipUpgradeItem(data);
+                item.Update_PassiveUpgradeItem(data);
                 item.CheckCanUpgrade();
             }
         }
@@ -450,7 +450,7 @@ public class UI_PassiveUpgradePanel : MonoBehaviour
                 StartCoroutine(Do_PlayStarAnimAtIdx(passiveItemList[i].passiveStarList[level].transform, passiveItemList[i].transform));
                 // The row is redrawn after the star is lit, and the coroutine keeps animating that
                 // same star transform.
-                passiveItemList[i].Update_EquipUpgradeItem(curPassiveData);
+                passiveItemList[i].Update_PassiveUpgradeItem(curPassiveData);
                 passiveItemList[i].CheckCanUpgrade();
             }
         }
