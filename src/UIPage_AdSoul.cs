@@ -5,7 +5,6 @@ using System.Collections.Generic;
 
 public class UIPage_AdSoul : MonoBehaviour
 {
-    // [required][complexCheck]
     public Text cooldownText;
     public GameObject cooldownGroup;
     public GameObject btn_resetDailyReward;

@@ -4,11 +4,8 @@ using UnityEngine.UI;
 
 public class UI_AdActiveObject_Confirm : MonoBehaviour
 {   
-    // [required]
     public GameObject confirmRoot;
-    // [required]
     public GameObject loadingRoot;
-    // [required][textComponent]
     public Text soulPriceText;
 
     public GameObject adEnableGO;

@@ -5,28 +5,17 @@ using UnityEngine.UI;
 
 public class UI_ArenaTowerManager : MonoBehaviour
 {
-    //[required][textComponent]
     public Text curTicketText;
-    //[required][complexCheck]
     public GameObject nextTicketCooldownTextPanel;
-    //[required][textComponent]
     public Text nextTicketCooldownText;
-    //[required]
     public GameObject disconnectHintGO;
-    //[required]
     public GameObject onlineGO;
-    //[required]
     public GameObject ticketGO;
-    //[required]
     public GameObject startBTNGO;
-    //[required]
     public GameObject adBTNGO;
-    //[required]
     public GameObject adHintGO;
 
-    //[required][textComponent]
     public Text topLayerText;
-    //[required][textComponent]
     public Text topEnemyCountText;
     public GameObject rulePanel;
 

@@ -6,20 +6,13 @@ using UnityEngine.UI;
 /// </summary>
 public class UI_DailyMissionItem : MonoBehaviour
 {
-    // [required][textComponent]
     public Text dailyMissionNameText;
-    // [required][textComponent]
     public Text dailyMissionDesText;
-    // [required][textComponent]
     public Text rewardText;
-    // [required][textComponent]
     public Text finishProgressText;
 
-    // [required]
     public GameObject unFinishGO;
-    // [required]
     public GameObject getRewardBTN;    
-    // [required]
     public GameObject delBTN;
 
     /// <summary>
