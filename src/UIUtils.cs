@@ -118,9 +118,9 @@ public class UIUtils : MonoBehaviour
     {
         float localRatio = 1080.0f / Screen.height * Screen.width;
 
-        float x = pos.x * localRatio / (float)Screen.width;
+        float x = pos.x * localRatio / Screen.width;
 
-        float y = pos.y * 1080.0f / (float)Screen.height;
+        float y = pos.y * 1080.0f / Screen.height;
         return new Vector2(x, y);
     }
 
@@ -128,26 +128,26 @@ public class UIUtils : MonoBehaviour
     {
         float localRatio = 1080.0f / Screen.height * Screen.width;
         // Same scaling, measured from the screen centre, so (0,0) means the middle of the screen.
-        float x = (inputPos.x - Screen.width / 2.0f) * localRatio / (float)Screen.width;
-        float y = (inputPos.y - Screen.height / 2.0f) * 1080.0f / (float)Screen.height;
+        float x = (inputPos.x - Screen.width / 2.0f) * localRatio / Screen.width;
+        float y = (inputPos.y - Screen.height / 2.0f) * 1080.0f / Screen.height;
         return new Vector2(x, y);
     }
 
     public static Vector2 InputPosToScreenPosLeftBottom(Vector2 inputPos)
     {
         float localRatio = 1080.0f / Screen.height * Screen.width;
-        float x = inputPos.x * localRatio / (float)Screen.width;
-        float y = inputPos.y * 1080.0f / (float)Screen.height;
+        float x = inputPos.x * localRatio / Screen.width;
+        float y = inputPos.y * 1080.0f / Screen.height;
         return new Vector2(x, y);
     }
 
     public static Vector2 InputPosToScreenPosRightBottom(Vector2 inputPos)
     {
         float localRatio = 1080.0f / Screen.height * Screen.width;
-        float x = inputPos.x * localRatio / (float)Screen.width;
+        float x = inputPos.x * localRatio / Screen.width;
         // Shifts the origin to the bottom-right corner, so x is 0 or negative on screen.
         x = x - localRatio;
-        float y = inputPos.y * 1080.0f / (float)Screen.height;
+        float y = inputPos.y * 1080.0f / Screen.height;
         return new Vector2(x, y);
     }
 
@@ -216,7 +216,7 @@ public class UIUtils : MonoBehaviour
         if (fitsize > t.rectTransform.sizeDelta.x * 0.9f)
         {
 
-            int targetFontSize = (int)((float)t.fontSize * t.rectTransform.sizeDelta.x * 0.9f / fitsize);
+            int targetFontSize = (int)(t.fontSize * t.rectTransform.sizeDelta.x * 0.9f / fitsize);
             t.fontSize = targetFontSize;
         }
 

@@ -208,7 +208,7 @@ public class UI_AchievementManager : MonoBehaviour
             }
         }
 
-        UI_AchievementItem item = Instantiate(achievementItemPrefab, achievementRoot) as UI_AchievementItem;
+        UI_AchievementItem item = Instantiate(achievementItemPrefab, achievementRoot);
         item.gameObject.SetActive(true);
         item.transform.localScale = Vector3.one;
 
@@ -344,7 +344,7 @@ public class UI_AchievementManager : MonoBehaviour
             }
         }
 
-        UI_DailyMissionItem item = Instantiate(dailyMissionItemPrefab, dailyMissionItemRoot) as UI_DailyMissionItem;
+        UI_DailyMissionItem item = Instantiate(dailyMissionItemPrefab, dailyMissionItemRoot);
         item.gameObject.SetActive(true);
         item.transform.localScale = Vector3.one;
         dailyMissionItemList.Add(item);
@@ -572,14 +572,14 @@ public class UI_AchievementManager : MonoBehaviour
     /// </summary>
     public void ShowUI_AchievementHint(RuntimeData_AchievementItem runtimeAchievementData)
     {
-        UI_AchievementHint go = GameObject.Instantiate(achievementHintPrefab, hintRoot) as UI_AchievementHint;
+        UI_AchievementHint go = GameObject.Instantiate(achievementHintPrefab, hintRoot);
         go.gameObject.SetActive(true);
         go.UpdateUI_AchievementHint(runtimeAchievementData);
     }
 
     public void ShowUI_DailyMissionHint(RuntimeData_DailyMissionItem runtimeDailyMissionData)
     {
-        UI_AchievementHint go = GameObject.Instantiate(dailyMissionHintPrefab, hintRoot) as UI_AchievementHint;
+        UI_AchievementHint go = GameObject.Instantiate(dailyMissionHintPrefab, hintRoot);
         go.gameObject.SetActive(true);
         go.UpdateUI_DailyMissionHint(runtimeDailyMissionData);
     }

@@ -354,7 +354,7 @@ public class UI_CombatField : MonoBehaviour
 		UI_BossInfo bossInfo = null;
 		for (int i = 0; i < bossInfoList.Count; i++)
 		{
-			if (bossInfoList[i].gameObject.activeSelf == false)
+			if (!bossInfoList[i].gameObject.activeSelf)
 			{
 				bossInfo = bossInfoList[i];
 			}

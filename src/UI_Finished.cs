@@ -256,9 +256,9 @@ public class UI_Finished : MonoBehaviour
                 string passiveDes = player.passiveManager.passiveList[i].passiveData.passiveDes;
 
                 // A revive passive that has been used gets a "used" tag added to its description.
-                if ((object)player.passiveManager.passiveList[i] is RolePassiveItem_Revive)
+                if (player.passiveManager.passiveList[i] is RolePassiveItem_Revive)
                 {
-                    RolePassiveItem_Revive rpr = (RolePassiveItem_Revive)(object)player.passiveManager.passiveList[i];
+                    RolePassiveItem_Revive rpr = (RolePassiveItem_Revive)player.passiveManager.passiveList[i];
                     if (rpr.isUsedRevive)
                     {
                         passiveDes = passiveDes + "(" + StaticDataManager.languageLib.GetLanaguage("isUsed") + ")";
