@@ -174,8 +174,7 @@ public class UIPage_AdSoul : MonoBehaviour
 
     IEnumerator UpdateEverySec(int curCountdownTimer)
     {
-        string ctText = TimeManager.FormatTimeBySec(curCountdownTimer);
-        cooldownText.text = ctText;
+        cooldownText.text = TimeManager.FormatTimeBySec(curCountdownTimer);
         // Realtime wait keeps the countdown running while time scale is 0. Each tick starts a
         // fresh coroutine; at 0 the reset button appears.
         yield return new WaitForSecondsRealtime(1);

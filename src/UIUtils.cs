@@ -99,8 +99,7 @@ public class UIUtils : MonoBehaviour
         Transform trans = ObjectPool.instance.GetObjectByResPath("UI/ItemIcon", false);
         if (trans != null)
         {
-            UI_LootItemIcon lootItem = trans.GetComponent<UI_LootItemIcon>();
-            return lootItem;
+            return trans.GetComponent<UI_LootItemIcon>();
         }
         return null;
     }

@@ -314,8 +314,7 @@ public class UI_AchievementManager : MonoBehaviour
     /// </summary>
     IEnumerator UpdateEverySec(double curCountdownTimer)
     {
-        string str = string.Format(StaticDataManager.languageLib.GetLanaguage("uiText_DailyMission_NextMission"), TimeManager.FormatTimeBySec(curCountdownTimer));
-        nextMissionText.text = str;
+        nextMissionText.text = string.Format(StaticDataManager.languageLib.GetLanaguage("uiText_DailyMission_NextMission"), TimeManager.FormatTimeBySec(curCountdownTimer));
 
         yield return new WaitForSecondsRealtime(1.0f);
 

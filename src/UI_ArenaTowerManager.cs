@@ -86,8 +86,7 @@ public class UI_ArenaTowerManager : MonoBehaviour
 
     IEnumerator UpdateEverySec(double curCountdownTimer)
     {
-        string text = TimeManager.FormatTimeBySec(curCountdownTimer);
-        nextTicketCooldownText.text = text;
+        nextTicketCooldownText.text = TimeManager.FormatTimeBySec(curCountdownTimer);
 
         yield return new WaitForSecondsRealtime(1);
 
