@@ -133,9 +133,9 @@ public class UIPage_AdSoul : MonoBehaviour
 
             showSucItem.UpdateLootItemHas(itemId, true, itemCount);
 
-            // Item 1012001 is granted as soul through the network RPC and world data rather than
+            // The soul item is granted through the network RPC and world data rather than
             // as a resource.
-            if(itemId != 1012001)
+            if(itemId != Config.LOOTID_SOUL)
             {
                 List<Vec2> addResList = new List<Vec2>();
                 addResList.Add(new Vec2(itemId, itemCount));
