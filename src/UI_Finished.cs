@@ -36,7 +36,7 @@ public class UI_Finished : MonoBehaviour
     List<UI_PlayerInfo_Detail_PassiveItem> detail_PassiveItemList = new List<UI_PlayerInfo_Detail_PassiveItem>();
 
     /// <summary>
-    /// On a win outside Simple difficulty, the story page plays first and the panel is filled from
+    /// On a win outside Normal difficulty, the story page plays first and the panel is filled from
     /// its callback. A fallen player who has not used the ad revive on this field gets the revive
     /// countdown first; otherwise the panel is filled at once.
     /// </summary>
@@ -162,7 +162,7 @@ public class UI_Finished : MonoBehaviour
             }
             else
             {
-                // Difficulties other than Simple keep separate records in the _Hard fields.
+                // Difficulties other than Normal keep separate records in the _Hard fields.
                 arenaTowerText.text = string.Format(StaticDataManager.languageLib.GetLanaguage("uiText_arenaTowerFinishText"),
                 (RuntimeDataManager.arenaTowerData.curLayer + 1).ToString(),
                 RuntimeDataManager.arenaTowerData.curLayer > RuntimeDataManager.arenaTowerData.maxLayer_Hard ? StaticDataManager.languageLib.GetLanaguage("uiText_NewRecord") : string.Empty,
