@@ -378,13 +378,13 @@ public class UI_AchievementManager : MonoBehaviour
                     {
                         // Each entry is read as a pair: x is the loot item id, y is the amount.
                         // Ids that are not found are skipped.
-                        Vec2 cutStr = Fun.GetVec2(itemList[i]);
-                        StaticData_LootItem staticLootItem = StaticDataManager.lootItemLib.GetLootItemById(cutStr.x);
+                        Vec2 idAndCount = Fun.GetVec2(itemList[i]);
+                        StaticData_LootItem staticLootItem = StaticDataManager.lootItemLib.GetLootItemById(idAndCount.x);
                         if (staticLootItem != null)
                         {
                             // A newline is added after every entry except the last index. If the
                             // last id is not found, the text ends with a newline.
-                            str += staticLootItem.itemName + " X " + cutStr.y + ((i == itemList.Length - 1) ? string.Empty : "\n");
+                            str += staticLootItem.itemName + " X " + idAndCount.y + ((i == itemList.Length - 1) ? string.Empty : "\n");
                         }
                     }
                 }
@@ -492,11 +492,11 @@ public class UI_AchievementManager : MonoBehaviour
                     string[] itemList = DataUtils.SplitStringToStringList(staticAchievementData.achievementRewardValue);
                     for (int i = 0; i < itemList.Length; i++)
                     {
-                        Vec2 cutStr = Fun.GetVec2(itemList[i]);
-                        StaticData_LootItem staticLootItem = StaticDataManager.lootItemLib.GetLootItemById(cutStr.x);
+                        Vec2 idAndCount = Fun.GetVec2(itemList[i]);
+                        StaticData_LootItem staticLootItem = StaticDataManager.lootItemLib.GetLootItemById(idAndCount.x);
                         if (staticLootItem != null)
                         {
-                            str += staticLootItem.itemName + " X " + cutStr.y + ((i == itemList.Length - 1) ? string.Empty : "\n");
+                            str += staticLootItem.itemName + " X " + idAndCount.y + ((i == itemList.Length - 1) ? string.Empty : "\n");
                         }
                     }
                 }
@@ -571,15 +571,15 @@ public class UI_AchievementManager : MonoBehaviour
     /// </summary>
     public void ShowUI_AchievementHint(RuntimeData_AchievementItem runtimeAchievementData)
     {
-        UI_AchievementHint go = GameObject.Instantiate(achievementHintPrefab, hintRoot);
-        go.gameObject.SetActive(true);
-        go.UpdateUI_AchievementHint(runtimeAchievementData);
+        UI_AchievementHint hint = GameObject.Instantiate(achievementHintPrefab, hintRoot);
+        hint.gameObject.SetActive(true);
+        hint.UpdateUI_AchievementHint(runtimeAchievementData);
     }
 
     public void ShowUI_DailyMissionHint(RuntimeData_DailyMissionItem runtimeDailyMissionData)
     {
-        UI_AchievementHint go = GameObject.Instantiate(dailyMissionHintPrefab, hintRoot);
-        go.gameObject.SetActive(true);
-        go.UpdateUI_DailyMissionHint(runtimeDailyMissionData);
+        UI_AchievementHint hint = GameObject.Instantiate(dailyMissionHintPrefab, hintRoot);
+        hint.gameObject.SetActive(true);
+        hint.UpdateUI_DailyMissionHint(runtimeDailyMissionData);
     }
 }

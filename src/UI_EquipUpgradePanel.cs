@@ -175,8 +175,8 @@ public class UI_EquipUpgradePanel : MonoBehaviour
         List<Vec2> list = new List<Vec2>();
         foreach (string mat in DataUtils.SplitStringToStringList(equipData.upgradeMaterialList[level]))
         {
-            string[] nd = mat.Split(':');
-            list.Add(new Vec2(Fun.GetInt(nd[0]), Fun.GetInt(nd[1])));
+            string[] idAndCount = mat.Split(':');
+            list.Add(new Vec2(Fun.GetInt(idAndCount[0]), Fun.GetInt(idAndCount[1])));
         }
         return list;
     }

@@ -299,49 +299,49 @@ public class UI_EquipUpgrade_Item : MonoBehaviour
             // from srcLevel and red when it fell, regardless of whether a rise is good for that
             // stat. The "+n"/"-n" label appears only when there is a change; for example, 12 to 15
             // shows "+3" in green.
-            int value0 = equipData.baseSpeed[tarLevel] - equipData.baseSpeed[srcLevel];
+            int diff = equipData.baseSpeed[tarLevel] - equipData.baseSpeed[srcLevel];
 
             speedText.text = string.Empty+equipData.baseSpeed[curLevel];
-            speedText.color = value0 == 0 ? (equipData.baseSpeed[tarLevel] == 0 ? Color.white : valueColor) : (value0 > 0 ? Color.green : Color.red);
-            speedAddText.gameObject.SetActive(value0 != 0);
-            speedAddText.text = (value0 > 0 ? "+" : string.Empty) + value0;
-            speedAddText.color = (value0 > 0 ? Color.green : Color.red);
+            speedText.color = diff == 0 ? (equipData.baseSpeed[tarLevel] == 0 ? Color.white : valueColor) : (diff > 0 ? Color.green : Color.red);
+            speedAddText.gameObject.SetActive(diff != 0);
+            speedAddText.text = (diff > 0 ? "+" : string.Empty) + diff;
+            speedAddText.color = (diff > 0 ? Color.green : Color.red);
 
-            value0 = equipData.baseHP[tarLevel] - equipData.baseHP[srcLevel];
+            diff = equipData.baseHP[tarLevel] - equipData.baseHP[srcLevel];
 
             hpText.text = string.Empty + equipData.baseHP[curLevel];
-            hpText.color = value0 == 0 ? (equipData.baseHP[tarLevel] == 0 ? Color.white : valueColor) : (value0 > 0 ? Color.green : Color.red);
-            hpAddText.gameObject.SetActive(value0 != 0);
-            hpAddText.text = (value0 > 0 ? "+" : string.Empty) + value0;
-            hpAddText.color = (value0 > 0 ? Color.green : Color.red);
+            hpText.color = diff == 0 ? (equipData.baseHP[tarLevel] == 0 ? Color.white : valueColor) : (diff > 0 ? Color.green : Color.red);
+            hpAddText.gameObject.SetActive(diff != 0);
+            hpAddText.text = (diff > 0 ? "+" : string.Empty) + diff;
+            hpAddText.color = (diff > 0 ? Color.green : Color.red);
 
-            value0 = equipData.baseAtk[tarLevel] - equipData.baseAtk[srcLevel];
+            diff = equipData.baseAtk[tarLevel] - equipData.baseAtk[srcLevel];
             atkText.text = string.Empty+equipData.baseAtk[curLevel];
-            atkText.color = value0 == 0 ? (equipData.baseAtk[tarLevel] == 0 ? Color.white : valueColor) : (value0 > 0 ? Color.green : Color.red);
-            atkAddText.gameObject.SetActive(value0 != 0);
-            atkAddText.text = (value0 > 0 ? "+" : string.Empty) + value0;
-            atkAddText.color = (value0 > 0 ? Color.green : Color.red);
+            atkText.color = diff == 0 ? (equipData.baseAtk[tarLevel] == 0 ? Color.white : valueColor) : (diff > 0 ? Color.green : Color.red);
+            atkAddText.gameObject.SetActive(diff != 0);
+            atkAddText.text = (diff > 0 ? "+" : string.Empty) + diff;
+            atkAddText.color = (diff > 0 ? Color.green : Color.red);
 
-            value0 = equipData.baseDef[tarLevel] - equipData.baseDef[srcLevel];
+            diff = equipData.baseDef[tarLevel] - equipData.baseDef[srcLevel];
             defText.text = string.Empty + equipData.baseDef[curLevel];
-            defText.color = value0 == 0 ? (equipData.baseDef[tarLevel] == 0 ? Color.white : valueColor) : (value0 > 0 ? Color.green : Color.red);
-            defAddText.gameObject.SetActive(value0 != 0);
-            defAddText.text = (value0 > 0 ? "+" : string.Empty) + value0;
-            defAddText.color = (value0 > 0 ? Color.green : Color.red);
+            defText.color = diff == 0 ? (equipData.baseDef[tarLevel] == 0 ? Color.white : valueColor) : (diff > 0 ? Color.green : Color.red);
+            defAddText.gameObject.SetActive(diff != 0);
+            defAddText.text = (diff > 0 ? "+" : string.Empty) + diff;
+            defAddText.color = (diff > 0 ? Color.green : Color.red);
 
-            value0 = equipData.baseCrit[tarLevel] - equipData.baseCrit[srcLevel];
+            diff = equipData.baseCrit[tarLevel] - equipData.baseCrit[srcLevel];
             critText.text = string.Empty + equipData.baseCrit[curLevel];
-            critText.color = value0 == 0 ? (equipData.baseCrit[tarLevel] == 0 ? Color.white : valueColor) : (value0 > 0 ? Color.green : Color.red);
-            critAddText.gameObject.SetActive(value0 != 0);
-            critAddText.text = (value0 > 0 ? "+" : string.Empty) + value0;
-            critAddText.color = (value0 > 0 ? Color.green : Color.red);
+            critText.color = diff == 0 ? (equipData.baseCrit[tarLevel] == 0 ? Color.white : valueColor) : (diff > 0 ? Color.green : Color.red);
+            critAddText.gameObject.SetActive(diff != 0);
+            critAddText.text = (diff > 0 ? "+" : string.Empty) + diff;
+            critAddText.color = (diff > 0 ? Color.green : Color.red);
 
-            value0 = equipData.baseCooldown[tarLevel] - equipData.baseCooldown[srcLevel];
+            diff = equipData.baseCooldown[tarLevel] - equipData.baseCooldown[srcLevel];
             cdText.text = string.Empty + equipData.baseCooldown[curLevel];
-            cdText.color = value0 == 0 ? (equipData.baseCooldown[tarLevel] == 0 ? Color.white : valueColor) : (value0 > 0 ? Color.green : Color.red);
-            cdAddText.gameObject.SetActive(value0 != 0);
-            cdAddText.text = (value0 > 0 ? "+" : string.Empty) + value0;
-            cdAddText.color = (value0 > 0 ? Color.green : Color.red);
+            cdText.color = diff == 0 ? (equipData.baseCooldown[tarLevel] == 0 ? Color.white : valueColor) : (diff > 0 ? Color.green : Color.red);
+            cdAddText.gameObject.SetActive(diff != 0);
+            cdAddText.text = (diff > 0 ? "+" : string.Empty) + diff;
+            cdAddText.color = (diff > 0 ? Color.green : Color.red);
         }
 
         // Armor has no skill panel. Every other type reads skillDataList at tarLevel, so that list

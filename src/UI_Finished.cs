@@ -258,8 +258,8 @@ public class UI_Finished : MonoBehaviour
                 // A revive passive that has been used gets a "used" tag added to its description.
                 if (player.passiveManager.passiveList[i] is RolePassiveItem_Revive)
                 {
-                    RolePassiveItem_Revive rpr = (RolePassiveItem_Revive)player.passiveManager.passiveList[i];
-                    if (rpr.isUsedRevive)
+                    RolePassiveItem_Revive revivePassive = (RolePassiveItem_Revive)player.passiveManager.passiveList[i];
+                    if (revivePassive.isUsedRevive)
                     {
                         passiveDes = passiveDes + "(" + StaticDataManager.languageLib.GetLanaguage("isUsed") + ")";
                     }

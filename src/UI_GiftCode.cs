@@ -88,64 +88,64 @@ public class UI_GiftCode : MonoBehaviour
                     switch (singleReward[0].ToLower().Trim())
                     {
                         case "soul"://灵魂奖励
-                            int val1 = Fun.GetInt(singleReward[1]);
+                            int soulCount = Fun.GetInt(singleReward[1]);
                             // The line break is left out only for the entry at the last index, so
                             // a list ending in a counted entry has no trailing break.
-                            str += StaticDataManager.languageLib.GetLanaguage("uiText_Soul")+" : "+val1 + (i == rewarList.Length - 1 ? string.Empty : "\n");
+                            str += StaticDataManager.languageLib.GetLanaguage("uiText_Soul")+" : "+soulCount + (i == rewarList.Length - 1 ? string.Empty : "\n");
                             break;
                         case "unlockequiptype"://解锁装备类型
                             // The value must name an ENUM_EquipType member, because Enum.Parse
                             // throws otherwise.
-                            EnumDefine.ENUM_EquipType val2 = (EnumDefine.ENUM_EquipType)Enum.Parse(typeof(EnumDefine.ENUM_EquipType), singleReward[1]);
+                            EnumDefine.ENUM_EquipType equipType = (EnumDefine.ENUM_EquipType)Enum.Parse(typeof(EnumDefine.ENUM_EquipType), singleReward[1]);
                             // Spear is the label for every equip type not checked below.
-                            string key2 = "weaponTypeName_Spear";
-                            if (val2== EnumDefine.ENUM_EquipType.E_Weapon_Staff)
+                            string typeNameKey = "weaponTypeName_Spear";
+                            if (equipType== EnumDefine.ENUM_EquipType.E_Weapon_Staff)
                             {
-                                key2 = "weaponTypeName_Staff";
-                            }else if (val2 == EnumDefine.ENUM_EquipType.E_Weapon_Hammer)
+                                typeNameKey = "weaponTypeName_Staff";
+                            }else if (equipType == EnumDefine.ENUM_EquipType.E_Weapon_Hammer)
                             {
-                                key2 = "weaponTypeName_Hammer";
-                            }else if (val2 == EnumDefine.ENUM_EquipType.E_Weapon_Dagger)
+                                typeNameKey = "weaponTypeName_Hammer";
+                            }else if (equipType == EnumDefine.ENUM_EquipType.E_Weapon_Dagger)
                             {
-                                key2 = "weaponTypeName_Dagger";
+                                typeNameKey = "weaponTypeName_Dagger";
                             }
-                            else if (val2 == EnumDefine.ENUM_EquipType.E_Weapon_Shield)
+                            else if (equipType == EnumDefine.ENUM_EquipType.E_Weapon_Shield)
                             {
-                                key2 = "weaponTypeName_HugeShield";
+                                typeNameKey = "weaponTypeName_HugeShield";
                             }
-                            str += StaticDataManager.languageLib.GetLanaguage("uiText_Unlock_EquipType")+" : "+ StaticDataManager.languageLib.GetLanaguage(key2) + (i == rewarList.Length - 1 ? string.Empty : "\n");
+                            str += StaticDataManager.languageLib.GetLanaguage("uiText_Unlock_EquipType")+" : "+ StaticDataManager.languageLib.GetLanaguage(typeNameKey) + (i == rewarList.Length - 1 ? string.Empty : "\n");
                             break;
                         case "unlockequipid"://解锁装备ID
-                            int val3 = Fun.GetInt(singleReward[1]);
-                            string equipName = StaticDataManager.equipmentLib.GetEquipmentById(val3).equipName;
+                            int equipId = Fun.GetInt(singleReward[1]);
+                            string equipName = StaticDataManager.equipmentLib.GetEquipmentById(equipId).equipName;
                             
                             str += StaticDataManager.languageLib.GetLanaguage("uiText_Unlock_EquipId") +" : "+ equipName + (i == rewarList.Length - 1 ? string.Empty : "\n");
                             break;
                         case "unlockpassive"://解锁天赋
-                            int val4 = Fun.GetInt(singleReward[1]);
-                            string passiveName = StaticDataManager.passiveLib.GetPassiveById(val4).passiveName;
+                            int passiveId = Fun.GetInt(singleReward[1]);
+                            string passiveName = StaticDataManager.passiveLib.GetPassiveById(passiveId).passiveName;
                             str += StaticDataManager.languageLib.GetLanaguage("uiText_Unlock_Passive") + " : " + passiveName + (i == rewarList.Length - 1 ? string.Empty : "\n");
                             break;
                         case "unlockpet"://解锁宠物
-                            int val5 = Fun.GetInt(singleReward[1]);
-                            string petName = StaticDataManager.followpetLib.GetFollowPetDataById(val5).petName;
+                            int petId = Fun.GetInt(singleReward[1]);
+                            string petName = StaticDataManager.followpetLib.GetFollowPetDataById(petId).petName;
                             str += StaticDataManager.languageLib.GetLanaguage("uiText_Unlock_Pet") + " : " + petName + (i == rewarList.Length - 1 ? string.Empty : "\n");
                             break;
                         case "unlockachievement"://解锁成就
-                            int val6 = Fun.GetInt(singleReward[1]);
-                            string achievementName = StaticDataManager.achievementLib.GetAchievementById(val6).achievementName;
+                            int achievementId = Fun.GetInt(singleReward[1]);
+                            string achievementName = StaticDataManager.achievementLib.GetAchievementById(achievementId).achievementName;
                             str += StaticDataManager.languageLib.GetLanaguage("uiText_Unlock_Achievement") + " : " + achievementName + (i == rewarList.Length - 1 ? string.Empty : "\n");
                             break;
                         case "item"://道具奖励
-                            int val7 = Fun.GetInt(singleReward[1]);
+                            int itemId = Fun.GetInt(singleReward[1]);
                             // Item entries use a third field, the count.
-                            int val8 = Fun.GetInt(singleReward[2]);
-                            StaticData_LootItem staticData = StaticDataManager.lootItemLib.GetLootItemById(val7);
+                            int itemCount = Fun.GetInt(singleReward[2]);
+                            StaticData_LootItem staticData = StaticDataManager.lootItemLib.GetLootItemById(itemId);
                             // Only resource items get a line. Other item types add nothing to the
                             // list.
                             if (staticData.itemType == EnumDefine.ENUM_ItemType.E_Resource)
                             {
-                                str += StaticDataManager.languageLib.GetLanaguage("uiText_Get")+" : "+ staticData.itemName + " X " + val8 + (i == rewarList.Length - 1 ? string.Empty : "\n");
+                                str += StaticDataManager.languageLib.GetLanaguage("uiText_Get")+" : "+ staticData.itemName + " X " + itemCount + (i == rewarList.Length - 1 ? string.Empty : "\n");
                             }
                             break;
                         case "unlockhair"://解锁头发
