@@ -22,7 +22,6 @@ public class UI_GiftCode : MonoBehaviour
     /// set it back to true.
     /// </summary>
     bool canClick;
-    static Dictionary<string, int> hd;
 
     /// <summary>
     /// Clears the field and error text and re-enables submitting.
