@@ -5,7 +5,6 @@ using System.Collections.Generic;
 
 public class UIPage_AdSoul : MonoBehaviour
 {
-    // [required][complexCheck]
     public Text cooldownText;
     public GameObject cooldownGroup;
     public GameObject btn_resetDailyReward;
@@ -134,9 +133,9 @@ public class UIPage_AdSoul : MonoBehaviour
 
             showSucItem.UpdateLootItemHas(itemId, true, itemCount);
 
-            // Item 1012001 is granted as soul through the network RPC and world data rather than
+            // The soul item is granted through the network RPC and world data rather than
             // as a resource.
-            if(itemId != 1012001)
+            if(itemId != Config.LOOTID_SOUL)
             {
                 List<Vec2> addResList = new List<Vec2>();
                 addResList.Add(new Vec2(itemId, itemCount));
@@ -175,8 +174,7 @@ public class UIPage_AdSoul : MonoBehaviour
 
     IEnumerator UpdateEverySec(int curCountdownTimer)
     {
-        string ctText = TimeManager.FormatTimeBySec(curCountdownTimer);
-        cooldownText.text = ctText;
+        cooldownText.text = TimeManager.FormatTimeBySec(curCountdownTimer);
         // Realtime wait keeps the countdown running while time scale is 0. Each tick starts a
         // fresh coroutine; at 0 the reset button appears.
         yield return new WaitForSecondsRealtime(1);

@@ -5,28 +5,17 @@ using UnityEngine.UI;
 
 public class UI_ArenaTowerManager : MonoBehaviour
 {
-    //[required][textComponent]
     public Text curTicketText;
-    //[required][complexCheck]
     public GameObject nextTicketCooldownTextPanel;
-    //[required][textComponent]
     public Text nextTicketCooldownText;
-    //[required]
     public GameObject disconnectHintGO;
-    //[required]
     public GameObject onlineGO;
-    //[required]
     public GameObject ticketGO;
-    //[required]
     public GameObject startBTNGO;
-    //[required]
     public GameObject adBTNGO;
-    //[required]
     public GameObject adHintGO;
 
-    //[required][textComponent]
     public Text topLayerText;
-    //[required][textComponent]
     public Text topEnemyCountText;
     public GameObject rulePanel;
 
@@ -97,8 +86,7 @@ public class UI_ArenaTowerManager : MonoBehaviour
 
     IEnumerator UpdateEverySec(double curCountdownTimer)
     {
-        string text = TimeManager.FormatTimeBySec(curCountdownTimer);
-        nextTicketCooldownText.text = text;
+        nextTicketCooldownText.text = TimeManager.FormatTimeBySec(curCountdownTimer);
 
         yield return new WaitForSecondsRealtime(1);
 
