@@ -110,17 +110,17 @@ public class ProjectileSkillListener : MonoBehaviour
 	/// </summary>
 	public void ShowTargetPosMark(string sizeStr)
 	{
-		string[] array = sizeStr.Split(':');
-		if (array.Length == 1)
+		string[] sizeList = sizeStr.Split(':');
+		if (sizeList.Length == 1)
 		{
-			float size = Fun.GetFloat(array[0]);
+			float size = Fun.GetFloat(sizeList[0]);
 			proOwner.ShowTargetPosMark(size);
 		}
 		else
 		{
-			float size2 = Fun.GetFloat(array[0]);
-			float size3 = Fun.GetFloat(array[1]);
-			proOwner.ShowTargetPosMark(size2, size3);
+			float width = Fun.GetFloat(sizeList[0]);
+			float height = Fun.GetFloat(sizeList[1]);
+			proOwner.ShowTargetPosMark(width, height);
 		}
 	}
 	public void HideTargetPosMark()
@@ -148,8 +148,8 @@ public class ProjectileSkillListener : MonoBehaviour
 	/// </summary>
 	public void SetAnimation(string value)
 	{
-		string[] array = DataUtils.SplitStringToStringList(value);
-		PlayAnimation(array[0], (array.Length > 1) ? array[1].Equals("true") : false);
+		string[] paramList = DataUtils.SplitStringToStringList(value);
+		PlayAnimation(paramList[0], (paramList.Length > 1) ? paramList[1].Equals("true") : false);
 	}
 	public void PlayAnimation(string value, bool isLoop = false)
 	{
@@ -164,17 +164,17 @@ public class ProjectileSkillListener : MonoBehaviour
 		// Walks backwards because already-hit roles are removed from hitRoles during the loop;
 		// afterwards hitRoles holds just the roles newly hit by this call, and each is recorded so
 		// later events skip it.
-		for (int num = proOwner.hitRoles.Count - 1; num >= 0; num--)
+		for (int i = proOwner.hitRoles.Count - 1; i >= 0; i--)
 		{
-			if (proOwner.hasHitRoles.Contains(proOwner.hitRoles[num]))
+			if (proOwner.hasHitRoles.Contains(proOwner.hitRoles[i]))
 			{
-				proOwner.hitRoles.RemoveAt(num);
+				proOwner.hitRoles.RemoveAt(i);
 				continue;
 			}
 			// Direction is a unit vector along x from the flight direction, e.g. (-1, 0) when
 			// moving left.
-			SkillDistributor.instance.photonView.RPC("ProjectileSkill_Hit_DamageOnly", PhotonNetwork.masterClient, proOwner.photonView.viewID, proOwner.hitRoles[num].photonView.viewID, skillAdjust, proOwner.isCrit, proOwner.isMovingRight ? new Vector2(1f, 0f) : new Vector2(-1f, 0f));
-			proOwner.hasHitRoles.Add(proOwner.hitRoles[num]);
+			SkillDistributor.instance.photonView.RPC("ProjectileSkill_Hit_DamageOnly", PhotonNetwork.masterClient, proOwner.photonView.viewID, proOwner.hitRoles[i].photonView.viewID, skillAdjust, proOwner.isCrit, proOwner.isMovingRight ? new Vector2(1f, 0f) : new Vector2(-1f, 0f));
+			proOwner.hasHitRoles.Add(proOwner.hitRoles[i]);
 		}
 		if (proOwner.hitRoles.Count > 0)
 		{
@@ -193,15 +193,15 @@ public class ProjectileSkillListener : MonoBehaviour
 	public void Skill_Hit(float skillAdjust = 1f)
 	{
 		GetHitRoles();
-		for (int num = proOwner.hitRoles.Count - 1; num >= 0; num--)
+		for (int i = proOwner.hitRoles.Count - 1; i >= 0; i--)
 		{
-			if (proOwner.hasHitRoles.Contains(proOwner.hitRoles[num]))
+			if (proOwner.hasHitRoles.Contains(proOwner.hitRoles[i]))
 			{
-				proOwner.hitRoles.RemoveAt(num);
+				proOwner.hitRoles.RemoveAt(i);
 				continue;
 			}
-			SkillDistributor.instance.photonView.RPC("ProjectileSkill_Hit", PhotonNetwork.masterClient, proOwner.photonView.viewID, proOwner.hitRoles[num].photonView.viewID, skillAdjust, proOwner.isCrit, proOwner.isMovingRight ? new Vector2(1f, 0f) : new Vector2(-1f, 0f));
-			proOwner.hasHitRoles.Add(proOwner.hitRoles[num]);
+			SkillDistributor.instance.photonView.RPC("ProjectileSkill_Hit", PhotonNetwork.masterClient, proOwner.photonView.viewID, proOwner.hitRoles[i].photonView.viewID, skillAdjust, proOwner.isCrit, proOwner.isMovingRight ? new Vector2(1f, 0f) : new Vector2(-1f, 0f));
+			proOwner.hasHitRoles.Add(proOwner.hitRoles[i]);
 		}
 		if (proOwner.hitRoles.Count > 0)
 		{
@@ -222,16 +222,16 @@ public class ProjectileSkillListener : MonoBehaviour
 		// moveDir is given for a right-moving projectile; its x is mirrored when moving left, e.g.
 		// (5, 0) becomes (-5, 0).
 		moveDir.Set(proOwner.isMovingRight ? moveDir.x : (0f - moveDir.x), moveDir.y);
-		for (int num = proOwner.hitRoles.Count - 1; num >= 0; num--)
+		for (int i = proOwner.hitRoles.Count - 1; i >= 0; i--)
 		{
-			if (proOwner.hasHitRoles.Contains(proOwner.hitRoles[num]))
+			if (proOwner.hasHitRoles.Contains(proOwner.hitRoles[i]))
 			{
-				proOwner.hitRoles.RemoveAt(num);
+				proOwner.hitRoles.RemoveAt(i);
 				continue;
 			}
-			Vector2 moveDir2 = AdjustMoveDir(proOwner.hitRoles[num], moveDir, moveType);
-			SkillDistributor.instance.photonView.RPC("ProjectileSkill_HitBack", PhotonNetwork.masterClient, proOwner.photonView.viewID, proOwner.hitRoles[num].photonView.viewID, skillAdjust, proOwner.isCrit, moveDir2, time, ease);
-			proOwner.hasHitRoles.Add(proOwner.hitRoles[num]);
+			Vector2 hitVec = AdjustMoveDir(proOwner.hitRoles[i], moveDir, moveType);
+			SkillDistributor.instance.photonView.RPC("ProjectileSkill_HitBack", PhotonNetwork.masterClient, proOwner.photonView.viewID, proOwner.hitRoles[i].photonView.viewID, skillAdjust, proOwner.isCrit, hitVec, time, ease);
+			proOwner.hasHitRoles.Add(proOwner.hitRoles[i]);
 		}
 		if (proOwner.hitRoles.Count > 0)
 		{
@@ -250,16 +250,16 @@ public class ProjectileSkillListener : MonoBehaviour
 	{
 		GetHitRoles();
 		moveDir.Set(proOwner.isMovingRight ? moveDir.x : (0f - moveDir.x), moveDir.y);
-		for (int num = proOwner.hitRoles.Count - 1; num >= 0; num--)
+		for (int i = proOwner.hitRoles.Count - 1; i >= 0; i--)
 		{
-			if (proOwner.hasHitRoles.Contains(proOwner.hitRoles[num]))
+			if (proOwner.hasHitRoles.Contains(proOwner.hitRoles[i]))
 			{
-				proOwner.hitRoles.RemoveAt(num);
+				proOwner.hitRoles.RemoveAt(i);
 				continue;
 			}
-			Vector2 hitVec = AdjustMoveDir(proOwner.hitRoles[num], moveDir, moveType);
-			SkillDistributor.instance.photonView.RPC("ProjectileSkill_HitFly", PhotonNetwork.masterClient, proOwner.photonView.viewID, proOwner.hitRoles[num].photonView.viewID, skillAdjust, proOwner.isCrit, startSpeed, hitVec);
-			proOwner.hasHitRoles.Add(proOwner.hitRoles[num]);
+			Vector2 hitVec = AdjustMoveDir(proOwner.hitRoles[i], moveDir, moveType);
+			SkillDistributor.instance.photonView.RPC("ProjectileSkill_HitFly", PhotonNetwork.masterClient, proOwner.photonView.viewID, proOwner.hitRoles[i].photonView.viewID, skillAdjust, proOwner.isCrit, startSpeed, hitVec);
+			proOwner.hasHitRoles.Add(proOwner.hitRoles[i]);
 		}
 		if (proOwner.hitRoles.Count > 0)
 		{
@@ -282,10 +282,10 @@ public class ProjectileSkillListener : MonoBehaviour
 	/// </summary>
 	public void Skill_AddBuff(bool isSelf, int buffId, int buffStack = 1)
 	{
-		StaticData_BuffItem buffById = StaticDataManager.buffLib.GetBuffById(buffId);
+		StaticData_BuffItem buffData = StaticDataManager.buffLib.GetBuffById(buffId);
 		if (isSelf)
 		{
-			if (proOwner.roleOwner != null && (!buffById.isDebuff || (buffById.isDebuff && !proOwner.roleOwner.isBeHitCount() && !proOwner.roleOwner.isBlockState && !proOwner.roleOwner.roleAttr.isMiss)))
+			if (proOwner.roleOwner != null && (!buffData.isDebuff || (buffData.isDebuff && !proOwner.roleOwner.isBeHitCount() && !proOwner.roleOwner.isBlockState && !proOwner.roleOwner.roleAttr.isMiss)))
 			{
 				CombatFieldUtils.AddBuff(proOwner, proOwner.roleOwner, buffId, buffStack);
 			}
@@ -293,7 +293,7 @@ public class ProjectileSkillListener : MonoBehaviour
 		}
 		for (int i = 0; i < proOwner.hitRoles.Count; i++)
 		{
-			if (!(proOwner.hitRoles[i] != null) || proOwner.hitRoles[i].isDie || (buffById.isDebuff && proOwner.hitRoles[i].isBeHitCount()) || (buffById.isDebuff && proOwner.hitRoles[i].isBlockState) || (buffById.isDebuff && proOwner.hitRoles[i].roleAttr.isMiss) || (buffById.isDebuff && proOwner.hitRoles[i].isCleanDamage))
+			if (!(proOwner.hitRoles[i] != null) || proOwner.hitRoles[i].isDie || (buffData.isDebuff && proOwner.hitRoles[i].isBeHitCount()) || (buffData.isDebuff && proOwner.hitRoles[i].isBlockState) || (buffData.isDebuff && proOwner.hitRoles[i].roleAttr.isMiss) || (buffData.isDebuff && proOwner.hitRoles[i].isCleanDamage))
 			{
 				continue;
 			}
@@ -321,19 +321,19 @@ public class ProjectileSkillListener : MonoBehaviour
 	}
 	public void Skill_PlayerSceneEffect(string resPath, Vector2 pos, float height, float size = 1f)
 	{
-		Transform objectByResPath = ObjectPool.instance.GetObjectByResPath(resPath);
+		Transform effect = ObjectPool.instance.GetObjectByResPath(resPath);
 		// z is set from y so sprites lower on screen sort in front; height lifts only the drawn y.
-		objectByResPath.transform.position = new Vector3(pos.x, pos.y + height, pos.y);
-		objectByResPath.transform.localEulerAngles = new Vector3(0f, proOwner.isMovingRight ? 0 : 180, 0f);
-		objectByResPath.transform.localScale = Vector3.one * size;
+		effect.transform.position = new Vector3(pos.x, pos.y + height, pos.y);
+		effect.transform.localEulerAngles = new Vector3(0f, proOwner.isMovingRight ? 0 : 180, 0f);
+		effect.transform.localScale = Vector3.one * size;
 	}
 	public void Skill_PlayerSceneEffect(string resPath, Vector2 pos, Vector2 tarPos, float life, float height = 0f, float size = 1f)
 	{
-		Transform objectByResPath = ObjectPool.instance.GetObjectByResPath(resPath);
-		objectByResPath.transform.position = new Vector3(pos.x, pos.y + height, pos.y);
-		objectByResPath.transform.localEulerAngles = new Vector3(0f, proOwner.isMovingRight ? 0 : 180, 0f);
-		objectByResPath.transform.localScale = Vector3.one * size;
-		StartCoroutine(StartMoveEffect(objectByResPath, pos, tarPos, life, height));
+		Transform effect = ObjectPool.instance.GetObjectByResPath(resPath);
+		effect.transform.position = new Vector3(pos.x, pos.y + height, pos.y);
+		effect.transform.localEulerAngles = new Vector3(0f, proOwner.isMovingRight ? 0 : 180, 0f);
+		effect.transform.localScale = Vector3.one * size;
+		StartCoroutine(StartMoveEffect(effect, pos, tarPos, life, height));
 	}
 	/// <summary>
 	/// Moves linearly over life seconds using game time, then snaps to tarPos so the final frame is
@@ -368,22 +368,22 @@ public class ProjectileSkillListener : MonoBehaviour
 			break;
 		case EnumDefine.ENUM_HitMovementType.E_SideDepart:
 		{
-			int num2 = 1;
+			int sign = 1;
 			if (proOwner.modelManager.atkSize.transform.position.x > role.x)
 			{
-				num2 = -1;
+				sign = -1;
 			}
-			result = new Vector2(Mathf.Abs(moveDir.x) * (float)num2, moveDir.y);
+			result = new Vector2(Mathf.Abs(moveDir.x) * sign, moveDir.y);
 			break;
 		}
 		case EnumDefine.ENUM_HitMovementType.E_SideGather:
 		{
-			int num = 1;
+			int sign = 1;
 			if (proOwner.modelManager.atkSize.transform.position.x < role.x)
 			{
-				num = -1;
+				sign = -1;
 			}
-			result = new Vector2(Mathf.Abs(moveDir.x) * (float)num, moveDir.y);
+			result = new Vector2(Mathf.Abs(moveDir.x) * sign, moveDir.y);
 			break;
 		}
 		}
@@ -391,22 +391,22 @@ public class ProjectileSkillListener : MonoBehaviour
 	}
 	public void Skill_CreateProjectile(float skillAdjust, int projId, float size = 1f, float delay = 0f)
 	{
-		StaticData_ProjectileItem projectileById = StaticDataManager.projectileLib.GetProjectileById(projId);
-		if (projectileById != null)
+		StaticData_ProjectileItem projData = StaticDataManager.projectileLib.GetProjectileById(projId);
+		if (projData != null)
 		{
 			// Start offset is mirrored for left flight, then jittered by up to ±startOffsetRand on
 			// each axis.
-			Vector3 startPos = proOwner.transform.position + new Vector3(proOwner.isMovingRight ? projectileById.startOffset.x : (0f - projectileById.startOffset.x), projectileById.startOffset.y, 0f);
-			startPos.x += UnityEngine.Random.Range(0f - projectileById.startOffsetRand.x, projectileById.startOffsetRand.x);
-			startPos.y += UnityEngine.Random.Range(0f - projectileById.startOffsetRand.y, projectileById.startOffsetRand.y);
+			Vector3 startPos = proOwner.transform.position + new Vector3(proOwner.isMovingRight ? projData.startOffset.x : (0f - projData.startOffset.x), projData.startOffset.y, 0f);
+			startPos.x += UnityEngine.Random.Range(0f - projData.startOffsetRand.x, projData.startOffsetRand.x);
+			startPos.y += UnityEngine.Random.Range(0f - projData.startOffsetRand.y, projData.startOffsetRand.y);
 			startPos.z = startPos.y;
 			if (delay > 0f)
 			{
-				StartCoroutine(SpawnProjectileDelay(skillAdjust, projectileById, startPos, size, delay));
+				StartCoroutine(SpawnProjectileDelay(skillAdjust, projData, startPos, size, delay));
 			}
 			else
 			{
-				SpawnProjectile(skillAdjust, projectileById, startPos, size);
+				SpawnProjectile(skillAdjust, projData, startPos, size);
 			}
 		}
 		else
@@ -459,25 +459,25 @@ public class ProjectileSkillListener : MonoBehaviour
 	public void Skill_ShowBoneEffect(int idx, float duration)
 	{
 		// Includes inactive children, since hidden effects must be found to be shown.
-		SkillParticleIdenitfier[] componentsInChildren = base.gameObject.GetComponentsInChildren<SkillParticleIdenitfier>(true);
-		for (int i = 0; i < componentsInChildren.Length; i++)
+		SkillParticleIdenitfier[] particles = base.gameObject.GetComponentsInChildren<SkillParticleIdenitfier>(true);
+		for (int i = 0; i < particles.Length; i++)
 		{
-			if (componentsInChildren[i].idx == idx)
+			if (particles[i].idx == idx)
 			{
-				componentsInChildren[i].gameObject.SetActive(true);
-				componentsInChildren[i].StartParticle(duration);
+				particles[i].gameObject.SetActive(true);
+				particles[i].StartParticle(duration);
 			}
 		}
 	}
 	public void Skill_HideBoneEffect(int idx)
 	{
-		SkillParticleIdenitfier[] componentsInChildren = base.gameObject.GetComponentsInChildren<SkillParticleIdenitfier>(true);
-		for (int i = 0; i < componentsInChildren.Length; i++)
+		SkillParticleIdenitfier[] particles = base.gameObject.GetComponentsInChildren<SkillParticleIdenitfier>(true);
+		for (int i = 0; i < particles.Length; i++)
 		{
-			if (componentsInChildren[i].idx == idx)
+			if (particles[i].idx == idx)
 			{
-				componentsInChildren[i].gameObject.SetActive(false);
-				componentsInChildren[i].StopParticle();
+				particles[i].gameObject.SetActive(false);
+				particles[i].StopParticle();
 			}
 		}
 	}
