@@ -929,7 +929,7 @@ public class CombatRole_Player : CombatRole
 
 		//无敌时间
 		yield return new WaitForSeconds(1f); //0.5 + 1 (1.5秒无敌时间)
-		CombatFieldUtils.AddBuff(this, this, 2001001, 1);
+		CombatFieldUtils.AddBuff(this, this, Config.BUFF_UNHITABLE, 1);
 
 		//如果是角斗场则将无敌进化为永恒无敌buff
 		if(RuntimeDataManager.combatFieldData.combatFieldType == EnumDefine.ENUM_CombatFieldType.E_ArenaTower)
@@ -946,7 +946,7 @@ public class CombatRole_Player : CombatRole
 	
 	public void OnSetReviveDebuff(int debuffCount)
 	{
-		CombatFieldUtils.AddBuff(this, this, 2001003, debuffCount);
+		CombatFieldUtils.AddBuff(this, this, Config.BUFF_REVIVEDEBUFF, debuffCount);
 	}
 
 	public void OnAdjustMaxHPBottle(int value)
