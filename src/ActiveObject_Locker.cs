@@ -32,10 +32,9 @@ public class ActiveObject_Locker : ActiveObject_Base
             int curKey = role.GetComponent<CombatRole_Player>().key;
             if (curKey > 0)
             {
-                int key = -1;
                 // The key is taken through an RPC to all clients, so every copy of the player's
                 // count drops by one.
-                role.photonView.RPC("AdjustKeyNetwork", PhotonTargets.All, key);
+                role.photonView.RPC("AdjustKeyNetwork", PhotonTargets.All, -1);
 
                 //特效播放
                 modelManager.aniController.state.SetAnimation(0, "Open", false);

@@ -60,7 +60,7 @@ public class ObjectPool : MonoBehaviour {
                 Debug.LogError("ObjectPool : no resource at " + resPath);
                 return null;
             }
-            GameObject go = Instantiate(prefab) as GameObject;
+            GameObject go = Instantiate(prefab);
             go.name = prefab.name;
             t = go.transform;
             pathDic[t] = resPath;
