@@ -37,10 +37,10 @@ public class ActiveObject_Donate : ActiveObject_NPC
 		UIManager.instance.ShowUI_CombatField();
 		if(suc){
 			UIManager.instance.combatfieldPanel.bubbleConversationManager.AddBubbleForRole(this, StaticDataManager.languageLib.GetLanaguage("uiText_npc_donate_suc"), 500, 2f);
-			string improveOfHPBy = StaticDataManager.languageLib.GetLanaguage("uiText_donate_reward");
+			string rewardStr = StaticDataManager.languageLib.GetLanaguage("uiText_donate_reward");
 			// The reward amount is read from the language table entry "uiText_donate_reward",
 			// parsed as an int.
-			int getSoul = Fun.GetInt(improveOfHPBy);
+			int getSoul = Fun.GetInt(rewardStr);
 			// Computed from the soul value before the RPC, then stored locally via SetCurSoul.
 			int newSoul = (CombatFieldInfo.instance.mainPlayer.soul + getSoul);
 			CombatFieldInfo.instance.mainPlayer.photonView.photonView.RPC("AdjustSoulNetwork", PhotonTargets.All, new object[] { getSoul });

@@ -64,8 +64,8 @@ public class CombatField_Zones : MonoBehaviour
 		SceneEdit_Spawner[] spawners = GetComponentsInChildren<SceneEdit_Spawner>();
 		for(int i = 0; i < spawners.Length; ++i)
 		{
-			Vec2 c = difficuty == EnumDefine.ENUM_Difficuty.E_Hard ? spawners[i].hardCount : difficuty == EnumDefine.ENUM_Difficuty.E_Onelife ? spawners[i].onelifeCount : spawners[i].normalCount;
-			int count = Random.Range(c.x, c.y + 1);
+			Vec2 countRange = difficuty == EnumDefine.ENUM_Difficuty.E_Hard ? spawners[i].hardCount : difficuty == EnumDefine.ENUM_Difficuty.E_Onelife ? spawners[i].onelifeCount : spawners[i].normalCount;
+			int count = Random.Range(countRange.x, countRange.y + 1);
 			for(int j = 0; j < count; ++j)
 			{
 				CombatRole role = SpawnZoneRole(spawners[i].GetSpawnRole(), spawners[i].transform.position, spawners[i].spawnRange);
