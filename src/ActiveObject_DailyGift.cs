@@ -86,7 +86,7 @@ public class ActiveObject_DailyGift : ActiveObject_NPC
                     Debug.Log("There is no data for : 1012002");
                 }
 
-                // DAILYREWARD_TIMEOUT is in milliseconds, so dividing by 1000 gives the seconds
+                // DAILYREWARD_TIMEOFFSET is in milliseconds, so dividing by 1000 gives the seconds
                 // FormatTimeBySec takes; for example 86400000 becomes 86400.
                 string timeStr = TimeManager.FormatTimeBySec(Config.DAILYREWARD_TIMEOFFSET/1000);
 
