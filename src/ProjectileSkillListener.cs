@@ -221,7 +221,7 @@ public class ProjectileSkillListener : MonoBehaviour
 		GetHitRoles();
 		// moveDir is given for a right-moving projectile; its x is mirrored when moving left, e.g.
 		// (5, 0) becomes (-5, 0).
-		moveDir.Set(proOwner.isMovingRight ? moveDir.x : (0f - moveDir.x), moveDir.y);
+		moveDir.Set(proOwner.isMovingRight ? moveDir.x : -moveDir.x, moveDir.y);
 		for (int i = proOwner.hitRoles.Count - 1; i >= 0; i--)
 		{
 			if (proOwner.hasHitRoles.Contains(proOwner.hitRoles[i]))
@@ -249,7 +249,7 @@ public class ProjectileSkillListener : MonoBehaviour
 	public void Skill_HitFly(float skillAdjust, float startSpeed, Vector2 moveDir, EnumDefine.ENUM_HitMovementType moveType, BodyPart ignorePart = null)
 	{
 		GetHitRoles();
-		moveDir.Set(proOwner.isMovingRight ? moveDir.x : (0f - moveDir.x), moveDir.y);
+		moveDir.Set(proOwner.isMovingRight ? moveDir.x : -moveDir.x, moveDir.y);
 		for (int i = proOwner.hitRoles.Count - 1; i >= 0; i--)
 		{
 			if (proOwner.hasHitRoles.Contains(proOwner.hitRoles[i]))
@@ -293,7 +293,7 @@ public class ProjectileSkillListener : MonoBehaviour
 		}
 		for (int i = 0; i < proOwner.hitRoles.Count; i++)
 		{
-			if (!(proOwner.hitRoles[i] != null) || proOwner.hitRoles[i].isDie || (buffData.isDebuff && proOwner.hitRoles[i].isBeHitCount()) || (buffData.isDebuff && proOwner.hitRoles[i].isBlockState) || (buffData.isDebuff && proOwner.hitRoles[i].roleAttr.isMiss) || (buffData.isDebuff && proOwner.hitRoles[i].isCleanDamage))
+			if (proOwner.hitRoles[i] == null || proOwner.hitRoles[i].isDie || (buffData.isDebuff && proOwner.hitRoles[i].isBeHitCount()) || (buffData.isDebuff && proOwner.hitRoles[i].isBlockState) || (buffData.isDebuff && proOwner.hitRoles[i].roleAttr.isMiss) || (buffData.isDebuff && proOwner.hitRoles[i].isCleanDamage))
 			{
 				continue;
 			}
@@ -364,7 +364,7 @@ public class ProjectileSkillListener : MonoBehaviour
 		switch (moveType)
 		{
 		case EnumDefine.ENUM_HitMovementType.E_BothNegative:
-			result = new Vector2(0f - moveDir.x, moveDir.y);
+			result = new Vector2(-moveDir.x, moveDir.y);
 			break;
 		case EnumDefine.ENUM_HitMovementType.E_SideDepart:
 		{
@@ -396,9 +396,9 @@ public class ProjectileSkillListener : MonoBehaviour
 		{
 			// Start offset is mirrored for left flight, then jittered by up to ±startOffsetRand on
 			// each axis.
-			Vector3 startPos = proOwner.transform.position + new Vector3(proOwner.isMovingRight ? projData.startOffset.x : (0f - projData.startOffset.x), projData.startOffset.y, 0f);
-			startPos.x += UnityEngine.Random.Range(0f - projData.startOffsetRand.x, projData.startOffsetRand.x);
-			startPos.y += UnityEngine.Random.Range(0f - projData.startOffsetRand.y, projData.startOffsetRand.y);
+			Vector3 startPos = proOwner.transform.position + new Vector3(proOwner.isMovingRight ? projData.startOffset.x : -projData.startOffset.x, projData.startOffset.y, 0f);
+			startPos.x += UnityEngine.Random.Range(-projData.startOffsetRand.x, projData.startOffsetRand.x);
+			startPos.y += UnityEngine.Random.Range(-projData.startOffsetRand.y, projData.startOffsetRand.y);
 			startPos.z = startPos.y;
 			if (delay > 0f)
 			{
@@ -417,13 +417,13 @@ public class ProjectileSkillListener : MonoBehaviour
 	}
 	private void SpawnProjectile(float skillAdjust, StaticData_ProjectileItem projData, Vector3 startPos, float size)
 	{
-		Vector3 tarPos = startPos + new Vector3(proOwner.isMovingRight ? projData.targetOffset.x : (0f - projData.targetOffset.x), projData.targetOffset.y, 0f);
-		tarPos.x += UnityEngine.Random.Range(0f - projData.targetOffsetRand.x, projData.targetOffsetRand.x);
-		tarPos.y += UnityEngine.Random.Range(0f - projData.targetOffsetRand.y, projData.targetOffsetRand.y);
+		Vector3 tarPos = startPos + new Vector3(proOwner.isMovingRight ? projData.targetOffset.x : -projData.targetOffset.x, projData.targetOffset.y, 0f);
+		tarPos.x += UnityEngine.Random.Range(-projData.targetOffsetRand.x, projData.targetOffsetRand.x);
+		tarPos.y += UnityEngine.Random.Range(-projData.targetOffsetRand.y, projData.targetOffsetRand.y);
 		tarPos.z = tarPos.y;
 		// -1 marks a projectile with no owning role.
 		int senderRoleId = -1;
-		if ((bool)proOwner.roleOwner)
+		if (proOwner.roleOwner)
 		{
 			senderRoleId = proOwner.roleOwner.photonView.viewID;
 		}
@@ -459,7 +459,7 @@ public class ProjectileSkillListener : MonoBehaviour
 	public void Skill_ShowBoneEffect(int idx, float duration)
 	{
 		// Includes inactive children, since hidden effects must be found to be shown.
-		SkillParticleIdenitfier[] particles = base.gameObject.GetComponentsInChildren<SkillParticleIdenitfier>(true);
+		SkillParticleIdenitfier[] particles = gameObject.GetComponentsInChildren<SkillParticleIdenitfier>(true);
 		for (int i = 0; i < particles.Length; i++)
 		{
 			if (particles[i].idx == idx)
@@ -471,7 +471,7 @@ public class ProjectileSkillListener : MonoBehaviour
 	}
 	public void Skill_HideBoneEffect(int idx)
 	{
-		SkillParticleIdenitfier[] particles = base.gameObject.GetComponentsInChildren<SkillParticleIdenitfier>(true);
+		SkillParticleIdenitfier[] particles = gameObject.GetComponentsInChildren<SkillParticleIdenitfier>(true);
 		for (int i = 0; i < particles.Length; i++)
 		{
 			if (particles[i].idx == idx)
