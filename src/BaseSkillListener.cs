@@ -41,8 +41,8 @@ public class BaseSkillListener : MonoBehaviour
 	}
 	public void SetAnimation(string value)
 	{
-		string[] array = DataUtils.SplitStringToStringList(value);
-		ownerModel.aniController.state.SetAnimation(0, array[0], array.Length > 1 && array[1].Equals("true"));
+		string[] paramList = DataUtils.SplitStringToStringList(value);
+		ownerModel.aniController.state.SetAnimation(0, paramList[0], paramList.Length > 1 && paramList[1].Equals("true"));
 	}
 	// The master works out each hit and every copy of the role takes it and flies; moveDir is given for a right-facing owner.
 	public void Skill_HitFly(float skillAdjust, float startSpeed, Vector2 moveDir, EnumDefine.ENUM_HitMovementType moveType)
