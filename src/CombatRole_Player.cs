@@ -571,12 +571,12 @@ public class CombatRole_Player : CombatRole
 					//重新算箱子BOX
 					CombatFieldInfo.instance.curZone.activeObjectList[i].modelManager.RecalculateBodyBox(true, true);
 					//计算人物BOX大小——先将人物身体大小的BOX与环境事件对象进行碰撞计算，有结果后才算视觉位置的BOX
-					bool tResult1 = Intersection.TestBox2Box2(ref modelManager.bodySize.bodyBox, ref CombatFieldInfo.instance.curZone.activeObjectList[i].modelManager.bodySize.bodyBox);
-					if(tResult1 == true)
+					bool tSizeHit = Intersection.TestBox2Box2(ref modelManager.bodySize.bodyBox, ref CombatFieldInfo.instance.curZone.activeObjectList[i].modelManager.bodySize.bodyBox);
+					if(tSizeHit == true)
 					{
 						//计算人物BOX与环境事件对象碰撞计算
-						bool tResult2 = Intersection.TestBox2Box2(ref modelManager.bodyBox.bodyBox, ref CombatFieldInfo.instance.curZone.activeObjectList[i].modelManager.bodyBox.bodyBox);
-						if(tResult2 == true)
+						bool tBoxHit = Intersection.TestBox2Box2(ref modelManager.bodyBox.bodyBox, ref CombatFieldInfo.instance.curZone.activeObjectList[i].modelManager.bodyBox.bodyBox);
+						if(tBoxHit == true)
 						{
 							if(CombatFieldInfo.instance.curZone.activeObjectList[i].actionType == ActiveObject_Base.Enum_ActiveActionType.E_StepOn)
 							{
