@@ -571,12 +571,12 @@ public class CombatRole_Player : CombatRole
 					//重新算箱子BOX
 					CombatFieldInfo.instance.curZone.activeObjectList[i].modelManager.RecalculateBodyBox(true, true);
 					//计算人物BOX大小——先将人物身体大小的BOX与环境事件对象进行碰撞计算，有结果后才算视觉位置的BOX
-					bool tResult1 = Intersection.TestBox2Box2(ref modelManager.bodySize.bodyBox, ref CombatFieldInfo.instance.curZone.activeObjectList[i].modelManager.bodySize.bodyBox);
-					if(tResult1 == true)
+					bool tSizeHit = Intersection.TestBox2Box2(ref modelManager.bodySize.bodyBox, ref CombatFieldInfo.instance.curZone.activeObjectList[i].modelManager.bodySize.bodyBox);
+					if(tSizeHit == true)
 					{
 						//计算人物BOX与环境事件对象碰撞计算
-						bool tResult2 = Intersection.TestBox2Box2(ref modelManager.bodyBox.bodyBox, ref CombatFieldInfo.instance.curZone.activeObjectList[i].modelManager.bodyBox.bodyBox);
-						if(tResult2 == true)
+						bool tBoxHit = Intersection.TestBox2Box2(ref modelManager.bodyBox.bodyBox, ref CombatFieldInfo.instance.curZone.activeObjectList[i].modelManager.bodyBox.bodyBox);
+						if(tBoxHit == true)
 						{
 							if(CombatFieldInfo.instance.curZone.activeObjectList[i].actionType == ActiveObject_Base.Enum_ActiveActionType.E_StepOn)
 							{
@@ -929,7 +929,7 @@ public class CombatRole_Player : CombatRole
 
 		//无敌时间
 		yield return new WaitForSeconds(1f); //0.5 + 1 (1.5秒无敌时间)
-		CombatFieldUtils.AddBuff(this, this, 2001001, 1);
+		CombatFieldUtils.AddBuff(this, this, Config.BUFF_UNHITABLE, 1);
 
 		//如果是角斗场则将无敌进化为永恒无敌buff
 		if(RuntimeDataManager.combatFieldData.combatFieldType == EnumDefine.ENUM_CombatFieldType.E_ArenaTower)
@@ -946,7 +946,7 @@ public class CombatRole_Player : CombatRole
 	
 	public void OnSetReviveDebuff(int debuffCount)
 	{
-		CombatFieldUtils.AddBuff(this, this, 2001003, debuffCount);
+		CombatFieldUtils.AddBuff(this, this, Config.BUFF_REVIVEDEBUFF, debuffCount);
 	}
 
 	public void OnAdjustMaxHPBottle(int value)
