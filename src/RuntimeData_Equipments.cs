@@ -243,9 +243,9 @@ public class RuntimeData_Equipments{
 		saveData.apkVersion = Config.curAPKVer;
 		
 		foreach(KeyValuePair<EnumDefine.ENUM_EquipType, bool> pair in equipTypeLockDic){
-			int typeOne = (int)pair.Key;
-			int typeTwo = pair.Value == true ? 1 : 0;
-			saveData.equipTypeLockList.Add (new Vec2 (typeOne, typeTwo));
+			int type = (int)pair.Key;
+			int locked = pair.Value == true ? 1 : 0;
+			saveData.equipTypeLockList.Add (new Vec2 (type, locked));
 		}
 		foreach(KeyValuePair<int, int> pair in equipLevelDic){
 			// Level 0 entries are skipped, since a missing entry reads back as 0.

@@ -154,10 +154,10 @@ public class RuntimeData_Pet {
 			if(StaticDataManager.achievementLib.achievementList[j].achievementType == EnumDefine.ENUM_AchievementType.E_PetLevel){
 				if(RuntimeDataManager.achievementData.GetAchievementFinished(StaticDataManager.achievementLib.achievementList[j].achievementId) == false){
 					string[] param = DataUtils.SplitStringToStringList(StaticDataManager.achievementLib.achievementList[j].param1);
-					int pType = Fun.GetInt(param[0]);
+					int pCount = Fun.GetInt(param[0]);
 					int pLevel = Fun.GetInt(param[1]);
 
-					if(maxLevel >= pLevel && curLevelCount >= pType){
+					if(maxLevel >= pLevel && curLevelCount >= pCount){
 						RuntimeDataManager.achievementData.UnlockAchievement(StaticDataManager.achievementLib.achievementList[j].achievementId, true);
 					}
 				}

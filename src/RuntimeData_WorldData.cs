@@ -158,14 +158,14 @@ public class RuntimeData_WorldData {
                             // covered. With thresholds [10,20,30] and exp 35, 35 becomes 25 then
                             // 5, and 5 < 30 gives level 2. Exp covering every threshold gives the
                             // full length.
-                            int itemKillCount = newItem.exp;
+                            int exp = newItem.exp;
                             int level = staticData.levelCount.Length;
                             for (int k = 0; k < staticData.levelCount.Length; k++) {
-                                if (itemKillCount < staticData.levelCount[k]) {
+                                if (exp < staticData.levelCount[k]) {
                                     level = k;
                                     break;
                                 } else {
-                                    itemKillCount -= staticData.levelCount[k];
+                                    exp -= staticData.levelCount[k];
                                 }
                             }
                             newItem.roleLevel = level;
@@ -459,8 +459,8 @@ public class RuntimeData_WorldData {
         for (int i = 0; i < StaticDataManager.achievementLib.achievementList.Length; i++) {
             if (StaticDataManager.achievementLib.achievementList[i].achievementType == EnumDefine.ENUM_AchievementType.E_WishPool) {
                 if (!RuntimeDataManager.achievementData.GetAchievementFinished(StaticDataManager.achievementLib.achievementList[i].achievementId)) {
-                    int count2 = Fun.GetInt(StaticDataManager.achievementLib.achievementList[i].param1);
-                    if (wishPoolCount >= count2) {
+                    int targetCount = Fun.GetInt(StaticDataManager.achievementLib.achievementList[i].param1);
+                    if (wishPoolCount >= targetCount) {
                         RuntimeDataManager.achievementData.UnlockAchievement(StaticDataManager.achievementLib.achievementList[i].achievementId, true);
                     }
                 }

@@ -75,17 +75,17 @@ public class StaticData_EquipmentLib : GameData {
 				// per-level stats.
 				string mat=j<matArray.Length? matArray[j] : curMaterialStr;
 				curMaterialStr = mat;
-				string[] tempArray=DataUtils.SplitStringToStringList(mat);
+				string[] amountArray=DataUtils.SplitStringToStringList(mat);
 				for(int k=0;k< matIdArray.Length; k++)
 				{
-					// tempArray needs at least as many entries as matIdArray, or this throws.
-					int temp=Fun.GetInt(tempArray[k]);
-					if(temp>0)
+					// amountArray needs at least as many entries as matIdArray, or this throws.
+					int amount=Fun.GetInt(amountArray[k]);
+					if(amount>0)
 					{
 						// Zero or negative amounts are left out. For example ids 101,102 with
 						// amounts 5,0 give "[101:5]". If every amount is zero the string stays
 						// empty.
-						str += "[" + matIdArray[k] + ":" + temp + "]";
+						str += "[" + matIdArray[k] + ":" + amount + "]";
 					}
 				}
 				item.upgradeMaterialList[j]=str;

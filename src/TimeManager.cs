@@ -144,13 +144,13 @@ public class TimeManager : MonoBehaviour
 	
 	public static double GetDailyRewardTimeDif()
 	{
-		string lastTimeDailyDungeonRaid = RuntimeDataManager.dailyRewardData.lastTimeDailyReward;
-		if(string.IsNullOrEmpty(lastTimeDailyDungeonRaid))
+		string lastTimeDailyReward = RuntimeDataManager.dailyRewardData.lastTimeDailyReward;
+		if(string.IsNullOrEmpty(lastTimeDailyReward))
 		{
-			lastTimeDailyDungeonRaid = "0";
+			lastTimeDailyReward = "0";
 		}
 		
-		double localTime = Double.Parse(lastTimeDailyDungeonRaid);
+		double localTime = Double.Parse(lastTimeDailyReward);
 		
 		DateTime now = DateTime.Now;
 		System.TimeSpan timeSpan = now - lastGetTime;
@@ -316,7 +316,7 @@ public class TimeManager : MonoBehaviour
 				+ string.Format("{0:00}", second);
 	}
 	
-	public static string FormatTimeByMicroSec(double time)
+	public static string FormatTimeByMilliSec(double time)
 	{
 		// Takes milliseconds: 5000 gives 00:00:05.
 		return FormatTimeBySec(time / 1000.0f);
