@@ -244,7 +244,7 @@ public class RuntimeData_Equipments{
 		
 		foreach(KeyValuePair<EnumDefine.ENUM_EquipType, bool> pair in equipTypeLockDic){
 			int type = (int)pair.Key;
-			int locked = pair.Value == true ? 1 : 0;
+			int locked = pair.Value ? 1 : 0;
 			saveData.equipTypeLockList.Add (new Vec2 (type, locked));
 		}
 		foreach(KeyValuePair<int, int> pair in equipLevelDic){
@@ -254,7 +254,7 @@ public class RuntimeData_Equipments{
 			}
 		}
 		foreach(KeyValuePair<int, bool> pair in equipLockDic){
-			saveData.equipLockList.Add(new Vec2(pair.Key, pair.Value == true ? 1 : 0));
+			saveData.equipLockList.Add(new Vec2(pair.Key, pair.Value ? 1 : 0));
 		}
 		
 		string text = JsonUtility.ToJson (saveData);

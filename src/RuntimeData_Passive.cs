@@ -170,7 +170,7 @@ public class RuntimeData_Passive{
 			}
 		}
 		foreach(KeyValuePair<int, bool> pair in passiveLockDic){
-			saveData.passiveLockList.Add(new Vec2(pair.Key, pair.Value == true ? 1 : 0));
+			saveData.passiveLockList.Add(new Vec2(pair.Key, pair.Value ? 1 : 0));
 		}
 		
 		string text = JsonUtility.ToJson (saveData);

@@ -177,7 +177,7 @@ public class RuntimeData_Pet {
 
 		saveData.petLockList = new List<Vec2> ();
 		foreach(KeyValuePair<int, bool> pair in petLockDic){
-			saveData.petLockList.Add(new Vec2(pair.Key, pair.Value == true ? 1 : 0));
+			saveData.petLockList.Add(new Vec2(pair.Key, pair.Value ? 1 : 0));
 		}
 
 		saveData.petLevelList = new List<Vec2> ();

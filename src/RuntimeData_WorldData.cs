@@ -437,9 +437,9 @@ public class RuntimeData_WorldData {
     /// </summary>
     public void ChangeHair(int hairId, int r, int g, int b) {
         currentHair = hairId;
-        this.hairColor_r = (int)r;
-        this.hairColor_g = (int)g;
-        this.hairColor_b = (int)b;
+        this.hairColor_r = r;
+        this.hairColor_g = g;
+        this.hairColor_b = b;
         SaveRuntimeData();
     }
 

@@ -100,7 +100,7 @@ public class TimeManager : MonoBehaviour
 		WWW www = new WWW(timeURL);
 		yield return www;
 		
-		if (string.IsNullOrEmpty(www.error) == true)
+		if (string.IsNullOrEmpty(www.error))
 		{
 			// The first two characters of the response are skipped. Shorter text throws, and
 			// Double.Parse throws on non-numeric text.
@@ -189,7 +189,7 @@ public class TimeManager : MonoBehaviour
 		WWW www = new WWW(timeURL);
 		yield return www;
 
-		if (string.IsNullOrEmpty(www.error) == true)
+		if (string.IsNullOrEmpty(www.error))
 		{
 			isDisconnet = false;
 			
@@ -305,7 +305,7 @@ public class TimeManager : MonoBehaviour
 	public static string FormatTimeBySec(double time)
 	{
 		// Hours do not wrap at 24: 90061 gives 25:01:01.
-		int sec = (int)Mathf.FloorToInt((float)time);
+		int sec = Mathf.FloorToInt((float)time);
 		int hour = sec / 3600;
 		int minute = (sec % 3600) / 60;
 		
