@@ -139,7 +139,6 @@ public class RuntimeData_DailyReward : MonoBehaviour {
 			saveData.curDailyRewardItemId[j] = new Vec2 (curDailyRewardItemId[j].x, curDailyRewardItemId[j].y);
 		}
 		
-		string text = JsonUtility.ToJson (saveData);
-		return text;
+		return JsonUtility.ToJson (saveData);
 	}
 }

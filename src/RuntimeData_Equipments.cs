@@ -257,8 +257,7 @@ public class RuntimeData_Equipments{
 			saveData.equipLockList.Add(new Vec2(pair.Key, pair.Value ? 1 : 0));
 		}
 		
-		string text = JsonUtility.ToJson (saveData);
-		return text;
+		return JsonUtility.ToJson (saveData);
 	}
 
 	public void SaveDataByString(string saveDataText){

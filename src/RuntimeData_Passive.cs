@@ -173,8 +173,7 @@ public class RuntimeData_Passive{
 			saveData.passiveLockList.Add(new Vec2(pair.Key, pair.Value ? 1 : 0));
 		}
 		
-		string text = JsonUtility.ToJson (saveData);
-		return text;
+		return JsonUtility.ToJson (saveData);
 	}
 
 	public void SaveDataByText(string saveDataText){

@@ -187,8 +187,7 @@ public class RuntimeData_Pet {
 
 		saveData.curFollowPetId = curFollowPetId;
 		
-		string text = JsonUtility.ToJson (saveData);
-		return text;
+		return JsonUtility.ToJson (saveData);
 	}
 
 	public void SaveDataByText(string saveDataText){

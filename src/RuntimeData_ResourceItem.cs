@@ -107,8 +107,7 @@ public class RuntimeData_ResourceItem{
 				saveData.resourceCountList.Add(new Vec2(pair.Key, pair.Value));
 			}
 		}
-		string text = JsonUtility.ToJson (saveData);
-		return text;
+		return JsonUtility.ToJson (saveData);
 	}
 
 	public void SaveDataByText(string saveDataText){

@@ -158,8 +158,7 @@ public class RuntimeData_Talent  {
             }
         }
 
-        string str = JsonUtility.ToJson(saveData);
-        return str;
+        return JsonUtility.ToJson(saveData);
     }
 
     public void SaveDataByText(string saveDataText){

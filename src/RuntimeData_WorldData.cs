@@ -564,7 +564,7 @@ public class RuntimeData_WorldData {
     public string GetSaveDataString() {
         // The lists are passed by reference into the save object. JsonUtility serialises them
         // immediately, so nothing is held afterwards.
-        string str = JsonUtility.ToJson(new RuntimeData_WorldData_SaveData() {
+        return JsonUtility.ToJson(new RuntimeData_WorldData_SaveData() {
             isCheckedTestPlay = this.isCheckedTestPlay,
             deviceUniCode = SystemInfo.deviceUniqueIdentifier,
             apkVersion = Config.curAPKVer,
@@ -592,7 +592,6 @@ public class RuntimeData_WorldData {
             userName = userName,
             isShared = isShared
         });
-        return str;
     }
 
     #endregion
