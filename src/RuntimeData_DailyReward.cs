@@ -53,10 +53,10 @@ public class RuntimeData_DailyReward : MonoBehaviour {
 		else{
 			curDailyRewardItemId = new Vec2[5];
 			curDailyRewardItemId [0] = new Vec2 (1970101, 30);
-			curDailyRewardItemId [1] = new Vec2 (1012001, 100);
+			curDailyRewardItemId [1] = new Vec2 (Config.LOOTID_SOUL, 100);
 			curDailyRewardItemId [2] = new Vec2 (1970201, 30);
 			curDailyRewardItemId [3] = new Vec2 (1980101, 1);
-			curDailyRewardItemId [4] = new Vec2 (1012001, 200);
+			curDailyRewardItemId [4] = new Vec2 (Config.LOOTID_SOUL, 200);
 		}
 	}
 
@@ -107,10 +107,10 @@ public class RuntimeData_DailyReward : MonoBehaviour {
 	public void ResetDailyReward(){
 		curDailyRewardItemId = new Vec2[5];
 		curDailyRewardItemId [0] = new Vec2 (1970101, 30);
-		curDailyRewardItemId [1] = new Vec2 (1012001, 100);
+		curDailyRewardItemId [1] = new Vec2 (Config.LOOTID_SOUL, 100);
 		curDailyRewardItemId [2] = new Vec2 (1970201, 30);
 		curDailyRewardItemId [3] = new Vec2 (1980101, 1);
-		curDailyRewardItemId [4] = new Vec2 (1012001, 200);
+		curDailyRewardItemId [4] = new Vec2 (Config.LOOTID_SOUL, 200);
 
 		lastTimeDailyReward = TimeManager.instance.GetCurrentTime ();
 		finishedDailyRewardCount = 0;

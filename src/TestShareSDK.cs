@@ -53,8 +53,7 @@ public class TestShareSDK : MonoBehaviour
         content.SetImageUrl("http://images.example/test.jpg");
         content.SetTitle("test title");
         content.SetUrl("http://share.example/");
-        // Share type 4 is passed as a plain number to ShareSDK.
-        content.SetShareType(4);
+        content.SetShareType(ContentType.Webpage);
         return content;
     }
 
