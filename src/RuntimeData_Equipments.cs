@@ -243,9 +243,9 @@ public class RuntimeData_Equipments{
 		saveData.apkVersion = Config.curAPKVer;
 		
 		foreach(KeyValuePair<EnumDefine.ENUM_EquipType, bool> pair in equipTypeLockDic){
-			int typeOne = (int)pair.Key;
-			int typeTwo = pair.Value == true ? 1 : 0;
-			saveData.equipTypeLockList.Add (new Vec2 (typeOne, typeTwo));
+			int type = (int)pair.Key;
+			int locked = pair.Value ? 1 : 0;
+			saveData.equipTypeLockList.Add (new Vec2 (type, locked));
 		}
 		foreach(KeyValuePair<int, int> pair in equipLevelDic){
 			// Level 0 entries are skipped, since a missing entry reads back as 0.
@@ -254,11 +254,10 @@ public class RuntimeData_Equipments{
 			}
 		}
 		foreach(KeyValuePair<int, bool> pair in equipLockDic){
-			saveData.equipLockList.Add(new Vec2(pair.Key, pair.Value == true ? 1 : 0));
+			saveData.equipLockList.Add(new Vec2(pair.Key, pair.Value ? 1 : 0));
 		}
 		
-		string text = JsonUtility.ToJson (saveData);
-		return text;
+		return JsonUtility.ToJson (saveData);
 	}
 
 	public void SaveDataByString(string saveDataText){

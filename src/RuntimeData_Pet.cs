@@ -154,10 +154,10 @@ public class RuntimeData_Pet {
 			if(StaticDataManager.achievementLib.achievementList[j].achievementType == EnumDefine.ENUM_AchievementType.E_PetLevel){
 				if(RuntimeDataManager.achievementData.GetAchievementFinished(StaticDataManager.achievementLib.achievementList[j].achievementId) == false){
 					string[] param = DataUtils.SplitStringToStringList(StaticDataManager.achievementLib.achievementList[j].param1);
-					int pType = Fun.GetInt(param[0]);
+					int pCount = Fun.GetInt(param[0]);
 					int pLevel = Fun.GetInt(param[1]);
 
-					if(maxLevel >= pLevel && curLevelCount >= pType){
+					if(maxLevel >= pLevel && curLevelCount >= pCount){
 						RuntimeDataManager.achievementData.UnlockAchievement(StaticDataManager.achievementLib.achievementList[j].achievementId, true);
 					}
 				}
@@ -177,7 +177,7 @@ public class RuntimeData_Pet {
 
 		saveData.petLockList = new List<Vec2> ();
 		foreach(KeyValuePair<int, bool> pair in petLockDic){
-			saveData.petLockList.Add(new Vec2(pair.Key, pair.Value == true ? 1 : 0));
+			saveData.petLockList.Add(new Vec2(pair.Key, pair.Value ? 1 : 0));
 		}
 
 		saveData.petLevelList = new List<Vec2> ();
@@ -187,8 +187,7 @@ public class RuntimeData_Pet {
 
 		saveData.curFollowPetId = curFollowPetId;
 		
-		string text = JsonUtility.ToJson (saveData);
-		return text;
+		return JsonUtility.ToJson (saveData);
 	}
 
 	public void SaveDataByText(string saveDataText){

@@ -158,14 +158,14 @@ public class RuntimeData_WorldData {
                             // covered. With thresholds [10,20,30] and exp 35, 35 becomes 25 then
                             // 5, and 5 < 30 gives level 2. Exp covering every threshold gives the
                             // full length.
-                            int itemKillCount = newItem.exp;
+                            int exp = newItem.exp;
                             int level = staticData.levelCount.Length;
                             for (int k = 0; k < staticData.levelCount.Length; k++) {
-                                if (itemKillCount < staticData.levelCount[k]) {
+                                if (exp < staticData.levelCount[k]) {
                                     level = k;
                                     break;
                                 } else {
-                                    itemKillCount -= staticData.levelCount[k];
+                                    exp -= staticData.levelCount[k];
                                 }
                             }
                             newItem.roleLevel = level;
@@ -437,9 +437,9 @@ public class RuntimeData_WorldData {
     /// </summary>
     public void ChangeHair(int hairId, int r, int g, int b) {
         currentHair = hairId;
-        this.hairColor_r = (int)r;
-        this.hairColor_g = (int)g;
-        this.hairColor_b = (int)b;
+        this.hairColor_r = r;
+        this.hairColor_g = g;
+        this.hairColor_b = b;
         SaveRuntimeData();
     }
 
@@ -459,8 +459,8 @@ public class RuntimeData_WorldData {
         for (int i = 0; i < StaticDataManager.achievementLib.achievementList.Length; i++) {
             if (StaticDataManager.achievementLib.achievementList[i].achievementType == EnumDefine.ENUM_AchievementType.E_WishPool) {
                 if (!RuntimeDataManager.achievementData.GetAchievementFinished(StaticDataManager.achievementLib.achievementList[i].achievementId)) {
-                    int count2 = Fun.GetInt(StaticDataManager.achievementLib.achievementList[i].param1);
-                    if (wishPoolCount >= count2) {
+                    int targetCount = Fun.GetInt(StaticDataManager.achievementLib.achievementList[i].param1);
+                    if (wishPoolCount >= targetCount) {
                         RuntimeDataManager.achievementData.UnlockAchievement(StaticDataManager.achievementLib.achievementList[i].achievementId, true);
                     }
                 }
@@ -564,7 +564,7 @@ public class RuntimeData_WorldData {
     public string GetSaveDataString() {
         // The lists are passed by reference into the save object. JsonUtility serialises them
         // immediately, so nothing is held afterwards.
-        string str = JsonUtility.ToJson(new RuntimeData_WorldData_SaveData() {
+        return JsonUtility.ToJson(new RuntimeData_WorldData_SaveData() {
             isCheckedTestPlay = this.isCheckedTestPlay,
             deviceUniCode = SystemInfo.deviceUniqueIdentifier,
             apkVersion = Config.curAPKVer,
@@ -592,7 +592,6 @@ public class RuntimeData_WorldData {
             userName = userName,
             isShared = isShared
         });
-        return str;
     }
 
     #endregion

@@ -100,7 +100,7 @@ public class TimeManager : MonoBehaviour
 		WWW www = new WWW(timeURL);
 		yield return www;
 		
-		if (string.IsNullOrEmpty(www.error) == true)
+		if (string.IsNullOrEmpty(www.error))
 		{
 			// The first two characters of the response are skipped. Shorter text throws, and
 			// Double.Parse throws on non-numeric text.
@@ -144,13 +144,13 @@ public class TimeManager : MonoBehaviour
 	
 	public static double GetDailyRewardTimeDif()
 	{
-		string lastTimeDailyDungeonRaid = RuntimeDataManager.dailyRewardData.lastTimeDailyReward;
-		if(string.IsNullOrEmpty(lastTimeDailyDungeonRaid))
+		string lastTimeDailyReward = RuntimeDataManager.dailyRewardData.lastTimeDailyReward;
+		if(string.IsNullOrEmpty(lastTimeDailyReward))
 		{
-			lastTimeDailyDungeonRaid = "0";
+			lastTimeDailyReward = "0";
 		}
 		
-		double localTime = Double.Parse(lastTimeDailyDungeonRaid);
+		double localTime = Double.Parse(lastTimeDailyReward);
 		
 		DateTime now = DateTime.Now;
 		System.TimeSpan timeSpan = now - lastGetTime;
@@ -189,7 +189,7 @@ public class TimeManager : MonoBehaviour
 		WWW www = new WWW(timeURL);
 		yield return www;
 
-		if (string.IsNullOrEmpty(www.error) == true)
+		if (string.IsNullOrEmpty(www.error))
 		{
 			isDisconnet = false;
 			
@@ -305,7 +305,7 @@ public class TimeManager : MonoBehaviour
 	public static string FormatTimeBySec(double time)
 	{
 		// Hours do not wrap at 24: 90061 gives 25:01:01.
-		int sec = (int)Mathf.FloorToInt((float)time);
+		int sec = Mathf.FloorToInt((float)time);
 		int hour = sec / 3600;
 		int minute = (sec % 3600) / 60;
 		
@@ -316,7 +316,7 @@ public class TimeManager : MonoBehaviour
 				+ string.Format("{0:00}", second);
 	}
 	
-	public static string FormatTimeByMicroSec(double time)
+	public static string FormatTimeByMilliSec(double time)
 	{
 		// Takes milliseconds: 5000 gives 00:00:05.
 		return FormatTimeBySec(time / 1000.0f);
