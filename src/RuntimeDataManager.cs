@@ -40,7 +40,7 @@ public static class RuntimeDataManager
         resouceItemData.InitRuntimeData_ResourceItem();
 
         passiveData = new RuntimeData_Passive();
-        passiveData.InitRuntimeData_Equipments();
+        passiveData.InitRuntimeData_Passive();
 
         petData = new RuntimeData_Pet();
         petData.InitRuntimeData_Pet();

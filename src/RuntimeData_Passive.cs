@@ -20,7 +20,7 @@ public class RuntimeData_Passive{
 	public Dictionary<int, int> passiveLevelDic = new Dictionary<int, int>();
 	public Dictionary<int, bool> passiveLockDic = new Dictionary<int, bool>();
 
-	public void InitRuntimeData_Equipments (){
+	public void InitRuntimeData_Passive (){
 		string text = string.Empty;
 		if (File.Exists (Config.RuntimeData_PersistentPath + "passiveData.bytes")) {
 			byte[] data = File.ReadAllBytes (Config.RuntimeData_PersistentPath + "passiveData.bytes");
