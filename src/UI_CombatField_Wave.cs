@@ -26,7 +26,7 @@ public class UI_CombatField_Wave : MonoBehaviour
 
 		waveDotList[curWave].gameObject.SetActive(true);
 		waveDotList[curWave].color = Color.white;
-		waveDotList[curWave].transform.transform.localScale = Vector3.one * 1.1f;
+		waveDotList[curWave].transform.localScale = Vector3.one * 1.1f;
 
 		for (int i = curWave + 1; i < totalWave; i++)
 		{

@@ -336,7 +336,7 @@ public class UI_Controller_Input : MonoBehaviour
 		curItem01Icon.SetNativeSize ();
 		// Moves the highlight onto the selected slot, so curItem01Idx must stay below
 		// item01IconList.Length.
-		curItem01SelectedBG.transform.position = item01IconList [curItem01Idx].transform.transform.position;
+		curItem01SelectedBG.transform.position = item01IconList [curItem01Idx].transform.position;
 	}
 
 	public void BTNCallback_OnUseItem01 ()
@@ -391,7 +391,7 @@ public class UI_Controller_Input : MonoBehaviour
 			curItem02Icon.sprite = UIUtils.instance.lootIconNull;
 		}
 		curItem02Icon.SetNativeSize ();
-		curItem02SelectedBG.transform.position = item02IconList [curItem02Idx].transform.transform.position;
+		curItem02SelectedBG.transform.position = item02IconList [curItem02Idx].transform.position;
 	}
 
 	public void BTNCallback_OnUseItem02 ()
