@@ -27,56 +27,24 @@ namespace UnityEngine.EventSystems
     public class EventSystem : UIBehaviour
     {
         static readonly List<EventSystem> systems = new List<EventSystem>();
-        GameObject selected;
-        public GameObject firstSelectedGameObject;
-        public bool sendNavigationEvents = true;
-        public int pixelDragThreshold = 10;
 
         static EventSystem() { Engine.ResetHooks += systems.Clear; }
-        public static EventSystem current { get { return systems.Count > 0 ? systems[0] : null; } set { systems.Remove(value); systems.Insert(0, value); } }
-        public GameObject currentSelectedGameObject { get { return selected; } }
-        public bool alreadySelecting { get { return false; } }
 
         protected virtual void OnEnable() { if (!systems.Contains(this)) systems.Add(this); }
         protected virtual void OnDisable() { systems.Remove(this); }
-
-        public void SetSelectedGameObject(GameObject selected) { this.selected = selected; }
-        public void SetSelectedGameObject(GameObject selected, BaseEventData pointer) { this.selected = selected; }
-        public bool IsPointerOverGameObject() { return false; }
-        public bool IsPointerOverGameObject(int pointerId) { return false; }
     }
 
     public class BaseEventData
     {
         readonly EventSystem system;
         public BaseEventData(EventSystem eventSystem) { system = eventSystem; }
-        public bool used { get; private set; }
-        public void Use() { used = true; }
-        public void Reset() { used = false; }
-        public GameObject selectedObject { get { return system != null ? system.currentSelectedGameObject : null; } set { system?.SetSelectedGameObject(value); } }
     }
 
     public class PointerEventData : BaseEventData
     {
         public enum InputButton { Left, Right, Middle }
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
-        public int pointerId;
         public Vector2 position;
-        public Vector2 delta;
-        public Vector2 pressPosition;
-        public Vector2 scrollDelta;
         public InputButton button;
-        public int clickCount;
-        public float clickTime;
-        public bool dragging;
-        public bool eligibleForClick;
-        public bool useDragThreshold = true;
-        public GameObject pointerEnter;
-        public GameObject pointerPress;
-        public GameObject rawPointerPress;
-        public GameObject pointerDrag;
-        public Camera enterEventCamera;
-        public Camera pressEventCamera;
-        public bool IsPointerMoving() { return delta.sqrMagnitude > 0f; }
     }
 }
