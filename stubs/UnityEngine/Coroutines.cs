@@ -51,20 +51,17 @@ namespace UnityEngine
 				return wait;
 			}
 		}
-		public override void Reset() { m_Until = -1f; }
 	}
 
 	public sealed class WaitUntil : CustomYieldInstruction
 	{
 		readonly Func<bool> m_Predicate;
-		public WaitUntil(Func<bool> predicate) { m_Predicate = predicate; }
 		public override bool keepWaiting => !m_Predicate();
 	}
 
 	public sealed class WaitWhile : CustomYieldInstruction
 	{
 		readonly Func<bool> m_Predicate;
-		public WaitWhile(Func<bool> predicate) { m_Predicate = predicate; }
 		public override bool keepWaiting => m_Predicate();
 	}
 
@@ -72,7 +69,6 @@ namespace UnityEngine
 	{
 		public bool isDone { get; internal set; }
 		public float progress { get; internal set; }
-		public int priority { get; set; }
 		public bool allowSceneActivation { get; set; } = true;
 		public event Action<AsyncOperation> completed;
 		internal void Complete() { progress = 1f; isDone = true; completed?.Invoke(this); }

@@ -31,7 +31,6 @@ namespace UnityEngine
 		internal bool ActiveChain { get { for (var t = m_Transform; t != null; t = t.m_Parent) if (!t.m_GameObject.m_ActiveSelf) return false; return true; } }
 		internal GameObject Root { get { var t = m_Transform; while (t.m_Parent != null) t = t.m_Parent; return t.m_GameObject; } }
 		public bool activeInHierarchy => !m_Destroyed && ActiveChain && !Root.m_Asset;
-		public bool isStatic { get; set; }
 		public void SetActive(bool value)
 		{
 			if (m_ActiveSelf == value) return;
@@ -50,17 +49,9 @@ namespace UnityEngine
 			return null;
 		}
 		public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
-		public Component GetComponent(string type)
-		{
-			foreach (var c in m_Components) if (!c.m_Destroyed && (c.GetType().Name == type || c.GetType().FullName == type)) return c;
-			return null;
-		}
-		public bool TryGetComponent<T>(out T component) { component = GetComponent<T>(); return component != null; }
 		public Component[] GetComponents(Type type) { var l = new List<Component>(); Collect(type, l, false, false); return l.ToArray(); }
 		public T[] GetComponents<T>() => Cast<T>(GetComponents(typeof(T)));
-		public void GetComponents<T>(List<T> results) { results.Clear(); results.AddRange(GetComponents<T>()); }
 
-		public Component GetComponentInChildren(Type type) => GetComponentInChildren(type, false);
 		public Component GetComponentInChildren(Type type, bool includeInactive)
 		{
 			if (!includeInactive && !ActiveChain) return null;
@@ -75,13 +66,10 @@ namespace UnityEngine
 		}
 		public T GetComponentInChildren<T>() => (T)(object)GetComponentInChildren(typeof(T), false);
 		public T GetComponentInChildren<T>(bool includeInactive) => (T)(object)GetComponentInChildren(typeof(T), includeInactive);
-		public Component[] GetComponentsInChildren(Type type) => GetComponentsInChildren(type, false);
 		public Component[] GetComponentsInChildren(Type type, bool includeInactive) { var l = new List<Component>(); Collect(type, l, includeInactive, true); return l.ToArray(); }
 		public T[] GetComponentsInChildren<T>() => Cast<T>(GetComponentsInChildren(typeof(T), false));
 		public T[] GetComponentsInChildren<T>(bool includeInactive) => Cast<T>(GetComponentsInChildren(typeof(T), includeInactive));
-		public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) { results.Clear(); results.AddRange(GetComponentsInChildren<T>(includeInactive)); }
 
-		public Component GetComponentInParent(Type type) => GetComponentInParent(type, false);
 		public Component GetComponentInParent(Type type, bool includeInactive)
 		{
 			for (var t = m_Transform; t != null; t = t.m_Parent)
@@ -93,7 +81,6 @@ namespace UnityEngine
 			return null;
 		}
 		public T GetComponentInParent<T>() => (T)(object)GetComponentInParent(typeof(T), false);
-		public T GetComponentInParent<T>(bool includeInactive) => (T)(object)GetComponentInParent(typeof(T), includeInactive);
 		public Component[] GetComponentsInParent(Type type, bool includeInactive = false)
 		{
 			var l = new List<Component>();
@@ -102,7 +89,6 @@ namespace UnityEngine
 			return l.ToArray();
 		}
 		public T[] GetComponentsInParent<T>() => Cast<T>(GetComponentsInParent(typeof(T), false));
-		public T[] GetComponentsInParent<T>(bool includeInactive) => Cast<T>(GetComponentsInParent(typeof(T), includeInactive));
 
 		void Collect(Type type, List<Component> l, bool includeInactive, bool deep)
 		{
@@ -131,8 +117,6 @@ namespace UnityEngine
 			foreach (var go in Engine.s_Objects) if (go.name == name && go.activeInHierarchy) return go;
 			return null;
 		}
-		public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
-		public static GameObject FindGameObjectWithTag(string tag) { foreach (var go in Engine.s_Objects) if (go.m_Tag == tag && go.activeInHierarchy) return go; return null; }
 		public static GameObject[] FindGameObjectsWithTag(string tag)
 		{
 			var l = new List<GameObject>();

@@ -10,14 +10,12 @@ namespace UnityEngine
 		internal int m_Id;
 		internal bool m_Destroyed;
 		string m_Name = "";
-		public HideFlags hideFlags;
 
 		public Object() { m_Id = ++s_NextId; }
 
 		public string name { get => GetName(); set => SetName(value); }
 		internal virtual string GetName() => m_Name;
 		internal virtual void SetName(string v) { m_Name = v; }
-		public int GetInstanceID() => m_Id;
 
 		static bool IsNull(Object o) => ReferenceEquals(o, null) || o.m_Destroyed;
 		public static implicit operator bool(Object o) => !IsNull(o);
@@ -34,8 +32,6 @@ namespace UnityEngine
 
 		public static void Destroy(Object obj) => Destroy(obj, 0f);
 		public static void Destroy(Object obj, float t) { if (!IsNull(obj)) Engine.ScheduleDestroy(obj, t); }
-		public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) Engine.DestroyNow(obj); }
-		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) => DestroyImmediate(obj);
 		public static void DontDestroyOnLoad(Object target)
 		{
 			var go = target as GameObject ?? (target as Component)?.gameObject;
@@ -46,16 +42,9 @@ namespace UnityEngine
 
 		public static Object Instantiate(Object original) => Engine.Instantiate(original, null, false, false, default, default);
 		public static Object Instantiate(Object original, Transform parent) => Engine.Instantiate(original, parent, false, false, default, default);
-		public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) => Engine.Instantiate(original, parent, instantiateInWorldSpace, false, default, default);
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Engine.Instantiate(original, null, true, true, position, rotation);
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) => Engine.Instantiate(original, parent, true, true, position, rotation);
 		public static T Instantiate<T>(T original) where T : Object => (T)Instantiate((Object)original);
 		public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Instantiate((Object)original, parent);
-		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Instantiate((Object)original, parent, worldPositionStays);
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Instantiate((Object)original, position, rotation);
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Instantiate((Object)original, position, rotation, parent);
 
-		public static Object[] FindObjectsOfType(Type type) => Engine.FindObjects(type, false).ToArray();
 		public static T[] FindObjectsOfType<T>() where T : Object { var l = Engine.FindObjects(typeof(T), false); var r = new T[l.Count]; for (int i = 0; i < r.Length; i++) r[i] = (T)l[i]; return r; }
 		public static Object FindObjectOfType(Type type) { var l = Engine.FindObjects(type, true); return l.Count > 0 ? l[0] : null; }
 		public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));

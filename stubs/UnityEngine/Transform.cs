@@ -14,7 +14,6 @@ namespace UnityEngine
 		internal Vector3 m_LocalScale = Vector3.one;
 
 		public Vector3 localPosition { get => m_LocalPosition; set => m_LocalPosition = value; }
-		public Quaternion localRotation { get => m_LocalRotation; set => m_LocalRotation = value; }
 		public Vector3 localScale { get => m_LocalScale; set => m_LocalScale = value; }
 		public Vector3 localEulerAngles { get => m_LocalRotation.eulerAngles; set => m_LocalRotation = Quaternion.Euler(value); }
 		public Vector3 position
@@ -27,11 +26,9 @@ namespace UnityEngine
 			get => m_Parent == null ? m_LocalRotation : m_Parent.rotation * m_LocalRotation;
 			set => m_LocalRotation = m_Parent == null ? value : Quaternion.Inverse(m_Parent.rotation) * value;
 		}
-		public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
 		public Vector3 lossyScale => m_Parent == null ? m_LocalScale : Vector3.Scale(m_Parent.lossyScale, m_LocalScale);
 		public Vector3 right { get => rotation * Vector3.right; set => rotation = Quaternion.FromToRotation(Vector3.right, value); }
 		public Vector3 up { get => rotation * Vector3.up; set => rotation = Quaternion.FromToRotation(Vector3.up, value); }
-		public Vector3 forward { get => rotation * Vector3.forward; set => rotation = Quaternion.LookRotation(value); }
 
 		public Vector3 TransformPoint(Vector3 p)
 		{
@@ -45,13 +42,6 @@ namespace UnityEngine
 			return new Vector3(Div(p.x, m_LocalScale.x), Div(p.y, m_LocalScale.y), Div(p.z, m_LocalScale.z));
 		}
 		static float Div(float a, float b) => b == 0f ? 0f : a / b;
-		public Vector3 TransformDirection(Vector3 d) => rotation * d;
-		public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
-		public void Translate(Vector3 t) => Translate(t, Space.Self);
-		public void Translate(Vector3 t, Space relativeTo) => position += relativeTo == Space.World ? t : TransformDirection(t);
-		public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z));
-		public void Rotate(Vector3 euler) => m_LocalRotation = m_LocalRotation * Quaternion.Euler(euler);
-		public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
 
 		public Transform parent { get => m_Parent; set => SetParent(value, true); }
 		public void SetParent(Transform p) => SetParent(p, true);
@@ -77,9 +67,6 @@ namespace UnityEngine
 			m_Parent = p;
 			p?.m_Children.Add(this);
 		}
-		public Transform root { get { var t = this; while (t.m_Parent != null) t = t.m_Parent; return t; } }
-		public int childCount => m_Children.Count;
-		public Transform GetChild(int index) => m_Children[index];
 		public Transform Find(string n)
 		{
 			var t = this;
@@ -92,17 +79,7 @@ namespace UnityEngine
 			}
 			return t;
 		}
-		public Transform FindChild(string n) => Find(n);
-		public bool IsChildOf(Transform p) { for (var t = this; t != null; t = t.m_Parent) if (t == p) return true; return false; }
-		public void DetachChildren() { foreach (var c in m_Children.ToArray()) c.SetParent(null, true); }
 		List<Transform> Siblings => m_Parent?.m_Children;
-		public int GetSiblingIndex()
-		{
-			if (m_Parent != null) return m_Parent.m_Children.IndexOf(this);
-			int i = 0;
-			foreach (var go in Engine.s_Objects) { if (go == m_GameObject) return i; if (go.m_Transform.m_Parent == null) i++; }
-			return 0;
-		}
 		public void SetSiblingIndex(int index)
 		{
 			var s = Siblings;
@@ -120,9 +97,6 @@ namespace UnityEngine
 		internal Vector2 m_AnchorMin = new Vector2(0.5f, 0.5f), m_AnchorMax = new Vector2(0.5f, 0.5f), m_Pivot = new Vector2(0.5f, 0.5f), m_SizeDelta = new Vector2(100f, 100f);
 		public enum Edge { Left, Right, Top, Bottom }
 		public enum Axis { Horizontal, Vertical }
-		public Vector2 anchorMin { get => m_AnchorMin; set { var a = anchoredPosition; m_AnchorMin = value; anchoredPosition = a; } }
-		public Vector2 anchorMax { get => m_AnchorMax; set { var a = anchoredPosition; m_AnchorMax = value; anchoredPosition = a; } }
-		public Vector2 pivot { get => m_Pivot; set { var a = anchoredPosition; m_Pivot = value; anchoredPosition = a; } }
 		public Vector2 sizeDelta { get => m_SizeDelta; set => m_SizeDelta = value; }
 		Rect ParentRect => m_Parent is RectTransform pr ? pr.rect : new Rect(0, 0, 0, 0);
 		Vector2 AnchorRef { get { var pr = ParentRect; return pr.min + Vector2.Scale(pr.size, m_AnchorMin + Vector2.Scale(m_AnchorMax - m_AnchorMin, m_Pivot)); } }
@@ -130,11 +104,6 @@ namespace UnityEngine
 		{
 			get => (Vector2)m_LocalPosition - AnchorRef;
 			set { var r = AnchorRef; m_LocalPosition = new Vector3(value.x + r.x, value.y + r.y, m_LocalPosition.z); }
-		}
-		public Vector3 anchoredPosition3D
-		{
-			get { var a = anchoredPosition; return new Vector3(a.x, a.y, m_LocalPosition.z); }
-			set { anchoredPosition = value; m_LocalPosition.z = value.z; }
 		}
 		public Rect rect
 		{
@@ -154,17 +123,6 @@ namespace UnityEngine
 		{
 			get => anchoredPosition + Vector2.Scale(m_SizeDelta, Vector2.one - m_Pivot);
 			set { var o = value - offsetMax; m_SizeDelta += o; anchoredPosition += Vector2.Scale(o, m_Pivot); }
-		}
-		public void SetSizeWithCurrentAnchors(Axis axis, float size)
-		{
-			var ps = ParentRect.size; int i = (int)axis;
-			var sd = m_SizeDelta; sd[i] = size - ps[i] * (m_AnchorMax[i] - m_AnchorMin[i]); m_SizeDelta = sd;
-		}
-		public void GetWorldCorners(Vector3[] corners)
-		{
-			var r = rect;
-			corners[0] = TransformPoint(new Vector3(r.xMin, r.yMin)); corners[1] = TransformPoint(new Vector3(r.xMin, r.yMax));
-			corners[2] = TransformPoint(new Vector3(r.xMax, r.yMax)); corners[3] = TransformPoint(new Vector3(r.xMax, r.yMin));
 		}
 	}
 }
