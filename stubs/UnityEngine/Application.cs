@@ -32,30 +32,15 @@ namespace UnityEngine
         public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
         public static NetworkReachability internetReachability { get; set; } = NetworkReachability.NotReachable;
         public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
-        public static string version { get; set; } = "1.0";
-        public static int targetFrameRate { get; set; } = -1;
-        public static bool runInBackground { get; set; }
-        public static bool isMobilePlatform { get { return platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer; } }
         public static bool isEditor { get { return platform == RuntimePlatform.WindowsEditor || platform == RuntimePlatform.OSXEditor || platform == RuntimePlatform.LinuxEditor; } }
-        public static bool isPlaying { get { return true; } }
-        public static event Action quitting;
 
         public static string loadedLevelName { get { return SceneManager.GetActiveScene().name; } }
 
         public static AsyncOperation LoadLevelAdditiveAsync(string name) { return SceneManager.LoadSceneAsync(name, LoadSceneMode.Additive); }
-
-        public static void Quit()
-        {
-            Debug.Log("Application.Quit");
-            quitting?.Invoke();
-        }
-
-        public static void OpenURL(string url) { Debug.Log("Application.OpenURL: " + url); }
     }
 
     public static class SleepTimeout
     {
-        public const int NeverSleep = -1;
         public const int SystemSetting = -2;
     }
 
@@ -63,20 +48,15 @@ namespace UnityEngine
     {
         public static int width { get; set; } = 1920;
         public static int height { get; set; } = 1080;
-        public static float dpi { get; set; } = 320f;
         public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
-        public static bool fullScreen { get; set; } = true;
     }
 
     public static class SystemInfo
     {
         public static string deviceUniqueIdentifier { get; set; } = "standin-device-0001";
-        public static string deviceModel { get; set; } = "StandIn Device";
-        public static string operatingSystem { get; set; } = "Android OS 8.0.0 / API-26";
     }
 
     public static class Handheld
     {
-        public static void Vibrate() { }
     }
 }

@@ -11,15 +11,12 @@ namespace UnityEngine.Events
 
     public abstract class UnityEventBase
     {
-        public abstract void RemoveAllListeners();
     }
 
     public abstract class UnityEventBase<TAction> : UnityEventBase where TAction : Delegate
     {
         protected readonly List<TAction> calls = new List<TAction>();
         public void AddListener(TAction call) { calls.Add(call); }
-        public void RemoveListener(TAction call) { calls.Remove(call); }
-        public override void RemoveAllListeners() { calls.Clear(); }
     }
 
     [Serializable]
@@ -37,6 +34,5 @@ namespace UnityEngine.Events
     [Serializable]
     public class UnityEvent<T0, T1> : UnityEventBase<UnityAction<T0, T1>>
     {
-        public void Invoke(T0 arg0, T1 arg1) { foreach (var c in calls.ToArray()) c(arg0, arg1); }
     }
 }

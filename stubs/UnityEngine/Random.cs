@@ -22,6 +22,5 @@ namespace UnityEngine
 			if (min > max) return (int)(min - Next() % ((long)min - max));
 			return min;
 		}
-		public static Vector2 insideUnitCircle { get { float a = Range(0f, Mathf.PI * 2f), r = Mathf.Sqrt(value); return new Vector2(Mathf.Cos(a) * r, Mathf.Sin(a) * r); } }
 	}
 }

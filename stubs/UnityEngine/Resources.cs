@@ -17,7 +17,6 @@ namespace UnityEngine
         static Resources() { Engine.ResetHooks += () => cache.Clear(); }
 
         public static Object Load(string path) { return Load(path, null); }
-        public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
 
         public static Object Load(string path, Type systemTypeInstance)
         {
@@ -31,19 +30,6 @@ namespace UnityEngine
             var asset = Create(path, type);
             if (asset != null) cache[key] = asset;
             return asset;
-        }
-
-        public static AsyncOperation UnloadUnusedAssets()
-        {
-            var op = new AsyncOperation();
-            op.Complete();
-            return op;
-        }
-
-        public static void UnloadAsset(Object assetToUnload)
-        {
-            foreach (var kv in new List<KeyValuePair<string, Object>>(cache))
-                if (ReferenceEquals(kv.Value, assetToUnload)) cache.Remove(kv.Key);
         }
 
         static string FilePath(string path, string ext) { return Path.Combine(folder, path + ext); }

@@ -10,8 +10,6 @@ namespace UnityEngine.SceneManagement
         internal string m_Path;
         public string path { get { return m_Path ?? ""; } }
         public string name { get { var p = path; return p.Substring(p.LastIndexOf('/') + 1); } }
-        public bool isLoaded { get { return m_Path != null; } }
-        public bool IsValid() { return m_Path != null; }
         public static bool operator ==(Scene a, Scene b) { return a.m_Path == b.m_Path; }
         public static bool operator !=(Scene a, Scene b) { return a.m_Path != b.m_Path; }
         public override bool Equals(object o) { return o is Scene s && s == this; }
@@ -29,9 +27,6 @@ namespace UnityEngine.SceneManagement
         static SceneManager() { Engine.ResetHooks += () => active = default(Scene); }
 
         public static Scene GetActiveScene() { return active; }
-
-        public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
-        public static void LoadScene(string sceneName, LoadSceneMode mode) { Begin(sceneName, mode, 1); }
 
         public static AsyncOperation LoadSceneAsync(string sceneName) { return LoadSceneAsync(sceneName, LoadSceneMode.Single); }
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) { return Begin(sceneName, mode, loadFrames); }

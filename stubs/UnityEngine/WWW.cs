@@ -9,15 +9,6 @@ namespace UnityEngine
 {
     public class WWWForm
     {
-        readonly StringBuilder body = new StringBuilder();
-        public Dictionary<string, string> headers { get { return new Dictionary<string, string> { { "Content-Type", "application/x-www-form-urlencoded" } }; } }
-        public byte[] data { get { return Encoding.UTF8.GetBytes(body.ToString()); } }
-        public void AddField(string fieldName, string value)
-        {
-            if (body.Length > 0) body.Append('&');
-            body.Append(Uri.EscapeDataString(fieldName)).Append('=').Append(Uri.EscapeDataString(value ?? ""));
-        }
-        public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
     }
 
     public class WWW : CustomYieldInstruction, IDisposable
@@ -39,8 +30,6 @@ namespace UnityEngine
         public override bool keepWaiting { get { return !isDone; } }
 
         public WWW(string url) : this(url, null, null) { }
-        public WWW(string url, WWWForm form) : this(url, form.data, form.headers) { }
-        public WWW(string url, byte[] postData) : this(url, postData, null) { }
 
         public WWW(string url, byte[] postData, Dictionary<string, string> headers)
         {
