@@ -10,16 +10,12 @@ namespace UnityEngine.SocialPlatforms
     {
         string userName { get; }
         string id { get; }
-        bool isFriend { get; }
-        UserState state { get; }
     }
 
     public interface ILocalUser : IUserProfile
     {
         void Authenticate(Action<bool> callback);
-        void Authenticate(Action<bool, string> callback);
         bool authenticated { get; }
-        bool underage { get; }
     }
 }
 
@@ -31,10 +27,7 @@ namespace UnityEngine
         {
             public string userName { get; private set; } = "";
             public string id { get; private set; } = "0";
-            public bool isFriend { get { return false; } }
-            public UserState state { get { return authenticated ? UserState.Online : UserState.Offline; } }
             public bool authenticated { get; private set; }
-            public bool underage { get { return false; } }
             public void Authenticate(Action<bool> callback) { Authenticate((ok, msg) => callback?.Invoke(ok)); }
             public void Authenticate(Action<bool, string> callback)
             {
