@@ -15,9 +15,6 @@ public class PhotonPlayer
     public string UserId;
     public string NickName;
     public readonly bool IsLocal;
-    public bool isLocal { get { return IsLocal; } }
-    public bool IsMasterClient { get { return this == PhotonNetwork.masterClient; } }
-    public bool isMasterClient { get { return IsMasterClient; } }
 
     public PhotonPlayer(bool isLocal, int actorID, string name)
     {
@@ -34,19 +31,10 @@ public class PhotonPlayer
 
 public static class PhotonNetwork
 {
-    public static bool offlineMode = true;
-    public static bool automaticallySyncScene;
-    public static int sendRate = 20;
-    public static int sendRateOnSerialize = 10;
     public static readonly PhotonPlayer player = new PhotonPlayer(true, 1, "Player 1") { UserId = "offline-1" };
     public static PhotonPlayer masterClient { get { return player; } }
     public static bool isMasterClient { get { return true; } }
-    public static bool connected { get { return true; } }
-    public static bool inRoom { get { return true; } }
-    public static bool isNonMasterClientInRoom { get { return false; } }
     public static PhotonPlayer[] playerList { get { return new PhotonPlayer[] { player }; } }
-    public static PhotonPlayer[] otherPlayers { get { return new PhotonPlayer[0]; } }
-    public static double time { get { return Time.realtimeSinceStartup; } }
 
     static int lastViewNumber;
 
@@ -84,11 +72,6 @@ public static class PhotonNetwork
             view.instantiationData = data;
         }
         return go;
-    }
-
-    public static void Destroy(PhotonView targetView)
-    {
-        if (targetView != null) Object.Destroy(targetView.gameObject);
     }
 
     public static void Destroy(GameObject targetGo)

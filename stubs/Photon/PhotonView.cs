@@ -42,8 +42,6 @@ public class PhotonView : Photon.MonoBehaviour
     }
 
     public bool isMine { get { return owner == null ? PhotonNetwork.isMasterClient : owner.IsLocal; } }
-    public int ownerId { get { return owner == null ? 0 : owner.ID; } }
-    public bool isSceneView { get { return viewIdField < 1000; } }
 
     protected virtual void Awake()
     {
