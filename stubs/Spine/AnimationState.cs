@@ -9,8 +9,6 @@ namespace Spine
         public static float BlankDuration = 0.5f;
         public string name;
         public float duration;
-        public string Name { get { return name; } }
-        public float Duration { get { return duration; } set { duration = value; } }
 
         public Animation(string name, float duration)
         {
@@ -63,15 +61,6 @@ namespace Spine
         public int trackIndex;
         public bool loop;
         public float delay, trackTime, trackLast, timeScale = 1;
-        public Animation Animation { get { return animation; } }
-        public TrackEntry Next { get { return next; } }
-        public int TrackIndex { get { return trackIndex; } }
-        public bool Loop { get { return loop; } set { loop = value; } }
-        public float Delay { get { return delay; } set { delay = value; } }
-        public float TrackTime { get { return trackTime; } set { trackTime = value; } }
-        public float TimeScale { get { return timeScale; } set { timeScale = value; } }
-        public float AnimationEnd { get { return animation.duration; } }
-        public float AnimationTime { get { return loop && animation.duration > 0 ? trackTime % animation.duration : Math.Min(trackTime, animation.duration); } }
         public bool IsComplete { get { return trackTime >= animation.duration; } }
 
         public event AnimationState.TrackEntryDelegate Start, Interrupt, End, Dispose, Complete;
@@ -102,15 +91,12 @@ namespace Spine
         readonly Queue<Action> queue = new Queue<Action>();
         bool draining;
         public float timeScale = 1;
-        public float TimeScale { get { return timeScale; } set { timeScale = value; } }
         public SkeletonData data;
 
         public AnimationState(SkeletonData data)
         {
             this.data = data ?? new SkeletonData();
         }
-
-        public List<TrackEntry> Tracks { get { return tracks; } }
 
         public TrackEntry GetCurrent(int trackIndex)
         {
@@ -194,24 +180,6 @@ namespace Spine
                     next.trackTime = carry * next.timeScale;
                 }
             }
-            Drain();
-        }
-
-        public void ClearTracks()
-        {
-            for (int i = 0; i < tracks.Count; i++) ClearTrack(i);
-            tracks.Clear();
-            Drain();
-        }
-
-        public void ClearTrack(int trackIndex)
-        {
-            TrackEntry current = GetCurrent(trackIndex);
-            if (current == null) return;
-            DisposeNext(current);
-            tracks[trackIndex] = null;
-            Enqueue(current, (s, e) => { e.OnEnd(); if (s.End != null) s.End(e); });
-            Enqueue(current, (s, e) => { e.OnDispose(); if (s.Dispose != null) s.Dispose(e); });
             Drain();
         }
 

@@ -10,12 +10,7 @@ namespace Spine
         public readonly List<SlotData> slots = new List<SlotData>();
         public readonly List<Skin> skins = new List<Skin>();
         public readonly List<Animation> animations = new List<Animation>();
-        public readonly List<EventData> events = new List<EventData>();
         public Skin defaultSkin;
-        public List<BoneData> Bones { get { return bones; } }
-        public List<SlotData> Slots { get { return slots; } }
-        public List<Skin> Skins { get { return skins; } }
-        public List<Animation> Animations { get { return animations; } }
         public Skin DefaultSkin { get { return defaultSkin ?? (defaultSkin = FindSkin("default")); } }
 
         public Animation FindAnimation(string animationName)
@@ -34,13 +29,6 @@ namespace Spine
             return s;
         }
 
-        public EventData FindEvent(string eventDataName)
-        {
-            EventData e = events.Find(x => x.name == eventDataName);
-            if (e == null) events.Add(e = new EventData(eventDataName));
-            return e;
-        }
-
         public BoneData FindBone(string boneName)
         {
             BoneData b = bones.Find(x => x.name == boneName);
@@ -54,19 +42,12 @@ namespace Spine
             if (s == null) slots.Add(s = new SlotData(slots.Count, slotName));
             return s;
         }
-
-        public int FindSlotIndex(string slotName)
-        {
-            return FindSlot(slotName).index;
-        }
     }
 
     public class BoneData
     {
         public readonly int index;
         public readonly string name;
-        public int Index { get { return index; } }
-        public string Name { get { return name; } }
         public BoneData(int index, string name) { this.index = index; this.name = name; }
     }
 
@@ -75,9 +56,6 @@ namespace Spine
         public readonly int index;
         public readonly string name;
         public string attachmentName;
-        public int Index { get { return index; } }
-        public string Name { get { return name; } }
-        public string AttachmentName { get { return attachmentName; } set { attachmentName = value; } }
         public SlotData(int index, string name) { this.index = index; this.name = name; }
     }
 
@@ -91,14 +69,12 @@ namespace Spine
     public class RegionAttachment : Attachment
     {
         public string Path;
-        public float r = 1, g = 1, b = 1, a = 1;
         public RegionAttachment(string name) : base(name) { Path = name; }
     }
 
     public class Skin
     {
         public readonly string name;
-        public string Name { get { return name; } }
         readonly Dictionary<KeyValuePair<int, string>, Attachment> attachments = new Dictionary<KeyValuePair<int, string>, Attachment>();
         public Skin(string name) { this.name = name; }
 
@@ -119,19 +95,7 @@ namespace Spine
         public readonly BoneData data;
         public readonly Skeleton skeleton;
         public Bone parent;
-        public float x, y, rotation, scaleX = 1, scaleY = 1;
-        public BoneData Data { get { return data; } }
-        public Skeleton Skeleton { get { return skeleton; } }
-        public Bone Parent { get { return parent; } }
-        public float X { get { return x; } set { x = value; } }
-        public float Y { get { return y; } set { y = value; } }
-        public float Rotation { get { return rotation; } set { rotation = value; } }
-        public float ScaleX { get { return scaleX; } set { scaleX = value; } }
-        public float ScaleY { get { return scaleY; } set { scaleY = value; } }
-        public float WorldX { get { return x; } }
-        public float WorldY { get { return y; } }
         public Bone(BoneData data, Skeleton skeleton, Bone parent) { this.data = data; this.skeleton = skeleton; this.parent = parent; }
-        public void SetToSetupPose() { x = y = rotation = 0; scaleX = scaleY = 1; }
         public override string ToString() { return data.name; }
     }
 
@@ -141,9 +105,6 @@ namespace Spine
         public readonly Bone bone;
         public float r = 1, g = 1, b = 1, a = 1;
         public Attachment attachment;
-        public SlotData Data { get { return data; } }
-        public Bone Bone { get { return bone; } }
-        public Skeleton Skeleton { get { return bone.skeleton; } }
         public float R { get { return r; } set { r = value; } }
         public float G { get { return g; } set { g = value; } }
         public float B { get { return b; } set { b = value; } }
@@ -167,25 +128,9 @@ namespace Spine
         public readonly List<Slot> slots = new List<Slot>();
         public readonly List<Slot> drawOrder = new List<Slot>();
         public Skin skin;
-        public float r = 1, g = 1, b = 1, a = 1, x, y, scaleX = 1, scaleY = 1, time;
-        public SkeletonData Data { get { return data; } }
-        public List<Bone> Bones { get { return bones; } }
-        public List<Slot> Slots { get { return slots; } }
-        public List<Slot> DrawOrder { get { return drawOrder; } }
-        public Skin Skin { get { return skin; } set { SetSkin(value); } }
-        public Bone RootBone { get { return FindBone("root"); } }
-        public float R { get { return r; } set { r = value; } }
-        public float G { get { return g; } set { g = value; } }
-        public float B { get { return b; } set { b = value; } }
-        public float A { get { return a; } set { a = value; } }
-        public float X { get { return x; } set { x = value; } }
-        public float Y { get { return y; } set { y = value; } }
-        public float ScaleX { get { return scaleX; } set { scaleX = value; } }
-        public float ScaleY { get { return scaleY; } set { scaleY = value; } }
+        public float scaleX = 1, scaleY = 1, time;
         public bool FlipX { get { return scaleX < 0; } set { if (FlipX != value) scaleX = -scaleX; } }
         public bool FlipY { get { return scaleY < 0; } set { if (FlipY != value) scaleY = -scaleY; } }
-        public bool flipX { get { return FlipX; } set { FlipX = value; } }
-        public bool flipY { get { return FlipY; } set { FlipY = value; } }
 
         public Skeleton(SkeletonData data)
         {
@@ -244,32 +189,11 @@ namespace Spine
             return a;
         }
 
-        public void SetAttachment(string slotName, string attachmentName)
-        {
-            Slot slot = FindSlot(slotName);
-            slot.Attachment = attachmentName == null ? null : GetAttachment(slot.data.index, attachmentName);
-        }
-
-        public void SetToSetupPose()
-        {
-            SetBonesToSetupPose();
-            SetSlotsToSetupPose();
-        }
-
-        public void SetBonesToSetupPose()
-        {
-            foreach (Bone bone in bones) bone.SetToSetupPose();
-        }
-
         public void SetSlotsToSetupPose()
         {
             drawOrder.Clear();
             drawOrder.AddRange(slots);
             foreach (Slot slot in slots) slot.SetToSetupPose();
-        }
-
-        public void UpdateWorldTransform()
-        {
         }
 
         public void Update(float delta)

@@ -24,28 +24,8 @@ namespace Spine.Unity
         [System.NonSerialized] Spine.AnimationState _state;
         [System.NonSerialized] Skeleton _skeleton;
 
-        public bool valid { get { return _state != null; } }
         public Spine.AnimationState state { get { Initialize(false); return _state; } }
-        public Spine.AnimationState AnimationState { get { return state; } }
         public Skeleton skeleton { get { Initialize(false); return _skeleton; } }
-        public Skeleton Skeleton { get { return skeleton; } }
-
-        public string AnimationName
-        {
-            get
-            {
-                if (_state == null) return _animationName;
-                TrackEntry entry = _state.GetCurrent(0);
-                return entry == null ? null : entry.animation.name;
-            }
-            set
-            {
-                _animationName = value;
-                if (_state == null) return;
-                if (string.IsNullOrEmpty(value)) _state.ClearTrack(0);
-                else _state.SetAnimation(0, value, loop);
-            }
-        }
 
         public virtual void Initialize(bool overwrite)
         {
@@ -56,11 +36,6 @@ namespace Spine.Unity
             if (!string.IsNullOrEmpty(initialSkinName) && initialSkinName != "default") _skeleton.SetSkin(initialSkinName);
             _state = new Spine.AnimationState(data);
             if (!string.IsNullOrEmpty(_animationName)) _state.SetAnimation(0, _animationName, loop);
-        }
-
-        public void ClearState()
-        {
-            if (_state != null) _state.ClearTracks();
         }
 
         protected virtual void Awake()
@@ -85,9 +60,5 @@ namespace Spine.Unity
 
     public static class SkeletonExtensions
     {
-        public static Color GetColor(this Slot s) { return new Color(s.r, s.g, s.b, s.a); }
-        public static void SetColor(this Slot slot, Color color) { slot.r = color.r; slot.g = color.g; slot.b = color.b; slot.a = color.a; }
-        public static Color GetColor(this Skeleton s) { return new Color(s.r, s.g, s.b, s.a); }
-        public static void SetColor(this Skeleton skeleton, Color color) { skeleton.r = color.r; skeleton.g = color.g; skeleton.b = color.b; skeleton.a = color.a; }
     }
 }
