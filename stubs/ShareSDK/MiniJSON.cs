@@ -15,38 +15,6 @@ namespace cn.sharesdk.unity3d
             return sb.ToString();
         }
 
-        public static object jsonDecode(string json)
-        {
-            try
-            {
-                using (JsonDocument doc = JsonDocument.Parse(json)) return Decode(doc.RootElement);
-            }
-            catch (JsonException)
-            {
-                return null;
-            }
-        }
-
-        static object Decode(JsonElement e)
-        {
-            switch (e.ValueKind)
-            {
-                case JsonValueKind.Object:
-                    Hashtable table = new Hashtable();
-                    foreach (JsonProperty p in e.EnumerateObject()) table[p.Name] = Decode(p.Value);
-                    return table;
-                case JsonValueKind.Array:
-                    ArrayList list = new ArrayList();
-                    foreach (JsonElement item in e.EnumerateArray()) list.Add(Decode(item));
-                    return list;
-                case JsonValueKind.String: return e.GetString();
-                case JsonValueKind.Number: return e.GetDouble();
-                case JsonValueKind.True: return true;
-                case JsonValueKind.False: return false;
-                default: return null;
-            }
-        }
-
         static void Encode(object value, StringBuilder sb)
         {
             if (value == null) sb.Append("null");

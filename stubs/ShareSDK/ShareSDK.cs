@@ -27,13 +27,11 @@ namespace cn.sharesdk.unity3d
         public void SetText(string text) { shareParams["text"] = text; }
         public void SetUrl(string url) { shareParams["url"] = url; }
         public void SetImageUrl(string imageUrl) { shareParams["imageUrl"] = imageUrl; }
-        public void SetImagePath(string imagePath) { shareParams["imagePath"] = imagePath; }
         public void SetTitleUrl(string titleUrl) { shareParams["titleUrl"] = titleUrl; }
         public void SetSite(string site) { shareParams["site"] = site; }
         public void SetSiteUrl(string siteUrl) { shareParams["siteUrl"] = siteUrl; }
         public void SetComment(string comment) { shareParams["comment"] = comment; }
         public void SetShareType(int shareType) { shareParams["type"] = shareType; }
-        public string GetShareParamsStr() { return MiniJSON.jsonEncode(shareParams); }
     }
 
     public class ShareSDK : MonoBehaviour
@@ -42,7 +40,6 @@ namespace cn.sharesdk.unity3d
 
         public EventHandler authHandler;
         public EventHandler shareHandler;
-        public EventHandler showUserHandler;
 
         int reqID;
         readonly Dictionary<PlatformType, Hashtable> authorized = new Dictionary<PlatformType, Hashtable>();
@@ -73,28 +70,6 @@ namespace cn.sharesdk.unity3d
             return Answer(authHandler, platform, user);
         }
 
-        public void CancelAuthorize(PlatformType platform)
-        {
-            authorized.Remove(platform);
-        }
-
-        public bool IsAuthorized(PlatformType platform)
-        {
-            return authorized.ContainsKey(platform);
-        }
-
-        public bool IsClientValid(PlatformType platform)
-        {
-            return true;
-        }
-
-        public int GetUserInfo(PlatformType platform)
-        {
-            Hashtable user = User(platform);
-            authorized[platform] = user;
-            return Answer(showUserHandler, platform, user);
-        }
-
         public Hashtable GetAuthInfo(PlatformType platform)
         {
             Hashtable user;
@@ -104,11 +79,6 @@ namespace cn.sharesdk.unity3d
         public int ShareContent(PlatformType platform, ShareContent content)
         {
             return Answer(shareHandler, platform, new Hashtable());
-        }
-
-        public int ShowShareContentEditor(PlatformType platform, ShareContent content)
-        {
-            return ShareContent(platform, content);
         }
     }
 }
