@@ -128,9 +128,7 @@ namespace Spine
         public readonly List<Slot> slots = new List<Slot>();
         public readonly List<Slot> drawOrder = new List<Slot>();
         public Skin skin;
-        public float scaleX = 1, scaleY = 1, time;
-        public bool FlipX { get { return scaleX < 0; } set { if (FlipX != value) scaleX = -scaleX; } }
-        public bool FlipY { get { return scaleY < 0; } set { if (FlipY != value) scaleY = -scaleY; } }
+        public float time;
 
         public Skeleton(SkeletonData data)
         {

@@ -54,8 +54,6 @@ namespace UnityEngine
 	public struct Bounds : IEquatable<Bounds>
 	{
 		Vector3 c, e;
-		public Bounds(Vector3 center, Vector3 size) { c = center; e = size * 0.5f; }
-		public Vector3 size { get => e * 2f; set => e = value * 0.5f; }
 		public Vector3 min { get => c - e; set => SetMinMax(value, max); }
 		public Vector3 max { get => c + e; set => SetMinMax(min, value); }
 		public void SetMinMax(Vector3 min, Vector3 max) { e = (max - min) * 0.5f; c = min + e; }

@@ -114,15 +114,5 @@ namespace UnityEngine
 				return new Rect(-m_Pivot.x * size.x, -m_Pivot.y * size.y, size.x, size.y);
 			}
 		}
-		public Vector2 offsetMin
-		{
-			get => anchoredPosition - Vector2.Scale(m_SizeDelta, m_Pivot);
-			set { var o = value - offsetMin; m_SizeDelta -= o; anchoredPosition += Vector2.Scale(o, Vector2.one - m_Pivot); }
-		}
-		public Vector2 offsetMax
-		{
-			get => anchoredPosition + Vector2.Scale(m_SizeDelta, Vector2.one - m_Pivot);
-			set { var o = value - offsetMax; m_SizeDelta += o; anchoredPosition += Vector2.Scale(o, m_Pivot); }
-		}
 	}
 }
