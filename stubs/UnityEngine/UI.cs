@@ -33,11 +33,6 @@ namespace UnityEngine
 
 namespace UnityEngine.UI
 {
-    public class VertexHelper : IDisposable
-    {
-        public void Dispose() { }
-    }
-
     [RequireComponent(typeof(RectTransform))]
     public class Graphic : UIBehaviour
     {
@@ -97,10 +92,6 @@ namespace UnityEngine.UI
             var s = overrideSprite;
             if (s != null && rectTransform != null) rectTransform.sizeDelta = new Vector2(s.rect.width, s.rect.height);
         }
-    }
-
-    public class RawImage : MaskableGraphic
-    {
     }
 
     public class Selectable : UIBehaviour
@@ -176,16 +167,10 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Scrollbar : Selectable
-    {
-        [Serializable] public class ScrollEvent : UnityEvent<float> { }
-    }
-
     public class InputField : Selectable
     {
         public enum ContentType { Standard, Autocorrected, IntegerNumber, DecimalNumber, Alphanumeric, Name, EmailAddress, Password, Pin, Custom }
         public enum LineType { SingleLine, MultiLineSubmit, MultiLineNewline }
-        [Serializable] public class SubmitEvent : UnityEvent<string> { }
         [Serializable] public class OnChangeEvent : UnityEvent<string> { }
         string m_Text = "";
         public int characterLimit;
@@ -207,7 +192,6 @@ namespace UnityEngine.UI
     public class ScrollRect : UIBehaviour
     {
         public enum MovementType { Unrestricted, Elastic, Clamped }
-        [Serializable] public class ScrollRectEvent : UnityEvent<Vector2> { }
     }
 
     public class CanvasScaler : UIBehaviour
@@ -228,23 +212,9 @@ namespace UnityEngine.UI
 
     public class Outline : Shadow { }
 
-    public class Mask : UIBehaviour { }
-    public class RectMask2D : UIBehaviour { }
-
-    public class LayoutElement : UIBehaviour
-    {
-    }
-
     public abstract class LayoutGroup : UIBehaviour
     {
     }
-
-    public abstract class HorizontalOrVerticalLayoutGroup : LayoutGroup
-    {
-    }
-
-    public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
-    public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
 
     public class GridLayoutGroup : LayoutGroup
     {
