@@ -57,8 +57,4 @@ namespace Spine.Unity
             state.RaiseEvent(trackIndex, new Event(0, data));
         }
     }
-
-    public static class SkeletonExtensions
-    {
-    }
 }

@@ -10,11 +10,6 @@ namespace UnityEngine
         public virtual int height { get; set; } = 100;
     }
 
-    public class Texture2D : Texture
-    {
-        public Texture2D() { }
-    }
-
     public class RenderTexture : Texture
     {
         public RenderTexture() { }
@@ -23,7 +18,6 @@ namespace UnityEngine
     public class Sprite : Object
     {
         public Rect rect = new Rect(0, 0, 100, 100);
-
     }
 
     public class Shader : Object

@@ -53,18 +53,6 @@ namespace UnityEngine
 		}
 	}
 
-	public sealed class WaitUntil : CustomYieldInstruction
-	{
-		readonly Func<bool> m_Predicate;
-		public override bool keepWaiting => !m_Predicate();
-	}
-
-	public sealed class WaitWhile : CustomYieldInstruction
-	{
-		readonly Func<bool> m_Predicate;
-		public override bool keepWaiting => m_Predicate();
-	}
-
 	public class AsyncOperation : YieldInstruction
 	{
 		public bool isDone { get; internal set; }

@@ -29,20 +29,6 @@ namespace UnityEngine
         public Color color = Color.white;
     }
 
-    public class MeshRenderer : Renderer { }
-
-    public class MeshFilter : Component
-    {
-    }
-
-    public class LineRenderer : Renderer
-    {
-    }
-
-    public class TrailRenderer : Renderer
-    {
-    }
-
     public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
     public enum TextAlignment { Left, Center, Right }
     public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
