@@ -12,7 +12,6 @@ namespace UnityEngine
 
     public class RenderTexture : Texture
     {
-        public RenderTexture() { }
     }
 
     public class Sprite : Object
@@ -42,7 +41,6 @@ namespace UnityEngine
 
     public class Font : Object
     {
-        public Font() { }
     }
 
     public class TextAsset : Object

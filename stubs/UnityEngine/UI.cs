@@ -23,7 +23,6 @@ namespace UnityEngine
     [Serializable]
     public class RectOffset
     {
-        public RectOffset() { }
     }
 
     public struct UIVertex
