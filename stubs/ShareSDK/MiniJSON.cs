@@ -1,4 +1,4 @@
-// Stand-in for ShareSDK's MiniJSON (cn.sharesdk.unity3d): JSON text to and from Hashtable/ArrayList/primitives.
+// Stand-in for ShareSDK's MiniJSON (cn.sharesdk.unity3d): Hashtable/ArrayList/primitives to JSON text.
 using System.Collections;
 using System.Globalization;
 using System.Text;

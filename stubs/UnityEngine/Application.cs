@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Application, Screen, SystemInfo, Handheld: plain settable values for the host and tests.
+// Stand-in for UnityEngine.Application, Screen, SystemInfo: plain settable values for the host and tests.
 using System;
 using System.IO;
 using UnityEngine.SceneManagement;
@@ -54,9 +54,5 @@ namespace UnityEngine
     public static class SystemInfo
     {
         public static string deviceUniqueIdentifier { get; set; } = "standin-device-0001";
-    }
-
-    public static class Handheld
-    {
     }
 }

@@ -1,10 +1,8 @@
-// Stand-in for Unity's AudioSource/AudioListener: state only; a played clip counts as playing for its length (unscaled time).
+// Stand-in for Unity's AudioSource: settings only; nothing is heard.
 namespace UnityEngine
 {
     public class AudioSource : Behaviour
     {
-        bool playing, paused;
-        float startedAt;
         public AudioClip clip;
         public float volume = 1f;
         public bool loop;
@@ -12,11 +10,7 @@ namespace UnityEngine
 
         void OnEnable() { if (playOnAwake && clip != null) Play(); }
 
-        public void Play() { playing = true; paused = false; startedAt = Time.unscaledTime; }
-        public void Stop() { playing = false; paused = false; }
-    }
-
-    public class AudioListener : Behaviour
-    {
+        public void Play() { }
+        public void Stop() { }
     }
 }

@@ -165,12 +165,12 @@ namespace UnityEngine
 			if (typeof(Transform).IsAssignableFrom(type)) { if (type == typeof(RectTransform)) { EnsureRect(go); return go.m_Transform; } return null; }
 			if (type.IsDefined(typeof(DisallowMultipleComponent), true) && go.GetComponent(type) != null) return null;
 			foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (var t in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
-				{
-					if (t == null) continue;
-					if (t == typeof(RectTransform)) EnsureRect(go);
-					else if (!typeof(Transform).IsAssignableFrom(t) && go.GetComponent(t) == null) AddComponent(go, t);
-				}
+			{
+				var t = rc.m_Type0;
+				if (t == null) continue;
+				if (t == typeof(RectTransform)) EnsureRect(go);
+				else if (!typeof(Transform).IsAssignableFrom(t) && go.GetComponent(t) == null) AddComponent(go, t);
+			}
 			var c = CreateRaw(type, go);
 			bool top = s_Deferred == null;
 			if (top) s_Deferred = new List<Component>();

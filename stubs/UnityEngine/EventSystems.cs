@@ -1,6 +1,4 @@
-// Stand-in for UnityEngine.EventSystems: handler interfaces, event data and an EventSystem with no pointer over anything.
-using System.Collections.Generic;
-
+// Stand-in for UnityEngine.EventSystems: handler interfaces, event data and a bare EventSystem.
 namespace UnityEngine.EventSystems
 {
     public interface IEventSystemHandler { }
@@ -14,20 +12,11 @@ namespace UnityEngine.EventSystems
         public virtual bool IsActive() { return isActiveAndEnabled; }
     }
 
-    public class EventSystem : UIBehaviour
-    {
-        static readonly List<EventSystem> systems = new List<EventSystem>();
-
-        static EventSystem() { Engine.ResetHooks += systems.Clear; }
-
-        protected virtual void OnEnable() { if (!systems.Contains(this)) systems.Add(this); }
-        protected virtual void OnDisable() { systems.Remove(this); }
-    }
+    public class EventSystem : UIBehaviour { }
 
     public class BaseEventData
     {
-        readonly EventSystem system;
-        public BaseEventData(EventSystem eventSystem) { system = eventSystem; }
+        public BaseEventData(EventSystem eventSystem) { }
     }
 
     public class PointerEventData : BaseEventData

@@ -1,4 +1,4 @@
-// Stand-in for Unity's value types Color, Color32, Rect, Bounds, Matrix4x4.
+// Stand-in for Unity's value types Color, Color32, Rect, Bounds.
 using System;
 
 namespace UnityEngine
@@ -63,9 +63,5 @@ namespace UnityEngine
 		public override bool Equals(object o) => o is Bounds b && Equals(b);
 		public override int GetHashCode() => c.GetHashCode() ^ (e.GetHashCode() << 2);
 		public override string ToString() => "Center: " + c + ", Extents: " + e;
-	}
-
-	public struct Matrix4x4
-	{
 	}
 }

@@ -1,6 +1,5 @@
-// Stand-in for Unity UI (UnityEngine.UI plus Canvas, CanvasGroup, RectOffset, UIVertex): state holders with their events; nothing is drawn or laid out.
+// Stand-in for Unity UI (UnityEngine.UI plus Canvas, CanvasGroup): state holders with their events; nothing is drawn or laid out.
 using System;
-using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -17,16 +16,6 @@ namespace UnityEngine
     public class CanvasGroup : Behaviour
     {
         public bool interactable = true;
-        public bool ignoreParentGroups;
-    }
-
-    [Serializable]
-    public class RectOffset
-    {
-    }
-
-    public struct UIVertex
-    {
     }
 }
 
@@ -102,7 +91,6 @@ namespace UnityEngine.UI
             foreach (var g in GetComponentsInParent<CanvasGroup>())
             {
                 if (g.enabled && !g.interactable) return false;
-                if (g.ignoreParentGroups) break;
             }
             return true;
         }
@@ -117,31 +105,18 @@ namespace UnityEngine.UI
         public virtual void OnSubmit(BaseEventData eventData) { Press(); }
     }
 
-    public class ToggleGroup : UIBehaviour
-    {
-        readonly List<Toggle> toggles = new List<Toggle>();
-        public bool allowSwitchOff;
-        public void NotifyToggleOn(Toggle toggle) { foreach (var t in toggles.ToArray()) if (t != toggle) t.isOn = false; }
-        public bool AnyTogglesOn() { return toggles.Exists(t => t.isOn); }
-        public IEnumerable<Toggle> ActiveToggles() { return toggles.FindAll(t => t.isOn); }
-    }
-
     public class Toggle : Selectable, IPointerClickHandler, ISubmitHandler
     {
         [Serializable] public class ToggleEvent : UnityEvent<bool> { }
         bool m_IsOn;
-        ToggleGroup m_Group;
         public ToggleEvent onValueChanged = new ToggleEvent();
         public bool isOn { get { return m_IsOn; } set { Set(value, true); } }
         void Set(bool value, bool notify)
         {
             if (m_IsOn == value) return;
-            if (!value && m_Group != null && !m_Group.allowSwitchOff && m_Group.AnyTogglesOn() && !HasOtherOn()) return;
             m_IsOn = value;
-            if (value && m_Group != null) m_Group.NotifyToggleOn(this);
             if (notify) onValueChanged.Invoke(value);
         }
-        bool HasOtherOn() { foreach (var t in m_Group.ActiveToggles()) if (t != this) return true; return false; }
         public virtual void OnPointerClick(PointerEventData eventData) { if (IsActive() && IsInteractable()) isOn = !isOn; }
         public virtual void OnSubmit(BaseEventData eventData) { OnPointerClick(null); }
     }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.WWW / WWWForm: plain paths, file:// and http(s) to 127.0.0.1/localhost only; the request runs at once, done is reported a frame later.
+// Stand-in for UnityEngine.WWW: plain paths, file:// and http(s) to 127.0.0.1/localhost only; the request runs at once, done is reported a frame later.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -7,10 +7,6 @@ using System.Text;
 
 namespace UnityEngine
 {
-    public class WWWForm
-    {
-    }
-
     public class WWW : CustomYieldInstruction, IDisposable
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
