@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Input: nothing is pressed unless a test presses it with SetKey/SetMouseButton/SetTouches/SetAxis.
+// Stand-in for UnityEngine.Input: nothing is pressed unless a test presses it with SetKey.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -16,27 +16,12 @@ namespace UnityEngine
         Mouse0 = 323, Mouse1 = 324, Mouse2 = 325
     }
 
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-
-    public struct Touch
-    {
-        public int fingerId;
-        public Vector2 position;
-        public Vector2 deltaPosition;
-        public TouchPhase phase;
-        public int tapCount;
-    }
-
     public static class Input
     {
         class State { public bool held; public int frame = int.MinValue; }
         static readonly Dictionary<KeyCode, State> keys = new Dictionary<KeyCode, State>();
-        static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
-        static Touch[] touchList = new Touch[0];
 
-        public static Vector3 mousePosition;
-
-        static Input() { Engine.ResetHooks += () => { keys.Clear(); axes.Clear(); touchList = new Touch[0]; mousePosition = Vector3.zero; }; }
+        static Input() { Engine.ResetHooks += keys.Clear; }
 
         static State Key(KeyCode k)
         {
@@ -54,20 +39,6 @@ namespace UnityEngine
             s.frame = Time.frameCount;
         }
 
-        public static void SetMouseButton(int button, bool pressed) { SetKey(KeyCode.Mouse0 + button, pressed); }
-        public static void SetAxis(string axisName, float value) { axes[axisName] = value; }
-        public static void SetTouches(params Touch[] touches) { touchList = touches ?? new Touch[0]; }
-
-        public static bool GetKey(KeyCode key) { return Key(key).held; }
         public static bool GetKeyDown(KeyCode key) { var s = Key(key); return s.held && Fresh(s); }
-        public static bool GetKeyUp(KeyCode key) { var s = Key(key); return !s.held && Fresh(s); }
-        public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
-        public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
-        public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
-        public static float GetAxis(string axisName) { return axes.TryGetValue(axisName, out var v) ? v : 0f; }
-        public static float GetAxisRaw(string axisName) { return GetAxis(axisName); }
-        public static int touchCount { get { return touchList.Length; } }
-        public static Touch[] touches { get { return (Touch[])touchList.Clone(); } }
-        public static Touch GetTouch(int index) { return touchList[index]; }
     }
 }
