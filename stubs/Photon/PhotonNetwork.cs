@@ -1,5 +1,4 @@
 // Stand-in for Photon PUN classic 1.x: an offline room with one local player who is the master client.
-using System.Collections.Generic;
 using UnityEngine;
 
 public enum PhotonTargets { All, Others, MasterClient, AllBuffered, OthersBuffered, AllViaServer, AllBufferedViaServer }

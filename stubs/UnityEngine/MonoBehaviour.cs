@@ -1,7 +1,6 @@
 // Stand-in for UnityEngine.MonoBehaviour: coroutines, Invoke, print.
 using System;
 using System.Collections;
-using System.Reflection;
 
 namespace UnityEngine
 {

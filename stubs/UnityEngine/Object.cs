@@ -1,6 +1,5 @@
 // Stand-in for UnityEngine.Object: identity, Unity's null rules, Destroy, Instantiate, Find*.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
