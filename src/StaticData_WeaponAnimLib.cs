@@ -31,18 +31,6 @@ public class StaticData_WeaponAnimLib : GameData
         weaponAnimList = tempList.ToArray();
     }
 
-    public StaticData_WeaponAnimItem GetWeaponAnimById(int id)
-    {
-        for (int i = 0; i < weaponAnimList.Length; i++)
-        {
-            if (weaponAnimList[i].weaponAnimId == id)
-            {
-                return weaponAnimList[i];
-            }
-        }
-        return null;
-    }
-
     public StaticData_WeaponAnimItem GetWeaponAnim(EnumDefine.ENUM_EquipType type, string actionName)
     {
         for (int i = 0; i < weaponAnimList.Length; i++)

@@ -9,7 +9,6 @@ public class ZoneData
 		E_Normal,
 		E_Boss,
 	}
-	public EnumZoneType zoneType;
 
 	public List<CombatField_ZoneItem_Leave> leaveZoneList = new List<CombatField_ZoneItem_Leave>();
 	// Arrival points, indexed by entranceIdx / selfEntranceIdx.
