@@ -6,9 +6,6 @@ namespace UnityEngine
         public AudioClip clip;
         public float volume = 1f;
         public bool loop;
-        public bool playOnAwake = true;
-
-        void OnEnable() { if (playOnAwake && clip != null) Play(); }
 
         public void Play() { }
         public void Stop() { }

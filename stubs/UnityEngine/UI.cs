@@ -110,12 +110,15 @@ namespace UnityEngine.UI
         [Serializable] public class ToggleEvent : UnityEvent<bool> { }
         bool m_IsOn;
         public ToggleEvent onValueChanged = new ToggleEvent();
-        public bool isOn { get { return m_IsOn; } set { Set(value, true); } }
-        void Set(bool value, bool notify)
+        public bool isOn
         {
-            if (m_IsOn == value) return;
-            m_IsOn = value;
-            if (notify) onValueChanged.Invoke(value);
+            get { return m_IsOn; }
+            set
+            {
+                if (m_IsOn == value) return;
+                m_IsOn = value;
+                onValueChanged.Invoke(value);
+            }
         }
         public virtual void OnPointerClick(PointerEventData eventData) { if (IsActive() && IsInteractable()) isOn = !isOn; }
         public virtual void OnSubmit(BaseEventData eventData) { OnPointerClick(null); }
